@@ -699,7 +699,7 @@ namespace PollingConfig
 			string sTemp="";
 			n = (*pFilter).NumRanges;
 
-			if (pFilter->FilterType == (uint)Olux.FilterTypes.FT_COMPONENTS)
+			if (pFilter->FilterType == (uint)Olux.FilterTypes.FT_COMPSUSED)
 			{
 				return pFilter->Setting.ToString();
 			}
@@ -712,7 +712,7 @@ namespace PollingConfig
 			{
 				for (i=0; i<n; i++)
 				{
-					pRange = (Olux.TRange*)((uint)pFilter->aRanges + (uint)(i*sizeof(Olux.TRange)));
+					pRange = (Olux.TRange*)((byte*)pFilter->aRanges + (uint)(i*sizeof(Olux.TRange)));
 
 					if (pRange->StartElement == pRange->EndElement)
 					{

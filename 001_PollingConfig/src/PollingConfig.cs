@@ -431,7 +431,7 @@ namespace PollingConfig
 
                 // to correct the VB to C# complier problem, the 12(size of the stract) is
                 // added to the start of the aData
-                pMatrix->aData = (float*)((uint)pMatrix + TMATRIX_OFFSET);
+                pMatrix->aData = (float*)((byte*)pMatrix + TMATRIX_OFFSET);
                 // fPtr starts at the first float after the header, and the loop below also resets
                 // it there before it advances.
                 float* fPtr = pMatrix->aData;
@@ -563,7 +563,7 @@ namespace PollingConfig
                 sSamp = FilterToString(pFilter);
 
                 // Now call the method              
-                if ((retValue = InvokeFunc(olp_GetResultFilter, m_hPred, (uint)FilterTypes.FT_COMPS, &pFilter)) != 0)
+                if ((retValue = InvokeFunc(olp_GetResultFilter, m_hPred, (uint)FilterTypes.FT_COMPSUSED, &pFilter)) != 0)
                 {
                     return (retValue);
                 }
@@ -600,7 +600,7 @@ namespace PollingConfig
                 // The values are read starting TMATRIX_OFFSET (12) bytes after the header start,
                 // not through the header's aData field. With the header at address A, the first
                 // float is read from A + 12.
-                float* fPtr = (float*)((uint)pTMatrix + TMATRIX_OFFSET);
+                float* fPtr = (float*)((byte*)pTMatrix + TMATRIX_OFFSET);
 
                 // The name is only a label for the caller. IDs not listed here still return data
                 // but get the placeholder name.
@@ -727,7 +727,7 @@ namespace PollingConfig
             {
                 // The first failing name stops the loop. The caller then gets an empty array plus
                 // that error code, never a partial list.
-                if ((retVal = GetXVarName(i, out Names[i - 1])) != (Int64)LongConstants.DLL_OK)
+                if ((retVal = GetXVarName(i, out Names[i - 1])) != (Int64)DLL_OK)
                 {
                     AsXVarNames = new string[0];
                     return (retVal);
@@ -750,7 +750,7 @@ namespace PollingConfig
             long retVal = 0;
             for (uint i = 1; i <= m_rCurrentModelUsed.NumYVars; i++)
             {
-                if ((retVal = GetYVarName(i, out Names[i - 1])) != (Int64)LongConstants.DLL_OK)
+                if ((retVal = GetYVarName(i, out Names[i - 1])) != (Int64)DLL_OK)
                 {
                     AsYVarNames = new string[0];
                     return (retVal);
@@ -813,7 +813,7 @@ namespace PollingConfig
             nRanges = (*pFilter).NumRanges;
             // For a components filter, Setting holds the count itself and is returned as a number,
             // for example "3", without looking at ranges.
-            if ((*pFilter).FilterType == (uint)FilterTypes.FT_COMPS)
+            if ((*pFilter).FilterType == (uint)FilterTypes.FT_COMPSUSED)
                 return (((*pFilter).Setting).ToString());
 
             // Setting -1 means every element and maps back to "ALL", matching what ParseFilter

@@ -12,6 +12,14 @@ using System.Xml.Serialization;
 
 namespace PollingConfig
 {
+	// The wizard's pages, in the order they are added to tabConfiguration.
+	public enum Tab
+	{
+		Model = 0,
+		Output = 1,
+		Input = 2
+	};
+
 	public class frmMain : System.Windows.Forms.Form
 	{
 		#region Variable Declarations
