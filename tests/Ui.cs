@@ -1,16 +1,115 @@
+using System;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
-	// Reads the forms' private controls and fields, as the user sees them.
+	// Reads the forms' private controls and fields, calls their handlers, and answers the
+	// dialogs they open, as a user would.
 	public static class Ui
 	{
-		public static T Get<T>(object form, string name)
+		const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		// A field of the object (or, given a Type, a static one), declared there or in a base class.
+		static FieldInfo Field(object target, string name)
 		{
-			return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(form);
+			for (Type type = target as Type ?? target.GetType(); type != null; type = type.BaseType)
+				if (type.GetField(name, All) != null)
+					return type.GetField(name, All);
+			throw new MissingFieldException(name);
+		}
+
+		public static T Get<T>(object target, string name)
+		{
+			return (T)Field(target, name).GetValue(target is Type ? null : target);
+		}
+
+		public static void Set(object target, string name, object value)
+		{
+			Field(target, name).SetValue(target is Type ? null : target, value);
+		}
+
+		// Calls a method; an event handler called with no arguments gets (null, EventArgs.Empty).
+		public static object Call(object target, string name, params object[] args)
+		{
+			MethodInfo method = (target as Type ?? target.GetType()).GetMethod(name, All);
+			if (args.Length == 0 && method.GetParameters().Length == 2)
+				args = new object[] { null, EventArgs.Empty };
+			try
+			{
+				return method.Invoke(target is Type ? null : target, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				throw e.InnerException;
+			}
+		}
+
+		// Picks a file or folder in an open file or folder dialog and presses its OK button.
+		public static void Pick(Form dialog, string path)
+		{
+			object owner = Get<object>(dialog, "owner");
+			if (owner is FileDialog)
+			{
+				Get<ComboBox>(owner, "fileNameComboBox").Text = path;
+				Get<Button>(owner, "openSaveButton").PerformClick();
+			}
+			else
+			{
+				object tree = Get<object>(owner, "folderBrowserTreeView");
+				tree.GetType().GetProperty("SelectedPath", All).SetValue(tree, path, null);
+				Get<Button>(owner, "okButton").PerformClick();
+			}
+		}
+
+		/// <summary>
+		/// Runs the action; every message box it shows is recorded and answered with the given
+		/// result, every other new window is handed to onForm (which should close it).
+		/// </summary>
+		public static List<string> Answer(Action action, DialogResult answer = DialogResult.OK, Action<Form> onForm = null)
+		{
+			List<string> messages = new List<string>();
+			HashSet<Form> seen = new HashSet<Form>();
+			foreach (Form f in Application.OpenForms)
+				seen.Add(f);
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form f in new List<Form>(OpenForms()))
+				{
+					if (!f.Visible || seen.Contains(f))
+						continue;
+					seen.Add(f);
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(Get<string>(f, "msgbox_text"));
+						f.DialogResult = answer;
+					}
+					else if (onForm != null)
+						onForm(f);
+				}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Stop();
+			}
+			return messages;
+		}
+
+		static IEnumerable<Form> OpenForms()
+		{
+			foreach (Form f in Application.OpenForms)
+				yield return f;
 		}
 	}
 }

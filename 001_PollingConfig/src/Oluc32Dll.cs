@@ -379,7 +379,7 @@ namespace PollingConfig
 				// The values sit in the same block right after the header. For example, 100
 				// variables take 12 + 400 = 412 bytes, and one FreeHGlobal releases both header
 				// and data.
-				rXMatrix->aData = (float*)((uint)rXMatrix + TMATRIX_OFFSET);
+				rXMatrix->aData = (float*)((byte*)rXMatrix + TMATRIX_OFFSET);
 				float* pData = rXMatrix->aData;
 
 				// fill in the Matrix header
@@ -506,7 +506,7 @@ namespace PollingConfig
 				rResult.nColumns = rpOLUPMatrix->NumColumns;
 				rResult.nPlanes = rpOLUPMatrix->NumPlanes;
 				
-				float* pf32= (float*)((uint)rpOLUPMatrix + TMATRIX_OFFSET);
+				float* pf32= (float*)((byte*)rpOLUPMatrix + TMATRIX_OFFSET);
 
 				switch(mId)
 				{
