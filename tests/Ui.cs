@@ -60,8 +60,9 @@ namespace Tests
 			}
 			else
 			{
-				object tree = Get<object>(owner, "folderBrowserTreeView");
-				tree.GetType().GetProperty("SelectedPath", All).SetValue(tree, path, null);
+				// Mono's folder tree can't select paths outside its Desktop/Personal roots, so the
+				// path is put where a click on a tree node would put it.
+				Set(owner, "selectedPath", path);
 				Get<Button>(owner, "okButton").PerformClick();
 			}
 		}
