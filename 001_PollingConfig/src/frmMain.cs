@@ -3081,7 +3081,6 @@ namespace PollingConfig
 			{
 				textMovetoDir.Text = fbd.SelectedPath; 
 			}
-            allSettings.SetMscpath = "";
 			fbd.Dispose();
 		}
 		
