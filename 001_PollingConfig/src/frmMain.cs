@@ -3035,8 +3035,8 @@ namespace PollingConfig
 
             // The base folder itself holds the saved configuration XML files, so it cannot be used
             // as the output folder.
-            if (txtOutputLocation.Text == Application.StartupPath + @"\PollingConfigurationsforOLUP" ||
-                txtOutputLocation.Text == Application.StartupPath + @"\PollingConfigurationsforOLUC")
+            if (txtOutputLocation.Text == Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUP") ||
+                txtOutputLocation.Text == Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUC"))
             {
                 MessageBox.Show("Please select a different location to save the result file","Unscrambler-Online");
                 txtOutputLocation.Text = "";
