@@ -2018,6 +2018,9 @@ namespace PollingConfig
                 // already point at a model. btnNextModel_Click sets it from lstModelFiles first.
                 txtLowerLimit.Text = arrLowerlimit[cboModelName.SelectedIndex].ToString();
                 txtUpperLimit.Text = arrUpperlimit[cboModelName.SelectedIndex].ToString();
+				// The model's PC to plot is read before numPCs changes: a lower numPCs lowers
+				// numPcsPlot's maximum, and numPcsPlot_ValueChanged stores the lowered value.
+				object oPcsPlot = arrPcsplot[cboModelName.SelectedIndex];
 				
 				if (lstModelFiles.Items.Count > 1)
 				{
@@ -2045,7 +2048,7 @@ namespace PollingConfig
 					// ArgumentOutOfRangeException.
 					numPCs.Maximum = stModelInfo.NumComps;
 					numPCs.Value = Convert.ToDecimal(arrNumComps[lstModelFiles.SelectedIndex]);
-                    numPcsPlot.Value = Convert.ToDecimal(arrPcsplot[lstModelFiles.SelectedIndex]);
+                    numPcsPlot.Value = Convert.ToDecimal(oPcsPlot);
 					
 				}
 
@@ -4163,6 +4166,7 @@ namespace PollingConfig
                                 string[] NumComponents = allSettings.Output.NumOfPCs.Split(',');
                                 if (cbo == true)
                                 {
+                                    object oPcsPlot = arrPcsplot[cboModelName.SelectedIndex];
                                     if (stModelInfo.NumComps < Convert.ToDecimal(NumComponents[cboModelName.SelectedIndex]))
                                     {
 
@@ -4176,7 +4180,7 @@ namespace PollingConfig
                                     }
                                     txtLowerLimit.Text = arrLowerlimit[cboModelName.SelectedIndex].ToString();
                                     txtUpperLimit.Text = arrUpperlimit[cboModelName.SelectedIndex].ToString();
-                                    numPcsPlot.Value = Convert.ToDecimal(arrPcsplot[cboModelName.SelectedIndex]);
+                                    numPcsPlot.Value = Convert.ToDecimal(oPcsPlot);
                                     
                                 }
                                 else
@@ -4207,6 +4211,7 @@ namespace PollingConfig
                                 if (cbo == true)
 
                                 {
+                                    object oPcsPlot = arrPcsplot[cboModelName.SelectedIndex];
                                     if (stModelInfo.NumComps < Convert.ToDecimal(arrNumComps[cboModelName.SelectedIndex]))
                                     {
                                         numPCs.Maximum = stModelInfo.NumComps;
@@ -4223,7 +4228,7 @@ namespace PollingConfig
                                     }
                                     txtLowerLimit.Text = arrLowerlimit[cboModelName.SelectedIndex].ToString();
                                     txtUpperLimit.Text = arrUpperlimit[cboModelName.SelectedIndex].ToString();
-                                    numPcsPlot.Value = Convert.ToDecimal(arrPcsplot[cboModelName.SelectedIndex]);
+                                    numPcsPlot.Value = Convert.ToDecimal(oPcsPlot);
                                 }
                                 else
                                 {
