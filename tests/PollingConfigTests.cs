@@ -16,6 +16,7 @@ namespace Tests
 	{
 		static readonly string Bin = Application.StartupPath;
 		readonly string tmp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly List<string> configs = new List<string>();
 
 		public PollingConfigTests()
 		{
@@ -32,6 +33,7 @@ namespace Tests
 		public void Dispose()
 		{
 			Directory.Delete(tmp, true);
+			configs.ForEach(File.Delete);
 		}
 
 		static string Model(string name)
@@ -39,11 +41,12 @@ namespace Tests
 			return Path.GetFullPath(Path.Combine(Bin, "..", "stubs", "models", name));
 		}
 
-		// The saved configuration's path, with any earlier file of that name removed.
-		static string Config(bool olup, string name)
+		// A configuration's path; any file there is removed now and when the test ends.
+		string Config(bool olup, string name)
 		{
 			string path = Path.Combine(Bin, olup ? "PollingConfigurationsforOLUP" : "PollingConfigurationsforOLUC", name + ".xml");
 			File.Delete(path);
+			configs.Add(path);
 			return path;
 		}
 
@@ -348,7 +351,7 @@ namespace Tests
 		[Fact]
 		public void ClassificationModeTakesClassModelsAndSavesIntoTheOlucFolder()
 		{
-			string path = Config(false, "classes");
+			string path = Config(false, "classes"), prediction = Config(true, "classes");
 			using (frmMain form = Open(false))
 			{
 				Assert.Empty(Add(form, Model("classA.11M")));
@@ -371,7 +374,7 @@ namespace Tests
 				Assert.Empty(Click(form, "btnNextOutput_Click"));
 				Assert.Empty(Save(form, "classes"));
 			}
-			Assert.False(File.Exists(Path.Combine(Bin, "PollingConfigurationsforOLUP", "classes.xml")));
+			Assert.False(File.Exists(prediction));
 			Settings saved = Read(path);
 			Assert.Equal(Model("classA.11M") + "," + Model("classB.11M"), saved.ModelFile);
 			Assert.Equal(1, saved.Output.iLimitIndex);
@@ -508,7 +511,6 @@ namespace Tests
 			finally
 			{
 				frmMain.errcode = 0;
-				File.Delete(path);
 			}
 		}
 	}
