@@ -15,4 +15,5 @@ dotnet build tests/Tests.csproj -nologo -v q
 cd bin
 # The tests keep their registry in a folder of their own, and use the browser stand-in.
 export MONO_REGISTRY_PATH=$(mktemp -d) BROWSER_LOG=$(mktemp) PATH="$PWD/../stubs/browser:$PATH"
-MONO_IOMAP=all xvfb-run -a mono xunit.console.exe Tests.dll -noshadow -parallel none "$@"
+# A window manager (openbox) minimises and restores windows as on a desktop.
+MONO_IOMAP=all xvfb-run -a sh -c 'openbox > /dev/null 2>&1 & sleep 1; exec mono xunit.console.exe Tests.dll -noshadow -parallel none "$@"' sh "$@"

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -77,7 +78,7 @@ namespace Tests
 			HashSet<Form> seen = new HashSet<Form>();
 			foreach (Form f in Application.OpenForms)
 				seen.Add(f);
-			Timer timer = new Timer();
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
@@ -105,6 +106,13 @@ namespace Tests
 				timer.Stop();
 			}
 			return messages;
+		}
+
+		// Lets the window system and the other processes work for a moment.
+		public static void Wait()
+		{
+			Application.DoEvents();
+			Thread.Sleep(20);
 		}
 
 		static IEnumerable<Form> OpenForms()

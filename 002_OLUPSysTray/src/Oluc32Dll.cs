@@ -1,9 +1,16 @@
 using System ;
 using System.Runtime.InteropServices ;
 using System.Windows.Forms;
+using PollingConfig;
 
 namespace OLUPSysTray
 {
+    // Result levels passed to olcSetOptions.
+    public enum OptionResultLevel
+    {
+        OPT_RESULT_OUTPUT_MATRICES = 4
+    };
+
     /// <summary>
     /// Wraps the native classification engine, which is loaded at run time. Each export is looked
     /// up by name with GetProcAddress and called through one of the InvokeFunc overloads. Handles
@@ -208,7 +215,7 @@ namespace OLUPSysTray
          }
         /*------------------------------------------------------------------*/
         
-        public long SetNumModels(int  nModelno)
+        public override long SetNumModels(int  nModelno)
         {
             if (m_hModule != 0)
             {
@@ -374,7 +381,7 @@ namespace OLUPSysTray
                 // hold at least nPredictVars values. For example, 5 variables allocate 12 + 5*4 =
                 // 32 bytes.
                 TMatrix *pXVar = (TMatrix *)(void *)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)(TMATRIX_OFFSET + nPredictVars *4 )) ;
-                pXVar->aData = (float *)((uint)pXVar  + TMATRIX_OFFSET);
+                pXVar->aData = (float *)((byte*)pXVar  + TMATRIX_OFFSET);
                 float *pData = (float*) pXVar->aData;
                 pXVar->NumColumns= nPredictVars;
                 pXVar->NumPlanes = 1 ;
@@ -382,7 +389,7 @@ namespace OLUPSysTray
                 for (int i =0 ;i < nPredictVars ; ++i)
                 {
                     *pData = aData[i];
-                    pData =(float *) ((int)pData +4);
+                    pData++;
                 }
                 uint funcptr = GetProcAddress (m_hModule,"olcClassify");            
                 long lRetVal = InvokeFunc(funcptr ,m_hClassify ,pXVar) ;
@@ -492,7 +499,7 @@ namespace OLUPSysTray
                 res.nRows= pResMatrix->NumRows;
                 res.nColumns = pResMatrix->NumColumns;
                 res.nPlanes = pResMatrix->NumPlanes;
-                float *pMatrixData = (float *)((uint)pResMatrix + TMATRIX_OFFSET) ;
+                float *pMatrixData = (float *)((byte*)pResMatrix + TMATRIX_OFFSET) ;
 
                 // These names are display labels only and are not sent back to the engine.
                 switch (mId)
@@ -554,7 +561,7 @@ namespace OLUPSysTray
 				        for (int j = 0; j < pResMatrix->NumColumns; j++)
                         {                            
                             res.arrfResult[nTotalResValues] = *pMatrixData;
-					        pMatrixData = (float *)((int)pMatrixData + 4);
+					        pMatrixData++;
                             nTotalResValues++ ;
 				        }
                     
@@ -568,7 +575,7 @@ namespace OLUPSysTray
 					    {
                             res.arrfResult[nTotalResValues] = *pMatrixData;
 					        nTotalResValues++;
-					        pMatrixData = (float *)((int)pMatrixData + 4); 
+					        pMatrixData++; 
 					    }
                     }
                 }
@@ -693,7 +700,7 @@ namespace OLUPSysTray
             n = pFilter->NumRanges;			
             // For a component filter only the Setting number is reported, and any ranges are
             // ignored.
-            if (pFilter->FilterType == (uint) FilterTypes.FT_COMPONENTS)
+            if (pFilter->FilterType == (uint) FilterTypes.FT_COMPSUSED)
             {
 	           return pFilter->Setting.ToString();
             }
@@ -709,7 +716,7 @@ namespace OLUPSysTray
             {			
                 for (i = 0; i < n; i++)
                 {
-                    pTRange =  ( TRange *)((int)pFilter->aRanges + (int) (i * sizeof(TRange))) ;               
+                    pTRange =  ( TRange *)((byte*)pFilter->aRanges + (int) (i * sizeof(TRange))) ;               
                     if (pTRange->StartElement == pTRange->EndElement)
                         sTmp = pTRange->StartElement.ToString() ;                        
                     else

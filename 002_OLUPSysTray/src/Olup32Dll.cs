@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using PollingConfig;
 
 namespace OLUPSysTray
 {
@@ -299,7 +300,7 @@ namespace OLUPSysTray
 					
 					// aData points inside the same allocation, just past the header, so the single
 					// FreeHGlobal below releases both header and data.
-					TMData->aData = (Single*) ((UInt32)TMData + TMATRIX_OFFSET);
+					TMData->aData = (Single*) ((byte*)TMData + TMATRIX_OFFSET);
 					Single* aSingle = TMData->aData;
 					TMData->NumColumns = nPredictVars;
 					TMData->NumPlanes = 1;
@@ -389,7 +390,7 @@ namespace OLUPSysTray
 					return retval;
 				}
 				sSamp = FilterToString( pFilter );
-				if(( retval = InvokeFunc( func, m_hPred, (UInt32)FilterTypes.FT_COMPONENTS, &pFilter)) != 0 )
+				if(( retval = InvokeFunc( func, m_hPred, (UInt32)FilterTypes.FT_COMPSUSED, &pFilter)) != 0 )
 				{
 					return retval;
 				}
@@ -417,7 +418,7 @@ namespace OLUPSysTray
 				returnMatrix.nPlanes = TResMat->NumPlanes;
 				// The result floats are read from TMATRIX_OFFSET bytes into the block, the same
 				// layout Predict builds for its input.
-				Single *pSingle = (Single*) ((UInt32)TResMat + TMATRIX_OFFSET);
+				Single *pSingle = (Single*) ((byte*)TResMat + TMATRIX_OFFSET);
 				
 				switch( mId )
 				{
@@ -590,7 +591,7 @@ namespace OLUPSysTray
 			string sRange = "";
 			
 			UInt32 nNumRanges = pFilter->NumRanges;
-			if( pFilter->FilterType == (UInt32)FilterTypes.FT_COMPONENTS ) 
+			if( pFilter->FilterType == (UInt32)FilterTypes.FT_COMPSUSED ) 
 			{
 				// For the component filter, Setting itself is the value shown, so no ranges are
 				// read.

@@ -9,7 +9,14 @@ namespace OLUPSysTray
 	using System.Threading;
 	using System.Security.Cryptography;
 
-	
+	// The licence kinds a serial key carries, as stored in the registry value InstallationType.
+	public enum InstallationType
+	{
+		Trial = 1,
+		Absolute = 2,
+		Full = 3
+	};
+
 	public  class frmActivation : System.Windows.Forms.Form
 	{
 		#region data members	
@@ -186,7 +193,7 @@ namespace OLUPSysTray
 	private void btnActivate_Click(object sender, System.EventArgs e)
 	{
 			
-		string firsttimekey = "TRIAL-KEY-PLACEHOLDER";
+		string firsttimekey = "TRIAL_SERIAL_KEY_PLACEHOLDER";
 		string licensekey = txtLicenseKey.Text ;
 		if(licensekey == "")
 		{

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
+using OLUPSysTray.Export;
 using C1.Win.C1FlexGrid;
 using System.IO;
 

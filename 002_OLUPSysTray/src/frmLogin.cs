@@ -11,8 +11,6 @@ using System.Text;                      //Added for Date Comparison
 using System.Data;                      //Added Data ADO.Net 
 using System.Data.SqlClient;            //Added for SQL server support
 using System.Data.OleDb;                //Added for OLEDB [Access in My case) support
-using Cryptography.ManagedEncryption;
-using Security.Cryptography;
 using System.Security.Cryptography;     //Added for Encryption and Decryption
 
 using Microsoft.Win32;
@@ -295,7 +293,7 @@ namespace OLUPSysTray
                     }
                     else
                     {
-                        strAbsoluteDate = rU0.GetValue("ProductDt");
+                        strAbsoluteDate = rU0.GetValue("ProductDT");
 
                     }
                 }
@@ -467,7 +465,7 @@ namespace OLUPSysTray
             if (strLicenseType != null)
             {
                 // && binds tighter than ||, so this reads as type 1, type 2, or (type 3 with
-                // AbsDate equal to "Full"). For type 3, AbsDate comes from "ProductDt".
+                // AbsDate equal to "Full"). For type 3, AbsDate comes from "ProductDT".
                 if (iistrLicenseType == 1 || iistrLicenseType == 2 || iistrLicenseType == 3 && AbsDate == "Full")
                 {
                     // Type 1 always opens the main screen. Types 2 and 3 open it only for this one

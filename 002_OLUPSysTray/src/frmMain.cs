@@ -125,6 +125,7 @@ namespace OLUPSysTray
 		private System.ComponentModel.IContainer components;
 		private string m_userName;
 		private ServiceThread rServiceThread;
+		private static bool m_bExiting=false;
 		[DllImport("SerialKeyInfo",CharSet = CharSet.Ansi)]
 		private static extern int getExpiryDate(char[] key, [In,Out] char[] date);
 		[DllImport("SerialKeyInfo",CharSet = CharSet.Ansi)]
@@ -1543,9 +1544,11 @@ namespace OLUPSysTray
 				return;
 			}
 			// Closing a Normal window with nothing running ends the whole application, tray icon
-			// included. Other states fall through to the base handler.
-			if(this.WindowState.ToString()!="Minimized"&&this.lstCurList.Items.Count==0 && this.WindowState.ToString()=="Normal")
+			// included. Other states fall through to the base handler. Application.Exit closes
+			// this form again; unlike .NET, Mono does not stop that second call, so it is made once.
+			if(!m_bExiting&&this.WindowState.ToString()!="Minimized"&&this.lstCurList.Items.Count==0 && this.WindowState.ToString()=="Normal")
 			{
+				m_bExiting=true;
 				Application.Exit();
 			}
 			base.OnClosing(e);

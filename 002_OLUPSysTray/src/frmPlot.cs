@@ -6,6 +6,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using OLUPSysTray.Export;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using C1.C1Excel;

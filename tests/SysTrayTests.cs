@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using OLUPSysTray;
+using Xunit;
+
+namespace Tests
+{
+	// The start sequence, licence checks, login and tray form of OLUPSysTray. The registry is a
+	// folder of the test run's own (MONO_REGISTRY_PATH, set by build.sh).
+	public class SysTrayTests
+	{
+		// An activated full licence, as activation would leave it.
+		internal static readonly object[] Full = { "Test", "21/08/2006", "InstallationType", 3, "ProductDT", "Full", "ProductType", 33, "ProductVersion", 4 };
+
+		// Installs afresh (the installer stand-in), then sets the given licence values.
+		internal static void Licence(params object[] values)
+		{
+			Registry.LocalMachine.DeleteSubKeyTree(frmActivation.RegVersion, false);
+			Registry.LocalMachine.DeleteSubKeyTree(frmActivation.RegSubkey, false);
+			Installer.Installer.Main();
+			RegistryKey key = Registry.LocalMachine.CreateSubKey(frmActivation.RegVersion);
+			for (int i = 0; i < values.Length; i += 2)
+				key.SetValue((string)values[i], values[i + 1]);
+			key.Close();
+		}
+
+
+		// Closes the tray form without its closing ending the test run, as an exit under way would.
+		static void CloseTray(Form tray)
+		{
+			Ui.Set(typeof(frmMain), "m_bExiting", true);
+			tray.Close();
+			Ui.Set(typeof(frmMain), "m_bExiting", false);
+		}
+
+		static void RunMain(Action<Form> onForm, List<string> messages)
+		{
+			messages.AddRange(Ui.Answer(() => Ui.Call(typeof(frmActivation), "Main"), DialogResult.OK, onForm));
+		}
+
+		[Fact]
+		public void StartRefusesWithoutInstallationAndShowsActivationWithTheMachineCode()
+		{
+			Registry.LocalMachine.DeleteSubKeyTree(frmActivation.RegVersion, false);
+			bool activated = true;
+			List<string> messages = Ui.Answer(() => activated = (bool)Ui.Call(typeof(frmActivation), "IsActivated"));
+			Assert.False(activated);
+			Assert.Contains("Installation is not properly done", messages[0]);
+
+			Licence();
+			string machineCode = null;
+			messages.Clear();
+			RunMain(f => { machineCode = Ui.Get<TextBox>(f, "txtMachineId").Text; f.Close(); }, messages);
+			Assert.Empty(messages);
+			Assert.Matches("^[0-9A-Z]{8}$", machineCode);
+		}
+
+		[Fact]
+		public void ActivationRefusesEveryKeyAndObtainOpensTheLicencePage()
+		{
+			Licence();
+			using (frmActivation form = new frmActivation())
+			{
+				form.Show();
+				TextBox key = Ui.Get<TextBox>(form, "txtLicenseKey");
+				Assert.Equal(new[] { "Please enter a valid serialkey." }, Ui.Answer(() => Ui.Call(form, "btnActivate_Click")));
+				key.Text = "ABCDE-12345-FGHIJ";
+				Assert.Contains("not a valid serialkey", Ui.Answer(() => Ui.Call(form, "btnActivate_Click"))[0]);
+				Assert.Null(Registry.LocalMachine.OpenSubKey(frmActivation.RegVersion).GetValue("InstallationType"));
+
+				string log = Environment.GetEnvironmentVariable("BROWSER_LOG");
+				File.WriteAllText(log, "");
+				// Mono can't open an address itself here, so the form falls back on the browser it names.
+				Assert.Contains("default browser could not be found", Ui.Answer(() => Ui.Call(form, "btnObtain_Click"))[0]);
+				for (int i = 0; i < 100 && File.ReadAllText(log) == ""; i++)
+					Ui.Wait();
+				Assert.Contains("License?mc=" + Ui.Get<TextBox>(form, "txtMachineId").Text + "&pid=33&ver=4", File.ReadAllText(log));
+			}
+		}
+
+		[Fact]
+		public void ExpiredTrialAndAbsoluteLicencesShowTheExpiredMessageAndActivation()
+		{
+			int today = DateTime.Now.DayOfYear;
+			object[][] expired =
+			{
+				new object[] { "Test", "21/08/2006", "InstallationType", 1, "DtCon", today - 1, "ProductExpDt", today - 1 },
+				new object[] { "Test", "21/08/2006", "InstallationType", 2, "DtCon", today, "Absolute", DateTime.Today.AddDays(-1).ToString("ddMMyyyy") },
+			};
+			foreach (object[] licence in expired)
+			{
+				Licence(licence);
+				List<string> messages = new List<string>();
+				List<Form> forms = new List<Form>();
+				RunMain(f => { forms.Add(f); f.Close(); }, messages);
+				Assert.Contains("This license has expired now", messages[0]);
+				Assert.IsType<frmActivation>(Assert.Single(forms));
+			}
+		}
+
+		[Fact]
+		public void LoginChecksTheUserNameThenOpensTheTrayForm()
+		{
+			Licence(Full);
+			using (frmLogin login = new frmLogin())
+			{
+				login.Show();
+				TextBox user = Ui.Get<TextBox>(login, "txtUserName");
+				List<string> messages = new List<string>();
+				foreach (string name in new[] { "", "bob smith", "2024" })
+				{
+					user.Text = name;
+					messages.AddRange(Ui.Answer(() => login.btnOK_Click(null, EventArgs.Empty)));
+				}
+				Assert.Equal(new[] { "Enter user name", "Enter alphabets or alphanumerics only as a user name.", "Enter alphabets or alphanumerics only as a user name." }, messages);
+
+				user.Text = "operator1";
+				Form shown = null;
+				Assert.Empty(Ui.Answer(() => login.btnOK_Click(null, EventArgs.Empty), DialogResult.OK, f => { shown = f; CloseTray(f); }));
+				Assert.Same(frmMain.fmain, shown);
+			}
+		}
+
+		[Fact]
+		public void RightClickOnLoginOffersLicenceChangeUnlessTheLicenceIsFull()
+		{
+			Licence("Test", "21/08/2006", "InstallationType", 1, "DtCon", DateTime.Now.DayOfYear, "ProductExpDt", DateTime.Now.DayOfYear + 10);
+			using (frmLogin login = new frmLogin())
+			{
+				login.Show();
+				// The menu's popup would wait for a real click; with no control to show it on, the
+				// handler stops there with the menu set up, and its item is clicked.
+				Assert.Throws<ArgumentException>(() => Ui.Call(login, "frmLogin_MouseDown", null, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0)));
+				MenuItem change = login.ContextMenu.MenuItems[0];
+				Assert.Equal("Change License...", change.Text);
+				Form shown = null;
+				Ui.Answer(() => change.PerformClick(), DialogResult.OK, f => { shown = f; f.Close(); });
+				Assert.True(Ui.Get<bool>(shown, "bYetNotActivated"));
+			}
+		}
+
+		[Fact]
+		public void TrayFormHidesWhenMinimisedAndKeepsRunningServices()
+		{
+			Licence(Full);
+			frmMain tray = frmMain.fmain;
+			tray.Show();
+			tray.WindowState = FormWindowState.Minimized;
+			for (int i = 0; i < 100 && tray.Visible; i++)
+				Ui.Wait();
+			Assert.False(tray.Visible);
+			Assert.True(Ui.Get<MenuItem>(tray, "mnuRestore").Enabled);
+			// Restoring asks for the normal state; under Mono the window manager keeps the hidden
+			// window iconified, so only the state is checked.
+			Ui.Call(tray, "mnuRestore_Click");
+			for (int i = 0; i < 100 && tray.WindowState != FormWindowState.Normal; i++)
+				Ui.Wait();
+			Assert.False(Ui.Get<MenuItem>(tray, "mnuRestore").Enabled);
+
+			ListBox running = Ui.Get<ListBox>(tray, "lstCurList");
+			running.Items.Add("service");
+			try
+			{
+				Assert.Equal(new[] { "Please stop the running services using Stop button" }, Ui.Answer(() => Ui.Call(tray, "mnuExit_Click")));
+			}
+			finally
+			{
+				running.Items.Clear();
+				tray.Hide();
+			}
+		}
+
+		[Fact]
+		public void PredictionAndClassificationListTheirOwnConfigurations()
+		{
+			Licence(Full);
+			string olup = Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUP", "listedp.xml");
+			string oluc = Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUC", "listedc.xml");
+			File.WriteAllText(olup, "");
+			File.WriteAllText(oluc, "");
+			try
+			{
+				frmMain tray = frmMain.fmain;
+				ListBox list = Ui.Get<ListBox>(tray, "lstRemList");
+				Ui.Get<RadioButton>(tray, "chkClassification").Checked = true;
+				Assert.True(list.Items.Contains("listedc"));
+				Assert.False(list.Items.Contains("listedp"));
+				Ui.Get<RadioButton>(tray, "Prediction").Checked = true;
+				Assert.True(list.Items.Contains("listedp"));
+				Assert.False(list.Items.Contains("listedc"));
+			}
+			finally
+			{
+				File.Delete(olup);
+				File.Delete(oluc);
+			}
+		}
+
+		[Fact]
+		public void ProductInfoShowsTheLicenceOfATrialInstallation()
+		{
+			Licence("Test", "21/08/2006", "InstallationType", 1, "SerialKeyInfo", "TRIAL_SERIAL_KEY_PLACEHOLDER");
+			Form shown = null;
+			Ui.Answer(() => frmMain.fmain.btnLicinfo_Click(null, EventArgs.Empty), DialogResult.OK, f => { shown = f; f.Close(); });
+			Assert.IsType<LicenseInformation>(shown);
+		}
+	}
+}
