@@ -36,7 +36,7 @@ namespace Tests
 			configs.ForEach(File.Delete);
 		}
 
-		static string Model(string name)
+		internal static string Model(string name)
 		{
 			return Path.GetFullPath(Path.Combine(Bin, "..", "stubs", "models", name));
 		}
@@ -65,13 +65,13 @@ namespace Tests
 			return form;
 		}
 
-		static T C<T>(frmMain form, string name)
+		internal static T C<T>(frmMain form, string name)
 		{
 			return Ui.Get<T>(form, name);
 		}
 
 		// Presses a button; its message boxes are answered and returned.
-		static List<string> Click(frmMain form, string handler, DialogResult answer = DialogResult.OK)
+		internal static List<string> Click(frmMain form, string handler, DialogResult answer = DialogResult.OK)
 		{
 			return Ui.Answer(() => Ui.Call(form, handler), answer);
 		}
@@ -82,7 +82,7 @@ namespace Tests
 			return Ui.Answer(() => Ui.Call(form, handler), DialogResult.OK, d => Ui.Pick(d, path));
 		}
 
-		static List<string> Add(frmMain form, string model)
+		internal static List<string> Add(frmMain form, string model)
 		{
 			return Pick(form, "btnADD_Click", model);
 		}
@@ -109,7 +109,7 @@ namespace Tests
 			Assert.Equal(2, C<TabControl>(form, "tabConfiguration").SelectedIndex);
 		}
 
-		static List<string> Save(frmMain form, string name, DialogResult answer = DialogResult.OK)
+		internal static List<string> Save(frmMain form, string name, DialogResult answer = DialogResult.OK)
 		{
 			C<TextBox>(form, "txtConfigFileName").Text = name;
 			return Click(form, "btnSaveSettings_Click", answer);

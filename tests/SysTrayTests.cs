@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using OLUPSysTray;
@@ -21,6 +22,8 @@ namespace Tests
 			Registry.LocalMachine.DeleteSubKeyTree(frmActivation.RegVersion, false);
 			Registry.LocalMachine.DeleteSubKeyTree(frmActivation.RegSubkey, false);
 			Installer.Installer.Main();
+			// The licence count the login form leaves (0: not used up).
+			Registry.LocalMachine.CreateSubKey(frmActivation.RegSubkey).SetValue("liccnt", 0);
 			RegistryKey key = Registry.LocalMachine.CreateSubKey(frmActivation.RegVersion);
 			for (int i = 0; i < values.Length; i += 2)
 				key.SetValue((string)values[i], values[i + 1]);
@@ -196,6 +199,53 @@ namespace Tests
 			{
 				File.Delete(olup);
 				File.Delete(oluc);
+			}
+		}
+
+		[Fact]
+		public void NewEditAndDeleteWorkOnTheConfigurationsOfTheChosenMode()
+		{
+			Licence(Full);
+			frmMain tray = frmMain.fmain;
+			ListBox list = Ui.Get<ListBox>(tray, "lstRemList");
+			string path = Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUC", "newclasses.xml");
+			File.Delete(path);
+			Ui.Get<RadioButton>(tray, "chkClassification").Checked = true;
+			try
+			{
+				bool prediction = true;
+				Assert.Empty(Ui.Answer(() => Ui.Call(tray, "btnAddNewConf_Click"), DialogResult.OK, f =>
+				{
+					PollingConfig.frmMain editor = (PollingConfig.frmMain)f;
+					prediction = editor.m_bOlux;
+					Assert.Empty(PollingConfigTests.Add(editor, PollingConfigTests.Model("classA.11M")));
+					Assert.Empty(PollingConfigTests.Click(editor, "btnNextModel_Click"));
+					PollingConfigTests.C<TextBox>(editor, "txtFileName").Text = "cls";
+					Assert.Empty(PollingConfigTests.Click(editor, "btnNextOutput_Click"));
+					Assert.Empty(PollingConfigTests.Save(editor, "newclasses"));
+				}));
+				Assert.False(prediction);
+				Assert.True(File.Exists(path));
+				Assert.True(list.Items.Contains("newclasses"));
+
+				list.SelectedItem = "newclasses";
+				string[] models = null;
+				Ui.Answer(() => Ui.Call(tray, "edCnfg_Click"), DialogResult.OK, f =>
+				{
+					models = ((PollingConfig.frmMain)f).lstModelFiles.Items.Cast<string>().ToArray();
+					f.Close();
+				});
+				Assert.Equal(new[] { PollingConfigTests.Model("classA.11M") }, models);
+
+				list.SelectedItem = "newclasses";
+				Assert.Equal(new[] { "Are you sure to delete \"newclasses\"" }, Ui.Answer(() => Ui.Call(tray, "btnDel_Click"), DialogResult.Yes));
+				Assert.False(File.Exists(path));
+				Assert.False(list.Items.Contains("newclasses"));
+			}
+			finally
+			{
+				File.Delete(path);
+				Ui.Get<RadioButton>(tray, "Prediction").Checked = true;
 			}
 		}
 
