@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using OLUPSysTray.Export;
 using PollingConfig;
 
 namespace OLUPSysTray
@@ -34,6 +37,11 @@ namespace OLUPSysTray
 		private string m_sServiceName;
 		private string m_sBatchNo;
 		private string m_sUserName;
+		private StatusBarPanel m_rStatusPanel;
+		private Thread m_rThread;
+		private volatile bool m_bStop;
+		// No file has been written yet: the next result starts the grid and the workbook afresh.
+		private bool m_bFirstFile = true;
 
 		#endregion
 
@@ -55,8 +63,10 @@ namespace OLUPSysTray
 			m_arrLstMSCPaths.AddRange((m_rSettings.SetMscpath + "").Split(','));
 		}
 
+		// Sets the MSC path of the first model; 49 means the model has no MSC pretreatment.
 		public long SetMscPath(string sMscPath)
 		{
+			m_iOlup32Dll.SelectModelFile(m_arrLstModelFiles[0].ToString());
 			return m_iOlup32Dll.SetMscPath(sMscPath);
 		}
 
@@ -71,26 +81,262 @@ namespace OLUPSysTray
 			m_sUserName = sUserName;
 		}
 
+		#region Status bar
+
 		public void addStatus()
 		{
+			m_rStatusPanel = new StatusBarPanel();
+			m_rStatusPanel.AutoSize = StatusBarPanelAutoSize.Contents;
+			m_rStatusPanel.Text = m_sServiceName + ": Running";
+			sbar.Panels.Add(m_rStatusPanel);
 		}
 
 		public void removeStatus()
 		{
+			sbar.Panels.Remove(m_rStatusPanel);
 		}
 
+		#endregion
+
+		#region Thread
+
+		// threadPool holds the services already running; this one is added after it starts.
 		public void Start(ArrayList threadPool)
 		{
+			m_bStop = false;
+			m_rThread = new Thread(new ThreadStart(Poll));
+			m_rThread.IsBackground = true;
+			m_rThread.Start();
 		}
 
+		// The thread ends after the file in hand.
 		public void Stop()
 		{
+			m_bStop = true;
 		}
 
 		public bool isAlive()
 		{
-			return false;
+			return m_rThread != null && m_rThread.IsAlive;
 		}
+
+		// Every polling interval, each file in the input folder is processed and moved away.
+		private void Poll()
+		{
+			while (!m_bStop)
+			{
+				string[] arrFiles = new string[0];
+				try
+				{
+					arrFiles = Directory.GetFiles(m_rSettings.Input.Directory);
+					Array.Sort(arrFiles);
+				}
+				catch (IOException)
+				{
+				}
+				foreach (string sFile in arrFiles)
+				{
+					if (m_bStop)
+						break;
+					m_rStatusPanel.Text = m_sServiceName + ": " + Path.GetFileName(sFile);
+					ProcessFile(sFile);
+					File.Move(sFile, m_rSettings.Input.MoveToDir + "\\" + Path.GetFileName(sFile));
+				}
+				m_rStatusPanel.Text = m_sServiceName + ": Running";
+				for (int i = 0; i < m_rSettings.Input.PollingInterval * 10 && !m_bStop; i++)
+					Thread.Sleep(100);
+			}
+		}
+
+		#endregion
+
+		#region Processing
+
+		// Runs every sample of the file through each model of the configuration.
+		private void ProcessFile(string sFile)
+		{
+			string[] arrLines = File.ReadAllLines(sFile);
+			string sName = Path.GetFileName(sFile);
+			for (int i = 0; i < m_arrLstModelFiles.Count; i++)
+			{
+				ResultInfo rResultInfo = Predict(i, arrLines);
+				while (arrRifo.Count <= i)
+					arrRifo.Add(null);
+				arrRifo[i] = rResultInfo;
+				Write(rResultInfo, i, sName);
+			}
+			m_bFirstFile = false;
+		}
+
+		// The matrices of each result level, in the order the editor lists them.
+		private static readonly Olux.MatrixID[] arrPredictionMatrices = { Olux.MatrixID.MID_YPREDICTED, Olux.MatrixID.MID_TAI, Olux.MatrixID.MID_HI, Olux.MatrixID.MID_YDEVIATION };
+		private static readonly int[] arrPredictionCounts = { 1, 3, 4 };
+		private static readonly Olux.MatrixID[] arrClassificationMatrices = { Olux.MatrixID.MID_MEMBERS, Olux.MatrixID.MID_S0, Olux.MatrixID.MID_SI, Olux.MatrixID.MID_SI_S0, Olux.MatrixID.MIDOFFSET_TAICLASS, Olux.MatrixID.MIDOFFSET_HICLASS };
+		private static readonly int[] arrClassificationCounts = { 0, 1, 3, 5, 6 };
+
+		// One line a sample, its values separated by tabs, commas or blanks. A line the model
+		// can't take is reported and left out.
+		private ResultInfo Predict(int nModel, string[] arrLines)
+		{
+			Olux iOlux = m_bOluxforpolling ? (Olux)m_iOlup32Dll : m_iOlux1;
+			string[] arrPCs = (m_rSettings.Output.NumOfPCs + "").Split(',');
+			uint nPCs = Convert.ToUInt32(arrPCs[Math.Min(nModel, arrPCs.Length - 1)]);
+			uint nLevel = m_rSettings.Output.ResultLevel;
+
+			if (!m_bOluxforpolling)
+				iOlux.SetNumModels(1);
+			iOlux.SelectModelFile(m_arrLstModelFiles[nModel].ToString());
+			if (m_bOluxforpolling && nModel < m_arrLstMSCPaths.Count && m_arrLstMSCPaths[nModel].ToString() != "")
+				m_iOlup32Dll.SetMscPath(m_arrLstMSCPaths[nModel].ToString());
+			iOlux.SetCompsUsed(nPCs);
+			Olux.TOptions rOptions = new Olux.TOptions();
+			rOptions.ResultLevel = (ushort)nLevel;
+			iOlux.SetOptions(rOptions);
+			Olux.TModelInfo rModelInfo;
+			iOlux.getCurrentModelInfo(out rModelInfo);
+
+			Olux.MatrixID[] arrMatrices = m_bOluxforpolling ? arrPredictionMatrices : arrClassificationMatrices;
+			int[] arrCounts = m_bOluxforpolling ? arrPredictionCounts : arrClassificationCounts;
+			int nMatrices = nLevel < arrCounts.Length ? arrCounts[nLevel] : 0;
+			ArrayList[] arrSampleResults = new ArrayList[nMatrices];
+			for (int m = 0; m < nMatrices; m++)
+				arrSampleResults[m] = new ArrayList();
+
+			StringBuilder sbErrors = new StringBuilder();
+			uint nSamples = 0;
+			for (int nLine = 0; nLine < arrLines.Length; nLine++)
+			{
+				string[] arrValues = arrLines[nLine].Split(new char[] { '\t', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				if (arrValues.Length == 0)
+					continue;
+				float[] arrfSample = new float[arrValues.Length];
+				bool bNumbers = true;
+				for (int v = 0; v < arrValues.Length && bNumbers; v++)
+					bNumbers = float.TryParse(arrValues[v], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out arrfSample[v]);
+				if (!bNumbers || arrValues.Length != rModelInfo.NumXVars)
+				{
+					sbErrors.Append("Line " + (nLine + 1) + ": " + (bNumbers ? arrValues.Length + " values, the model takes " + rModelInfo.NumXVars : "not a number") + ". ");
+					continue;
+				}
+				long lRetVal = m_bOluxforpolling ? iOlux.Predict(arrfSample, (uint)arrfSample.Length) : iOlux.Classify(arrfSample, (uint)arrfSample.Length);
+				if (lRetVal != Olux.DLL_OK)
+				{
+					sbErrors.Append("Line " + (nLine + 1) + ": error " + lRetVal + ". ");
+					continue;
+				}
+				for (int m = 0; m < nMatrices; m++)
+				{
+					Olux.ResultMatrix rMatrix;
+					iOlux.GetResultMatrix(arrMatrices[m], out rMatrix);
+					arrSampleResults[m].Add(rMatrix);
+				}
+				nSamples++;
+			}
+
+			ResultInfo rResultInfo = new ResultInfo();
+			for (int m = 0; m < nMatrices && nSamples > 0; m++)
+				rResultInfo.m_rOLResultMatrix[m] = new ResultInfo.OLResultMatrix(Join(arrSampleResults[m]));
+			rResultInfo.m_nSelectedSamples = nSamples;
+			iOlux.getXVarNames(out rResultInfo.m_sXVariables);
+			if (iOlux.getYVarNames(out rResultInfo.m_sYVariables) != Olux.DLL_OK || rResultInfo.m_sYVariables == null)
+				rResultInfo.m_sYVariables = new string[0];
+			rResultInfo.m_iLimitIndex = m_rSettings.Output.iLimitIndex;
+			rResultInfo.m_strErrorinPredictedsample = sbErrors.ToString();
+
+			ResultInfo.GeneralInfo rGeneral = rResultInfo.m_rGeneralInfo;
+			rGeneral.Version = m_rSettings.Version;
+			rGeneral.ResultType = m_bOluxforpolling ? "Prediction " : "Classification";
+			rGeneral.Date = DateTime.Now;
+			rGeneral.Configname = m_sConfigPath;
+			rGeneral.ServiceName = m_sServiceName;
+			rGeneral.login.Username = m_sUserName;
+			rGeneral.login.BatchNo = m_sBatchNo;
+			rGeneral.settings.sModelname = m_arrLstModelFiles[nModel].ToString();
+			rGeneral.settings.PCs = nPCs;
+			rGeneral.settings.ResultLevel = nLevel;
+			rGeneral.settings.nDecimalPlaces = m_rSettings.Output.Ndecimalplaces;
+			rGeneral.settings.bExponential = m_rSettings.Output.bExponential;
+			rGeneral.settings.sFileprefix = m_rSettings.Output.FilePrefix;
+			rGeneral.settings.sOutputFormate = m_rSettings.Output.Format;
+			rGeneral.settings.sPollingInverval = m_rSettings.Input.PollingInterval.ToString();
+			rGeneral.settings.sType = m_rSettings.Input.Type;
+			rGeneral.settings.sUnitx = m_rSettings.Input.XUnit;
+			rGeneral.settings.sFirstx = m_rSettings.Input.FirstX;
+			rGeneral.settings.sLastx = m_rSettings.Input.LastX;
+			rGeneral.settings.sPoints = m_rSettings.Input.Points;
+			return rResultInfo;
+		}
+
+		// Joins the matrices of single samples into one: plane by plane, the rows of each sample
+		// in turn.
+		private static Olux.ResultMatrix Join(ArrayList arrMatrices)
+		{
+			Olux.ResultMatrix rFirst = (Olux.ResultMatrix)arrMatrices[0];
+			Olux.ResultMatrix rJoined = new Olux.ResultMatrix();
+			rJoined.sMatrixName = rFirst.sMatrixName;
+			rJoined.nColumns = rFirst.nColumns;
+			rJoined.nPlanes = rFirst.nPlanes;
+			rJoined.nRows = 0;
+			foreach (Olux.ResultMatrix rMatrix in arrMatrices)
+				rJoined.nRows += rMatrix.nRows;
+			rJoined.arrfResult = new float[rJoined.nPlanes * rJoined.nRows * rJoined.nColumns];
+			int nIndex = 0;
+			for (uint p = 0; p < rJoined.nPlanes; p++)
+			{
+				foreach (Olux.ResultMatrix rMatrix in arrMatrices)
+				{
+					uint nPlaneSize = rMatrix.nRows * rMatrix.nColumns;
+					Array.Copy(rMatrix.arrfResult, p * nPlaneSize, rJoined.arrfResult, nIndex, nPlaneSize);
+					nIndex += (int)nPlaneSize;
+				}
+			}
+			return rJoined;
+		}
+
+		#endregion
+
+		#region Results
+
+		// Writes the result file in the configured format, and hands the result to the grid and
+		// the plot. The writers take the sample name from behind the fourth '_' of the file name.
+		private void Write(ResultInfo rResultInfo, int nModel, string sInputFile)
+		{
+			bool bFirst = m_bFirstFile && nModel == 0;
+			bool bSingle = m_arrLstModelFiles.Count == 1;
+			string sFileName = m_rSettings.Output.Directory + "\\" + m_rSettings.Output.FilePrefix + "_" + m_sBatchNo + "_" + (nModel + 1) + "_" +
+				rResultInfo.m_rGeneralInfo.Date.ToString("yyyyMMddHHmmss") + "_" + sInputFile;
+
+			switch (m_rSettings.Output.Format)
+			{
+				case "EXCEL":
+					EXCELFormat.getOlux(m_bOluxforpolling);
+					EXCELFormat.gettest(bFirst, !bFirst && bSingle, m_arrLstModelFiles.Count);
+					EXCELFormat.setNoModelfile(bSingle);
+					EXCELFormat.Export(rResultInfo, sFileName + ".xls", sInputFile);
+					break;
+				case "XML":
+					XMLResult.getOlux(m_bOluxforpolling);
+					XMLResult.Serialize(rResultInfo, sFileName + ".xml");
+					break;
+				case "HTML":
+					HTMLFormat.getOlux(m_bOluxforpolling);
+					HTMLFormat.HTMLExport(rResultInfo, sFileName + ".html");
+					break;
+				default:
+					ASCIIFormat.getOlux(m_bOluxforpolling);
+					ASCIIFormat.Serialize(rResultInfo, sFileName + ".txt");
+					break;
+			}
+
+			frmGrid.getOlux(m_bOluxforpolling);
+			frmGrid.gettest(bFirst, !bFirst && bSingle, m_arrLstModelFiles.Count);
+			frmGrid.setNoModelfile(bSingle);
+			frmGrid.Export(rResultInfo, sFileName + ".xls");
+			frmGrid.getResultInfo(rResultInfo, m_bOluxforpolling, sFileName);
+			frmPlot.getResultInfo(rResultInfo, m_bOluxforpolling, sFileName);
+		}
+
+		#endregion
 
 		public static void ShowAllPlotPoints()
 		{

@@ -83,7 +83,7 @@
  *
  * X, Y and sample result filters are kept and reported back but do not cut the results; the
  * components filter is SetCompsUsed. SetMSCPath only records the path (49 for a model without
- * msc): the MSC reference spectrum comes from the model file.
+ * msc, unless the path is empty): the MSC reference spectrum comes from the model file.
  */
 #define _GNU_SOURCE
 #include <locale.h>
@@ -857,7 +857,7 @@ static int set_msc_path(unsigned int h, const char *path)
 		return E_NULL_POINTER;
 	if (e->model[0] == NULL)
 		return E_NO_MODEL;
-	if (!e->model[0]->msc)
+	if (!e->model[0]->msc && path[0] != '\0')
 		return E_NO_MSCMODEL;
 	return copy_out(e->mscpath, PATH_LEN, path);
 }
@@ -1069,7 +1069,7 @@ static int set_msc_path(unsigned int h, const char *path)
 		}
 	if (!any)
 		return E_NO_MODEL;
-	return msc ? copy_out(e->mscpath, PATH_LEN, path) : E_NO_MSCMODEL;
+	return msc || path[0] == '\0' ? copy_out(e->mscpath, PATH_LEN, path) : E_NO_MSCMODEL;
 }
 
 static int set_comps_used(unsigned int h, unsigned int n, unsigned int comps)

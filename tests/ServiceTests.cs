@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using OLUPSysTray;
+using Settings = PollingConfig.Settings;
+using Xunit;
+
+namespace Tests
+{
+	// Services started from the tray form: they poll their input folder, run the engine and write
+	// the results.
+	public class ServiceTests : IDisposable
+	{
+		readonly string tmp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly frmMain tray = frmMain.fmain;
+		string config;
+
+		public ServiceTests()
+		{
+			SysTrayTests.Licence(SysTrayTests.Full);
+			foreach (string folder in new[] { "in", "out", "move" })
+				Directory.CreateDirectory(Path.Combine(tmp, folder));
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(tmp, true);
+			File.Delete(config);
+			File.Delete(Path.Combine(Path.GetDirectoryName(config), "RunningConfiguration", Path.GetFileName(config)));
+		}
+
+		// A model's "key values" line.
+		static string[] ModelLine(string model, string key)
+		{
+			return File.ReadAllLines(PollingConfigTests.Model(model)).First(l => l.StartsWith(key + " ")).Split(' ').Skip(1).ToArray();
+		}
+
+		// Saves a configuration of the given models as the editor would, and selects its mode.
+		void Configure(bool olup, string name, string format, uint level, params string[] models)
+		{
+			Settings settings = new Settings();
+			settings.Version = "1.0";
+			settings.ModelFile = string.Join(",", models.Select(PollingConfigTests.Model));
+			settings.SetMscpath = new string(',', models.Length - 1);
+			settings.bSingle = false;
+			settings.Input.Format = "ASCII";
+			settings.Input.Directory = Path.Combine(tmp, "in");
+			settings.Input.MoveToDir = Path.Combine(tmp, "move");
+			settings.Input.PollingInterval = 1;
+			settings.Output.Format = format;
+			settings.Output.Directory = Path.Combine(tmp, "out");
+			settings.Output.FilePrefix = "res";
+			settings.Output.NumOfPCs = olup ? string.Join(",", models.Select(m => "2")) : "2";
+			settings.Output.PcsPlot = settings.Output.NumOfPCs;
+			settings.Output.ResultLevel = level;
+			settings.Output.Ndecimalplaces = 4;
+			settings.Output.iLimitIndex = 3;
+			settings.Limit.LowerLimit = settings.Limit.UpperLimit = settings.SetMscpath;
+			config = Path.Combine(Application.StartupPath, olup ? "PollingConfigurationsforOLUP" : "PollingConfigurationsforOLUC", name + ".xml");
+			using (StreamWriter writer = new StreamWriter(config))
+				new XmlSerializer(typeof(Settings)).Serialize(writer, settings);
+			// Choosing the mode lists its configurations.
+			Ui.Get<RadioButton>(tray, olup ? "chkClassification" : "Prediction").Checked = true;
+			Ui.Get<RadioButton>(tray, olup ? "Prediction" : "chkClassification").Checked = true;
+		}
+
+		// Starts the selected configuration under the batch name; returns the messages shown.
+		string[] Start(string name, string batch)
+		{
+			Ui.Get<ListBox>(tray, "lstRemList").SelectedItem = name;
+			Ui.Get<TextBox>(tray, "BatchName").Text = batch;
+			return Ui.Answer(() => Ui.Call(tray, "btnStart_Click")).ToArray();
+		}
+
+		void Stop(string name)
+		{
+			Ui.Get<ListBox>(tray, "lstCurList").SelectedItem = name;
+			Ui.Answer(() => tray.btnStopService_Click(null, EventArgs.Empty));
+		}
+
+		// Waits until the service has moved the given number of input files away.
+		void WaitForMoved(int files)
+		{
+			for (int i = 0; i < 1500 && Directory.GetFiles(Path.Combine(tmp, "move")).Length < files; i++)
+				Ui.Wait();
+			Assert.Equal(files, Directory.GetFiles(Path.Combine(tmp, "move")).Length);
+		}
+
+		[Fact]
+		public void PredictionServiceWritesEachModelsResultsAndMovesTheInputAway()
+		{
+			Configure(true, "predsvc", "ASCII", 2, "protein.41M", "moisture.43D");
+			string mean = string.Join("\t", ModelLine("protein.41M", "xmean"));
+			File.WriteAllText(Path.Combine(tmp, "in", "first.txt"), mean + "\n" + mean.Replace("\t", ",") + "\n1 2 3\n");
+			File.WriteAllText(Path.Combine(tmp, "in", "second.txt"), mean + "\n");
+
+			Assert.Equal(new[] { "Enter alphabets or alphanumerics only as a batch name" }, Start("predsvc", "2024"));
+			Assert.Empty(Start("predsvc", "batchA"));
+			Assert.True(File.Exists(Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUP", "RunningConfiguration", "predsvc.xml")));
+			Assert.Contains("predsvc", Ui.Get<ListBox>(tray, "lstCurList").Items.Cast<string>());
+			Assert.StartsWith("predsvc", tray.statusBar.Panels[0].Text);
+			WaitForMoved(2);
+			Stop("predsvc");
+
+			Assert.True(File.Exists(config));
+			Assert.Equal(0, tray.statusBar.Panels.Count);
+			string[] results = Directory.GetFiles(Path.Combine(tmp, "out"), "res_batchA_*.txt").OrderBy(f => f).ToArray();
+			Assert.Equal(4, results.Length);
+			// A sample at the model's X means is predicted as the model's Y mean.
+			string protein = File.ReadAllText(results.First(f => f.Contains("_1_") && f.EndsWith("_first.txt.txt")));
+			Assert.Contains("Y-Predicted", protein);
+			Assert.Contains(float.Parse(ModelLine("protein.41M", "ymean")[0]).ToString("f4"), protein);
+			Assert.Contains("Line 3: 3 values, the model takes 8", File.ReadAllText(Path.Combine(tmp, "out", "ResultSummary.txt")));
+			Assert.Contains("Model File Name\t" + PollingConfigTests.Model("moisture.43D"), File.ReadAllText(results.First(f => f.Contains("_2_") && f.EndsWith("_second.txt.txt"))));
+		}
+	}
+}
