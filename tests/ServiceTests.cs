@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using OLUPSysTray;
 using Settings = PollingConfig.Settings;
@@ -114,6 +115,56 @@ namespace Tests
 			Assert.Contains(float.Parse(ModelLine("protein.41M", "ymean")[0]).ToString("f4"), protein);
 			Assert.Contains("Line 3: 3 values, the model takes 8", File.ReadAllText(Path.Combine(tmp, "out", "ResultSummary.txt")));
 			Assert.Contains("Model File Name\t" + PollingConfigTests.Model("moisture.43D"), File.ReadAllText(results.First(f => f.Contains("_2_") && f.EndsWith("_second.txt.txt"))));
+		}
+		// Runs one input file through a started service and stops it; returns the result files.
+		string[] RunOnce(string name, string sample)
+		{
+			foreach (string f in Directory.GetFiles(Path.Combine(tmp, "out")).Concat(Directory.GetFiles(Path.Combine(tmp, "move"))))
+				File.Delete(f);
+			File.WriteAllText(Path.Combine(tmp, "in", "sample.txt"), sample + "\n" + sample + "\n");
+			Assert.Empty(Start(name, "batchB"));
+			WaitForMoved(1);
+			Stop(name);
+			return Directory.GetFiles(Path.Combine(tmp, "out"), "res_*");
+		}
+
+		[Fact]
+		public void EachOutputFormatWritesItsResultFile()
+		{
+			string mean = string.Join(" ", ModelLine("protein.41M", "xmean"));
+			string ymean = float.Parse(ModelLine("protein.41M", "ymean")[0]).ToString("f4");
+
+			// An XML result holds the matrices of its own level, not those of an earlier result.
+			Configure(true, "formats", "XML", 2, "protein.41M");
+			RunOnce("formats", mean);
+			Configure(true, "formats", "XML", 1, "protein.41M");
+			XDocument xml = XDocument.Load(RunOnce("formats", mean).Single());
+			Assert.Equal(new[] { "Y-Predicted", "Scores", "Leverages" }, xml.Descendants("ResultMatrix").Where(m => m.Attribute("Name") != null).Select(m => (string)m.Attribute("Name")));
+			Assert.Contains(ymean, xml.Descendants("Data").First().Value);
+
+			Configure(true, "formats", "HTML", 0, "protein.41M");
+			string html = File.ReadAllText(RunOnce("formats", mean).Single());
+			Assert.Contains("Y-Predicted", html);
+			Assert.Contains(ymean, html);
+			Assert.True(File.Exists(Path.Combine(tmp, "out", "ResultSummary.txt")));
+
+			Configure(true, "formats", "EXCEL", 2, "protein.41M");
+			C1.C1Excel.C1XLBook book = new C1.C1Excel.C1XLBook();
+			book.Load(RunOnce("formats", mean).Single());
+			Assert.Equal("Result Matrices", book.Sheets[2].Name);
+		}
+		[Fact]
+		public void ClassificationServiceWritesEachClassModelsResults()
+		{
+			Configure(false, "classsvc", "ASCII", 4, "classA.11M", "classB.11M");
+			string[] results = RunOnce("classsvc", string.Join(",", ModelLine("classA.11M", "xmean")));
+			Assert.Equal(2, results.Length);
+			string classA = File.ReadAllText(results.Single(f => f.Contains("_1_")));
+			foreach (string matrix in new[] { "Members", "S0", "Si", "Si/S0", "OffsetTai", "OffsetHi" })
+				Assert.Contains(matrix + "\tRow =", classA);
+			Assert.Contains("Result Type\tClassification", classA);
+			// A sample at class A's mean belongs to class A: its distance Si is 0.
+			Assert.Contains("Members\tRow =2\tCol =1\tPC =6\r\nMatrix\r\n1.0000\t\r\n1.0000\t", classA);
 		}
 	}
 }

@@ -63,10 +63,9 @@ namespace OLUPSysTray
 			m_arrLstMSCPaths.AddRange((m_rSettings.SetMscpath + "").Split(','));
 		}
 
-		// Sets the MSC path of the first model; 49 means the model has no MSC pretreatment.
+		// Hands the MSC path to the predictor; each model's own path is set again when it runs.
 		public long SetMscPath(string sMscPath)
 		{
-			m_iOlup32Dll.SelectModelFile(m_arrLstModelFiles[0].ToString());
 			return m_iOlup32Dll.SetMscPath(sMscPath);
 		}
 

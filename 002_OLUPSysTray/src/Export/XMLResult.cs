@@ -179,7 +179,8 @@ namespace OLUPSysTray.Export
                 }
             }
             // Each slot gets a new ResultMatrix, so Data, which is built by appending, starts
-            // empty for this call.
+            // empty for this call; the slots of an earlier result's further matrices are emptied.
+            m_rXMLFormat.Matrix = new XMLResult.XMLFormat.ResultMatrix[10];
             for (int i = 0; i < noOfMatrix; i++)
             {
                 //print the each matrix individual in loop 
