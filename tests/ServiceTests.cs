@@ -129,6 +129,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StartRefusesAConfigurationWhoseModelIsMissing()
+		{
+			Configure(true, "nomodel", "ASCII", 0, "protein.41M", "missing.41M");
+			Assert.Equal(new[] { "Selected model file in the configuration file does not exist at specified location" }, Start("nomodel", "batchC"));
+			Assert.Empty(Ui.Get<ListBox>(tray, "lstCurList").Items);
+			Assert.True(File.Exists(config));
+		}
+
+		[Fact]
 		public void EachOutputFormatWritesItsResultFile()
 		{
 			string mean = string.Join(" ", ModelLine("protein.41M", "xmean"));
