@@ -93,6 +93,7 @@ namespace OLUPSysTray
 		public void removeStatus()
 		{
 			sbar.Panels.Remove(m_rStatusPanel);
+			sbar.Invalidate();
 		}
 
 		#endregion
