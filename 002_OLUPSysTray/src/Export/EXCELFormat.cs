@@ -392,12 +392,12 @@ namespace OLUPSysTray.Export
                                 }
                                 // Offset, Scores and Leverages rows get no sample label. Other
                                 // matrices label the row; with several samples selected the number
-                                // comes from the column index, otherwise from nsinglesample.
+                                // comes from the row index, otherwise from nsinglesample.
                                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName != "OffsetTai" && rResultInfo.m_rOLResultMatrix[i].sMatrixName != "OffsetHi" && rResultInfo.m_rOLResultMatrix[i].sMatrixName != "Scores" && rResultInfo.m_rOLResultMatrix[i].sMatrixName != "Leverages")
                                 {
                                     if (Convert.ToInt32(rResultInfo.m_nSelectedSamples) > 1)
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), 1].Value = "sample " + (nC + 1) + ":" + strInputFileName;
+                                        allSheets[2][Convert.ToInt32(RowNo), 1].Value = "sample " + (nR + 1) + ":" + strInputFileName;
 
                                     }
                                     else
