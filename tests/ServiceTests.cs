@@ -96,13 +96,14 @@ namespace Tests
 			string mean = string.Join("\t", ModelLine("protein.41M", "xmean"));
 			File.WriteAllText(Path.Combine(tmp, "in", "first.txt"), mean + "\n" + mean.Replace("\t", ",") + "\n1 2 3\n");
 			File.WriteAllText(Path.Combine(tmp, "in", "second.txt"), mean + "\n");
+			File.WriteAllText(Path.Combine(tmp, "in", "unusable.txt"), "no numbers here\n");
 
 			Assert.Equal(new[] { "Enter alphabets or alphanumerics only as a batch name" }, Start("predsvc", "2024"));
 			Assert.Empty(Start("predsvc", "batchA"));
 			Assert.True(File.Exists(Path.Combine(Application.StartupPath, "PollingConfigurationsforOLUP", "RunningConfiguration", "predsvc.xml")));
 			Assert.Contains("predsvc", Ui.Get<ListBox>(tray, "lstCurList").Items.Cast<string>());
 			Assert.StartsWith("predsvc", tray.statusBar.Panels[0].Text);
-			WaitForMoved(2);
+			WaitForMoved(3);
 			Stop("predsvc");
 
 			Assert.True(File.Exists(config));

@@ -140,7 +140,11 @@ namespace OLUPSysTray
 						break;
 					m_rStatusPanel.Text = m_sServiceName + ": " + Path.GetFileName(sFile);
 					ProcessFile(sFile);
-					File.Move(sFile, m_rSettings.Input.MoveToDir + "\\" + Path.GetFileName(sFile));
+					// A file of the same name moved earlier is replaced.
+					string sMoved = m_rSettings.Input.MoveToDir + "\\" + Path.GetFileName(sFile);
+					if (File.Exists(sMoved))
+						File.Delete(sMoved);
+					File.Move(sFile, sMoved);
 				}
 				m_rStatusPanel.Text = m_sServiceName + ": Running";
 				for (int i = 0; i < m_rSettings.Input.PollingInterval * 10 && !m_bStop; i++)
@@ -160,12 +164,15 @@ namespace OLUPSysTray
 			for (int i = 0; i < m_arrLstModelFiles.Count; i++)
 			{
 				ResultInfo rResultInfo = Predict(i, arrLines);
+				// A file without a single sample the model can take has no results.
+				if (rResultInfo.m_nSelectedSamples == 0)
+					continue;
 				while (arrRifo.Count <= i)
 					arrRifo.Add(null);
 				arrRifo[i] = rResultInfo;
 				Write(rResultInfo, i, sName);
+				m_bFirstFile = false;
 			}
-			m_bFirstFile = false;
 		}
 
 		// The matrices of each result level, in the order the editor lists them.
@@ -301,7 +308,7 @@ namespace OLUPSysTray
 		// the plot. The writers take the sample name from behind the fourth '_' of the file name.
 		private void Write(ResultInfo rResultInfo, int nModel, string sInputFile)
 		{
-			bool bFirst = m_bFirstFile && nModel == 0;
+			bool bFirst = m_bFirstFile;
 			bool bSingle = m_arrLstModelFiles.Count == 1;
 			string sFileName = m_rSettings.Output.Directory + "\\" + m_rSettings.Output.FilePrefix + "_" + m_sBatchNo + "_" + (nModel + 1) + "_" +
 				rResultInfo.m_rGeneralInfo.Date.ToString("yyyyMMddHHmmss") + "_" + sInputFile;
