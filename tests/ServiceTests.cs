@@ -12,11 +12,13 @@ namespace Tests
 {
 	// Services started from the tray form: they poll their input folder, run the engine and write
 	// the results.
-	public class ServiceTests : IDisposable
+	public partial class ServiceTests : IDisposable
 	{
 		readonly string tmp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		readonly frmMain tray = frmMain.fmain;
 		string config;
+		// The upper limits Configure sets (none when null).
+		string upperLimits;
 
 		public ServiceTests()
 		{
@@ -58,7 +60,8 @@ namespace Tests
 			settings.Output.ResultLevel = level;
 			settings.Output.Ndecimalplaces = 4;
 			settings.Output.iLimitIndex = 3;
-			settings.Limit.LowerLimit = settings.Limit.UpperLimit = settings.SetMscpath;
+			settings.Limit.LowerLimit = settings.SetMscpath;
+			settings.Limit.UpperLimit = upperLimits ?? settings.SetMscpath;
 			config = Path.Combine(Application.StartupPath, olup ? "PollingConfigurationsforOLUP" : "PollingConfigurationsforOLUC", name + ".xml");
 			using (StreamWriter writer = new StreamWriter(config))
 				new XmlSerializer(typeof(Settings)).Serialize(writer, settings);

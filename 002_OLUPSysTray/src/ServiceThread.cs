@@ -1,10 +1,13 @@
 using System;
 using System.Collections;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using C1.Win.C1Chart;
 using OLUPSysTray.Export;
 using PollingConfig;
 
@@ -22,8 +25,15 @@ namespace OLUPSysTray
 		public static ArrayList arrRifo = new ArrayList();
 		// The model files of the configuration, shared by all services.
 		public static ArrayList m_arrLstModelFiles = new ArrayList();
+		// The series of the charts built since the plot was last cleared; 0 clears the plot panel.
 		public static int seriesCount = 0;
 		public static bool plotLoaded = false;
+		// The chart of each model, by model file.
+		private static Hashtable m_htCharts = new Hashtable();
+		// The latest samples shown while "View all points" is off.
+		private const int m_nViewPoints = 25;
+		// Charts are no lower than this; more of them make the plot panel scroll.
+		private const int m_nMinChartHeight = 220;
 
 		public Settings m_rSettings;
 		public string m_sConfigPath;
@@ -161,8 +171,11 @@ namespace OLUPSysTray
 				ResultInfo rResultInfo = Predict(i, arrLines);
 				while (arrRifo.Count <= i)
 					arrRifo.Add(null);
-				arrRifo[i] = rResultInfo;
+				arrRifo[i] = Accumulate((ResultInfo)arrRifo[i], rResultInfo);
 				Write(rResultInfo, i, sName);
+				// The plot shows predictions only.
+				if (m_bOluxforpolling)
+					Plot(i, rResultInfo, sName);
 			}
 			m_bFirstFile = false;
 		}
@@ -292,6 +305,46 @@ namespace OLUPSysTray
 			return rJoined;
 		}
 
+		// The model's results over all files so far: the plot numbers the samples over the files.
+		private static ResultInfo Accumulate(ResultInfo rEarlier, ResultInfo rResultInfo)
+		{
+			if (rEarlier == null)
+				return rResultInfo;
+			ResultInfo rAll = new ResultInfo();
+			rAll.m_rGeneralInfo = rResultInfo.m_rGeneralInfo;
+			rAll.m_nSelectedSamples = rEarlier.m_nSelectedSamples + rResultInfo.m_nSelectedSamples;
+			rAll.m_sXVariables = rResultInfo.m_sXVariables;
+			rAll.m_sYVariables = rResultInfo.m_sYVariables;
+			rAll.m_iLimitIndex = rResultInfo.m_iLimitIndex;
+			rAll.m_strErrorinPredictedsample = rEarlier.m_strErrorinPredictedsample + rResultInfo.m_strErrorinPredictedsample;
+			for (int m = 0; m < rAll.m_rOLResultMatrix.Length; m++)
+			{
+				ResultInfo.OLResultMatrix rOld = rEarlier.m_rOLResultMatrix[m];
+				ResultInfo.OLResultMatrix rNew = rResultInfo.m_rOLResultMatrix[m];
+				if (rOld == null || rNew == null)
+					rAll.m_rOLResultMatrix[m] = rNew == null ? rOld : rNew;
+				else
+					rAll.m_rOLResultMatrix[m] = new ResultInfo.OLResultMatrix(Join(new ArrayList(new object[] { ToMatrix(rOld), ToMatrix(rNew) })));
+			}
+			return rAll;
+		}
+
+		private static Olux.ResultMatrix ToMatrix(ResultInfo.OLResultMatrix rMatrix)
+		{
+			Olux.ResultMatrix rResult = new Olux.ResultMatrix();
+			rResult.sMatrixName = rMatrix.sMatrixName;
+			rResult.nRows = rMatrix.m_nRow;
+			rResult.nColumns = rMatrix.m_nCol;
+			rResult.nPlanes = rMatrix.m_nPln;
+			rResult.arrfResult = new float[rMatrix.m_nPln * rMatrix.m_nRow * rMatrix.m_nCol];
+			int nIndex = 0;
+			for (uint p = 0; p < rMatrix.m_nPln; p++)
+				for (uint r = 0; r < rMatrix.m_nRow; r++)
+					for (uint c = 0; c < rMatrix.m_nCol; c++)
+						rResult.arrfResult[nIndex++] = rMatrix.getData(r, c, p);
+			return rResult;
+		}
+
 		#endregion
 
 		#region Results
@@ -337,12 +390,186 @@ namespace OLUPSysTray
 
 		#endregion
 
-		public static void ShowAllPlotPoints()
+		#region Plot
+
+		// Adds the file's samples to the model's chart: the response of each Y variable at the PC to
+		// plot, against the sample number counted over the files.
+		private void Plot(int nModel, ResultInfo rResultInfo, string sInputFile)
 		{
+			if (nModel == 0)
+			{
+				frmPlot.sampleNames.Add(sInputFile);
+				frmPlot.nSamples.Add(rResultInfo.m_nSelectedSamples);
+			}
+			C1Chart rChart = GetChart(nModel, rResultInfo);
+			ResultInfo.OLResultMatrix rPredicted = rResultInfo.m_rOLResultMatrix[0];
+			if (rPredicted == null)
+				return;
+			ChartDataSeriesCollection rSeriesList = rChart.ChartGroups[0].ChartData.SeriesList;
+			int nLimits = (frmPlot.lowerLmt ? 1 : 0) + (frmPlot.upperLmt ? 1 : 0);
+			uint nPlane = Convert.ToUInt32(frmPlot.pcsPlot[nModel]) - 1;
+			double dLower = Limit(m_rSettings.Limit.LowerLimit, nModel, double.MinValue);
+			double dUpper = Limit(m_rSettings.Limit.UpperLimit, nModel, double.MaxValue);
+			ChartDataSeries rCrossed = rSeriesList[nLimits];
+			for (uint c = 0; c < rPredicted.m_nCol; c++)
+			{
+				ChartDataSeries rSeries = rSeriesList[nLimits + 1 + (int)c];
+				for (uint r = 0; r < rPredicted.m_nRow; r++)
+				{
+					int nSample = rSeries.X.Length + 1;
+					float fValue = rPredicted.getData(r, c, nPlane);
+					rSeries.X[nSample - 1] = nSample;
+					rSeries.Y[nSample - 1] = fValue;
+					if (fValue < dLower || fValue > dUpper)
+					{
+						rCrossed.Y[rCrossed.X.Length] = fValue;
+						rCrossed.X[rCrossed.X.Length] = nSample;
+					}
+				}
+			}
+			// The limit lines run from the first sample to the last.
+			int nLast = rSeriesList[nLimits + 1].X.Length;
+			for (int l = 0; l < nLimits; l++)
+			{
+				ChartDataSeries rLimit = rSeriesList[l];
+				double dLimit = rLimit.Tag.ToString() == "lowerlimit" ? dLower : dUpper;
+				if (dLimit == double.MinValue || dLimit == double.MaxValue)
+					continue;
+				rLimit.X[0] = 1;
+				rLimit.X[1] = nLast;
+				rLimit.Y[0] = dLimit;
+				rLimit.Y[1] = dLimit;
+			}
+			ShowAllPlotPoints();
 		}
 
+		// The model's value in a comma list of limits; an empty value is no limit.
+		private static double Limit(string sList, int nModel, double dNone)
+		{
+			string[] arrValues = (sList + "").Split(',');
+			if (nModel >= arrValues.Length || arrValues[nModel].Trim() == "")
+				return dNone;
+			return double.Parse(arrValues[nModel], CultureInfo.InvariantCulture);
+		}
+
+		// The model's chart, made on its first result: the limit lines (when any model has that
+		// limit), the crossed points, then the response of each Y variable. frmPlot counts on this
+		// order.
+		private C1Chart GetChart(int nModel, ResultInfo rResultInfo)
+		{
+			string sModel = m_arrLstModelFiles[nModel].ToString();
+			if (seriesCount == 0)
+			{
+				// A plot of an earlier run is cleared.
+				m_htCharts.Clear();
+				frmPlot.objfp.activeChart = null;
+				OnPlotPanel(new MethodInvoker(frmPlot.objfp.plotPanel.Controls.Clear));
+				frmPlot.pcsPlot.Clear();
+				string[] arrPcs = (m_rSettings.Output.PcsPlot + "").Split(',');
+				string[] arrNumPcs = (m_rSettings.Output.NumOfPCs + "").Split(',');
+				for (int i = 0; i < m_arrLstModelFiles.Count; i++)
+				{
+					string sPcs = i < arrPcs.Length ? arrPcs[i].Trim() : "";
+					frmPlot.pcsPlot.Add(Convert.ToInt32(sPcs != "" ? sPcs : arrNumPcs[Math.Min(i, arrNumPcs.Length - 1)]));
+					frmPlot.lowerLmt |= !double.IsNaN(Limit(m_rSettings.Limit.LowerLimit, i, double.NaN));
+					frmPlot.upperLmt |= !double.IsNaN(Limit(m_rSettings.Limit.UpperLimit, i, double.NaN));
+				}
+			}
+			C1Chart rChart = (C1Chart)m_htCharts[sModel];
+			if (rChart != null)
+				return rChart;
+
+			rChart = new C1Chart();
+			rChart.Name = sModel;
+			rChart.Header.Text = Path.GetFileName(sModel) + " (PC " + frmPlot.pcsPlot[nModel] + ")";
+			rChart.ChartArea.AxisX.Text = "Sample No";
+			rChart.ChartArea.AxisY.Text = "Y-Predicted";
+			ChartDataSeriesCollection rSeriesList = rChart.ChartGroups[0].ChartData.SeriesList;
+			if (frmPlot.lowerLmt)
+				AddSeries(rSeriesList, "lowerlimit", Color.Red, LinePatternEnum.Dash, SymbolShapeEnum.None);
+			if (frmPlot.upperLmt)
+				AddSeries(rSeriesList, "upperlimit", Color.Red, LinePatternEnum.Dash, SymbolShapeEnum.None);
+			AddSeries(rSeriesList, "crossedpoints", Color.Red, LinePatternEnum.None, SymbolShapeEnum.Dot).SymbolStyle.Size = 10;
+			Color[] arrColors = { Color.Blue, Color.Green, Color.DarkOrange, Color.Purple };
+			for (int c = 0; c < rResultInfo.m_sYVariables.Length; c++)
+				AddSeries(rSeriesList, rResultInfo.m_sYVariables[c], arrColors[c % arrColors.Length], LinePatternEnum.Solid, SymbolShapeEnum.Dot);
+			seriesCount += (frmPlot.lowerLmt ? 1 : 0) + (frmPlot.upperLmt ? 1 : 0) + 1 + rResultInfo.m_sYVariables.Length;
+
+			frmPlot rPlot = frmPlot.objfp;
+			rChart.Click += new EventHandler(rPlot.arrChart_Click);
+			rChart.MouseEnter += new EventHandler(rPlot.arrChart_MouseEnter);
+			rChart.MouseLeave += new EventHandler(rPlot.arrChart_MouseLeave);
+			rChart.ShowTooltip += new ShowTooltipEventHandler(rPlot.arrChart_ShowTooltip);
+			rChart.KeyPress += new KeyPressEventHandler(rPlot.arrChart_KeyPress);
+			rChart.MouseDown += new MouseEventHandler(rPlot.arrChart_MouseDown);
+			m_htCharts[sModel] = rChart;
+			// The first chart is the one the context menu acts on until the mouse enters another.
+			if (rPlot.activeChart == null)
+				rPlot.activeChart = rChart;
+			OnPlotPanel(delegate
+			{
+				rPlot.plotPanel.Controls.Add(rChart);
+				ChartResize();
+			});
+			plotLoaded = true;
+			return rChart;
+		}
+
+		private static ChartDataSeries AddSeries(ChartDataSeriesCollection rSeriesList, string sTag, Color rColor, LinePatternEnum ePattern, SymbolShapeEnum eShape)
+		{
+			ChartDataSeries rSeries = rSeriesList.AddNewSeries();
+			rSeries.Tag = sTag;
+			rSeries.LineStyle.Color = rColor;
+			rSeries.LineStyle.Pattern = ePattern;
+			rSeries.SymbolStyle.Color = rColor;
+			rSeries.SymbolStyle.Shape = eShape;
+			return rSeries;
+		}
+
+		// Changes the plot panel's children on the thread that owns its window, without waiting;
+		// before it has one, here.
+		private static void OnPlotPanel(MethodInvoker rChange)
+		{
+			Panel pnlPlot = frmPlot.objfp.plotPanel;
+			if (pnlPlot.IsHandleCreated)
+				pnlPlot.BeginInvoke(rChange);
+			else
+				rChange();
+		}
+
+		// Each chart's X axis shows every sample with "View all points" set, else the latest
+		// m_nViewPoints.
+		public static void ShowAllPlotPoints()
+		{
+			foreach (C1Chart rChart in new ArrayList(m_htCharts.Values))
+			{
+				int nLimits = (frmPlot.lowerLmt ? 1 : 0) + (frmPlot.upperLmt ? 1 : 0);
+				int nCount = rChart.ChartGroups[0].ChartData.SeriesList[nLimits + 1].X.Length;
+				rChart.ChartArea.AxisX.Min = frmPlot.viewChecked ? 1 : Math.Max(1, nCount - m_nViewPoints + 1);
+				rChart.ChartArea.AxisX.Max = Math.Max(nCount, 2);
+				rChart.ChartArea.AxisY.AutoMin = true;
+				rChart.ChartArea.AxisY.AutoMax = true;
+			}
+		}
+
+		// The charts one below the other across the plot panel, in the order of the models.
 		public static void ChartResize()
 		{
+			// The plot form lays itself out while it is made, before objfp is set.
+			if (frmPlot.objfp == null)
+				return;
+			Panel pnlPlot = frmPlot.objfp.plotPanel;
+			int nCharts = pnlPlot.Controls.Count;
+			if (nCharts == 0)
+				return;
+			int nHeight = Math.Max(m_nMinChartHeight, pnlPlot.ClientSize.Height / nCharts);
+			int nWidth = pnlPlot.ClientSize.Width;
+			if (nHeight * nCharts > pnlPlot.ClientSize.Height && !pnlPlot.VerticalScroll.Visible)
+				nWidth -= SystemInformation.VerticalScrollBarWidth;
+			for (int i = 0; i < nCharts; i++)
+				pnlPlot.Controls[i].SetBounds(0, pnlPlot.AutoScrollPosition.Y + i * nHeight, nWidth, nHeight);
 		}
+
+		#endregion
 	}
 }

@@ -151,7 +151,8 @@ namespace OLUPSysTray
 					components.Dispose();
 				}
 			}
-			base.Dispose(disposing);
+			// The one instance is shown again after it closes (or is closed unshown by a new start).
+			// Mono marks a control disposed even by Dispose(false), so the base is not called.
 		}
 
 		#region Windows Form Designer generated code

@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.C1Chart;
+using OLUPSysTray;
+using OLUPSysTray.Export;
+using Xunit;
+
+namespace Tests
+{
+	// The plot and the grid as a started service fills them.
+	public partial class ServiceTests
+	{
+		// Samples from..from+count-1 of a model: its X means moved up (odd) or down (even) by k thousandths.
+		static string Samples(string model, int from, int count)
+		{
+			float[] mean = ModelLine(model, "xmean").Select(float.Parse).ToArray();
+			return string.Concat(Enumerable.Range(from, count).Select(k => string.Join(" ", mean.Select((x, i) => (x + (k % 2 == 0 ? -1 : 1) * k * 0.001f * (i + 1)).ToString("r"))) + "\n"));
+		}
+
+		// Runs a prediction service of protein (upper limit at its Y mean) and moisture over two
+		// files of 20 and 10 samples, stops it and opens the plot with the Plot button.
+		frmPlot ShowPlot()
+		{
+			upperLimits = ModelLine("protein.41M", "ymean")[0] + ",";
+			Configure(true, "plotsvc", "ASCII", 2, "protein.41M", "moisture.43D");
+			File.WriteAllText(Path.Combine(tmp, "in", "a_first.txt"), Samples("protein.41M", 0, 20));
+			File.WriteAllText(Path.Combine(tmp, "in", "b_second.txt"), Samples("protein.41M", 20, 10));
+			Assert.Empty(Start("plotsvc", "batchP"));
+			WaitForMoved(2);
+			Stop("plotsvc");
+			// The stop shows the Plot button (the tray form itself is hidden here).
+			Assert.True(Ui.Get<bool>(tray.btnPlot, "is_visible"));
+			Ui.Call(tray, "btnPlot_Click_1");
+			for (int i = 0; i < 10; i++)
+				Ui.Wait();
+			return frmPlot.objfp;
+		}
+
+		static double[] Values(ChartDataArray values)
+		{
+			return Enumerable.Range(0, values.Length).Select(i => Convert.ToDouble(values[i])).ToArray();
+		}
+
+		// Puts the mouse on the chart's point (x, y), found from the chart's pixel-to-data mapping.
+		static void MouseTo(C1Chart chart, double x, double y)
+		{
+			double x0 = 0, y0 = 0, x1 = 0, y1 = 0;
+			chart.ChartGroups[0].CoordToDataCoord(0, 0, ref x0, ref y0);
+			chart.ChartGroups[0].CoordToDataCoord(100, 100, ref x1, ref y1);
+			Cursor.Position = chart.PointToScreen(new Point((int)Math.Round((x - x0) * 100 / (x1 - x0)), (int)Math.Round((y - y0) * 100 / (y1 - y0))));
+			for (int i = 0; i < 5; i++)
+				Ui.Wait();
+		}
+
+		[Fact]
+		public void PlotShowsEachModelsResponsesOverTheFilesAndDetailsOfAPoint()
+		{
+			frmPlot plot = ShowPlot();
+			try
+			{
+				C1Chart[] charts = plot.plotPanel.Controls.Cast<C1Chart>().ToArray();
+				Assert.Equal(new[] { "protein.41M", "moisture.43D" }.Select(PollingConfigTests.Model), charts.Select(c => c.Name));
+				Assert.True(charts[1].Top >= charts[0].Bottom);
+				// The limit lines (any model's), the crossed points, then the response: Y-Predicted at the
+				// PC to plot, of the 30 samples of both files.
+				ChartDataSeriesCollection series = charts[0].ChartGroups[0].ChartData.SeriesList;
+				ResultInfo protein = (ResultInfo)ServiceThread.arrRifo[0];
+				float[] y = Enumerable.Range(0, 30).Select(k => protein.m_rOLResultMatrix[0].getData((uint)k, 0, 1)).ToArray();
+				double limit = double.Parse(ModelLine("protein.41M", "ymean")[0]);
+				Assert.Equal(new object[] { "upperlimit", "crossedpoints", "Protein" }, new[] { series[0].Tag, series[1].Tag, series[2].Tag });
+				Assert.Equal(Enumerable.Range(1, 30).Select(n => (double)n), Values(series[2].X));
+				Assert.Equal(y.Select(v => (double)v), Values(series[2].Y));
+				Assert.Equal(new[] { limit, limit }, Values(series[0].Y));
+				Assert.Equal(Enumerable.Range(1, 30).Where(n => y[n - 1] > limit).Select(n => (double)n), Values(series[1].X));
+				// The latest 25 samples are shown.
+				Assert.Equal(6, charts[0].ChartArea.AxisX.Min);
+
+				// Hovering sample 27 (of the second file) shows its number and value.
+				plot.arrChart_MouseEnter(charts[0], EventArgs.Empty);
+				string tip = null;
+				charts[0].ShowTooltip += (s, e) => tip = e.TooltipText;
+				MouseTo(charts[0], 27, y[26]);
+				Assert.Equal("Sample No = 27\nY-Predicted = " + y[26], tip);
+				// A click on it shows its name and Y-Deviation too.
+				plot.arrChart_Click(charts[0], EventArgs.Empty);
+				Assert.Equal(string.Format("Sample No = 27\nSample Name = b_second.txt\nY-Predicted = {0:#.############}\nY-Deviation = {1}", double.Parse(y[26].ToString()), protein.m_rOLResultMatrix[3].getData(26, 0, 1)),
+					Ui.Get<Label>(plot, "TooltipLabel").Text);
+				Assert.True(Ui.Get<Panel>(plot, "ToolTipPanel").Visible);
+
+				// Esc shows the axes' own range again; View all points shows samples 1 to 30.
+				plot.arrChart_KeyPress(charts[0], new KeyPressEventArgs((char)27));
+				Assert.True(charts[0].ChartArea.AxisX.AutoMin);
+				Ui.Call(plot, "ViewPoints", new ToolStripMenuItem(), EventArgs.Empty);
+				Assert.Equal(new[] { 1.0, 30 }, new[] { charts[0].ChartArea.AxisX.Min, charts[0].ChartArea.AxisX.Max });
+			}
+			finally
+			{
+				plot.Close();
+			}
+		}
+	}
+}
