@@ -101,5 +101,65 @@ namespace Tests
 				plot.Close();
 			}
 		}
+	
+
+		// Chooses the file type (0-based) in an open file dialog and saves under that name.
+		static void SaveAs(Form dialog, int type, string file)
+		{
+			Ui.Get<ComboBox>(Ui.Get<object>(dialog, "owner"), "fileTypeComboBox").SelectedIndex = type;
+			Ui.Pick(dialog, file);
+		}
+
+		[Fact]
+		public void PlotMenuSavesTheChartsAndShowsTheFirstSampleShownInTheGrid()
+		{
+			frmPlot plot = ShowPlot();
+			try
+			{
+				C1Chart[] charts = plot.plotPanel.Controls.Cast<C1Chart>().ToArray();
+				plot.arrChart_MouseEnter(charts[1], EventArgs.Empty);
+				// Save Plot writes the chart under the mouse in each format offered (Mono writes WMF as PNG).
+				string[] types = { "wmf", "bmp", "gif", "jpeg", "png" };
+				string[] magic = { "89-50-4E-47", "42-4D", "47-49-46-38", "FF-D8", "89-50-4E-47" };
+				for (int i = 0; i < types.Length; i++)
+				{
+					string file = Path.Combine(tmp, "plot." + types[i]);
+					Ui.Answer(() => Ui.Call(plot, "SavePlot"), onForm: d => SaveAs(d, i, file));
+					Assert.StartsWith(magic[i], BitConverter.ToString(File.ReadAllBytes(file)));
+					using (Image image = Image.FromFile(file))
+						Assert.Equal(charts[1].Size, image.Size);
+				}
+				// Save All Plots writes the panel with both charts in it: their blue responses show.
+				string all = Path.Combine(tmp, "all.png");
+				Ui.Answer(() => Ui.Call(plot, "SaveAllPlot"), onForm: d => SaveAs(d, 4, all));
+				using (Bitmap image = new Bitmap(all))
+				{
+					Assert.Equal(plot.plotPanel.Size, image.Size);
+					foreach (C1Chart chart in charts)
+						Assert.Contains(Enumerable.Range(chart.Left, chart.Width).SelectMany(x => Enumerable.Range(chart.Top, chart.Height).Select(y => image.GetPixel(x, y))), c => c.ToArgb() == Color.Blue.ToArgb());
+				}
+
+				// Grid View selects the row of the first sample the chart shows (6 of 30) in the
+				// model's block of the grid.
+				string[] selected = new string[2];
+				for (int m = 0; m < 2; m++)
+				{
+					plot.arrChart_MouseEnter(charts[m], EventArgs.Empty);
+					Ui.Answer(() => Ui.Call(plot, "GridView"), onForm: f =>
+					{
+						for (int i = 0; i < 5; i++)
+							Ui.Wait();
+						selected[m] = frmGrid.objfg.flxGrid.Selection.Clip;
+						f.Close();
+					});
+				}
+				Assert.Matches(@"^sample 6:.*_1_\d+_a_first\.txt\.xls$", selected[0]);
+				Assert.Equal("sample 6:a_first.txt ", selected[1]);
+			}
+			finally
+			{
+				plot.Close();
+			}
+		}
 	}
 }

@@ -696,6 +696,9 @@ namespace OLUPSysTray
 			// chart.
 			Bitmap bmp = new Bitmap(plotPanel.Width,plotPanel.Height);
 			plotPanel.DrawToBitmap(bmp,new Rectangle(0,0,plotPanel.Width,plotPanel.Height));
+			// Mono leaves the child controls out of DrawToBitmap: each chart is drawn at its place.
+			foreach(Control c in plotPanel.Controls)
+				c.DrawToBitmap(bmp,c.Bounds);
 			if(sfileDialog.FileName!="")
 			{
 				switch(sfileDialog.FilterIndex)

@@ -319,6 +319,8 @@ namespace C1.Win.C1FlexGrid
 			if (show)
 				dgv.CurrentCell = dgv.Rows[row].Cells[col];
 			dgv.Rows[row].Cells[col].Selected = true;
+			if (!dgv.Visible)
+				dgv.selected = dgv.Rows[row].Cells[col];
 		}
 
 		// The scrolled offset in pixels, as negative numbers, from the first scrolling row:
@@ -572,6 +574,22 @@ namespace C1.Win.C1FlexGrid
 	class Grid : DataGridView
 	{
 		static MethodInfo onScroll = typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.NonPublic | BindingFlags.Instance);
+		// The cell Select chose while the grid was hidden: Mono's grid moves to the first cell when shown.
+		internal DataGridViewCell selected;
+
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			DataGridViewCell cell = selected;
+			selected = null;
+			if (Visible && cell != null && cell.DataGridView == this)
+				BeginInvoke(new MethodInvoker(delegate
+				{
+					ClearSelection();
+					CurrentCell = cell;
+					cell.Selected = true;
+				}));
+		}
 
 		// Makes row the first one shown; offset is its top in pixels.
 		internal void ScrollToRow(int row, int offset)
