@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using C1.Win.C1Chart;
 using OLUPSysTray;
 using OLUPSysTray.Export;
@@ -159,6 +160,47 @@ namespace Tests
 			finally
 			{
 				plot.Close();
+			}
+		}
+	
+
+		[Fact]
+		public void GridShowsEachModelsBlockAndCopiesAndSavesIt()
+		{
+			frmPlot plot = ShowPlot();
+			plot.Close();
+			frmGrid grid = frmGrid.objfg;
+			var flx = grid.flxGrid;
+			// A block per model: its general information, then the 4 matrices of level 2 with a
+			// row per sample of both files (the second model's block below the first one's 30 rows).
+			foreach (int top in new[] { 0, 53 })
+			{
+				Assert.Equal(new object[] { "Date", "Operator", "Batch", "ServiceName", "Service Information", null, null }, Enumerable.Range(2, 7).Select(r => flx[top + r, 1]));
+				Assert.Equal(PollingConfigTests.Model(top == 0 ? "protein.41M" : "moisture.43D"), flx[top + 7, 3]);
+				Assert.Equal(new[] { "Y-Predicted", "Scores", "Leverages", "Y-Deviation" }, Enumerable.Range(4, 12).Select(c => flx[top + 20, c]).OfType<string>());
+				Assert.Equal(30, Enumerable.Range(top + 22, 32).Count(r => (flx[r, 1] + "").StartsWith("sample ")));
+			}
+
+			// Copy puts the selected cells on the clipboard as shown.
+			flx.Select(22, 4, true);
+			Ui.Call(grid, "CopyGrid");
+			Assert.Equal(((ResultInfo)ServiceThread.arrRifo[0]).m_rOLResultMatrix[0].getData(0, 0, 0).ToString("f4"), Clipboard.GetText());
+
+			// Save Grid As: the cells as a workbook, the grid as shown as text, a file per stored result.
+			string[] types = { "xls", "txt", "xml", "html" };
+			for (int i = 0; i < types.Length; i++)
+				Ui.Answer(() => Ui.Call(grid, "SaveGrid"), onForm: d => SaveAs(d, i, Path.Combine(tmp, "grid." + types[i])));
+			C1.C1Excel.C1XLBook book = new C1.C1Excel.C1XLBook();
+			book.Load(Path.Combine(tmp, "grid.xls"));
+			Assert.Equal("Model Name, Location", book.Sheets[0][6, 1].Value);
+			Assert.Equal(PollingConfigTests.Model("moisture.43D"), book.Sheets[0][53 + 6, 2].Value);
+			string[] text = File.ReadAllLines(Path.Combine(tmp, "grid.txt"));
+			Assert.Equal(flx.Selection.Clip, text[21].Split('\t')[3]);
+			for (int m = 0; m < 2; m++)
+			{
+				XDocument xml = XDocument.Load(Path.Combine(tmp, "grid" + (m + 1) + ".xml"));
+				Assert.Equal(new[] { "Y-Predicted", "Scores", "Leverages", "Y-Deviation" }, xml.Descendants("ResultMatrix").Where(r => r.Attribute("Name") != null).Select(r => (string)r.Attribute("Name")));
+				Assert.Contains(((ResultInfo)ServiceThread.arrRifo[m]).m_rGeneralInfo.settings.sModelname, File.ReadAllText(Path.Combine(tmp, "grid" + (m + 1) + ".html")));
 			}
 		}
 	}

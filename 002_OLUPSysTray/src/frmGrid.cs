@@ -779,8 +779,6 @@ namespace OLUPSysTray
                     System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture("en-US");
                 }
                 string strCutVal = GetNumberFormat(rResultInfo);
-                // WriteGeneralInfo runs after this and overwrites the cells both methods write.
-                WriteSettingsInfo(rResultInfo);
                 uint nNumMatrix = GetMatrixCount(rResultInfo);
                 // The output file row is hidden; without a model file it stays empty.
                 WriteGeneralInfo(rResultInfo, 0, !sNoModelFile, true);
