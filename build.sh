@@ -13,7 +13,8 @@ gcc -shared -fPIC -O2 -o bin/libinstall.so stubs/native/install.c
 gcc -shared -fPIC -O2 -o bin/libuser32.so stubs/native/user32.c
 dotnet build tests/Tests.csproj -nologo -v q
 cd bin
-# The tests keep their registry in a folder of their own, and use the browser stand-in.
-export MONO_REGISTRY_PATH=$(mktemp -d) BROWSER_LOG=$(mktemp) PATH="$PWD/../stubs/browser:$PATH"
+# The tests keep their registry and home (where Mono keeps the file dialogs' last folders) in
+# folders of their own, and use the browser stand-in.
+export MONO_REGISTRY_PATH=$(mktemp -d) HOME=$(mktemp -d) BROWSER_LOG=$(mktemp) PATH="$PWD/../stubs/browser:$PATH"
 # A window manager (openbox) minimises and restores windows as on a desktop.
 MONO_IOMAP=all xvfb-run -a sh -c 'openbox > /dev/null 2>&1 & sleep 1; exec mono xunit.console.exe Tests.dll -noshadow -parallel none "$@"' sh "$@"

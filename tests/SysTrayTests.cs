@@ -156,11 +156,11 @@ namespace Tests
 				Ui.Wait();
 			Assert.False(tray.Visible);
 			Assert.True(Ui.Get<MenuItem>(tray, "mnuRestore").Enabled);
-			// Restoring asks for the normal state; under Mono the window manager keeps the hidden
-			// window iconified, so only the state is checked.
 			Ui.Call(tray, "mnuRestore_Click");
-			for (int i = 0; i < 100 && tray.WindowState != FormWindowState.Normal; i++)
+			for (int i = 0; i < 100 && !tray.Visible; i++)
 				Ui.Wait();
+			Assert.True(tray.Visible);
+			Assert.Equal(FormWindowState.Normal, tray.WindowState);
 			Assert.False(Ui.Get<MenuItem>(tray, "mnuRestore").Enabled);
 
 			ListBox running = Ui.Get<ListBox>(tray, "lstCurList");

@@ -645,6 +645,10 @@ namespace OLUPSysTray
 			}
 			else
 			{
+				// Under Mono, showing the hidden window minimises it again, so it is hidden above;
+				// once it is back to normal it is shown.
+				if(this.mnuRestore.Enabled)
+					this.Show();
 				this.mnuRestore.Enabled=false;
 			}
 
