@@ -60,10 +60,6 @@ namespace C1.Win.C1FlexGrid
 		int initCols = 10, fixedCols = 1, defaultWidth = 85;
 		string columnInfo = "", styleInfo = "";
 		Dictionary<string, Font> styleFonts = new Dictionary<string, Font>();
-		AllowDraggingEnum allowDragging;
-		AllowSortingEnum allowSorting;
-		AllowMergingEnum allowMerging;
-		VisualStyle visualStyle = VisualStyle.System;
 		bool autoClipboard;
 
 		public C1FlexGrid()
@@ -134,32 +130,16 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		// Kept only: columns can't be dragged in this grid anyway.
-		public AllowDraggingEnum AllowDragging
-		{
-			get { return allowDragging; }
-			set { allowDragging = value; }
-		}
+		public AllowDraggingEnum AllowDragging { get; set; }
 
 		// Kept only: columns are never sorted in this grid.
-		public AllowSortingEnum AllowSorting
-		{
-			get { return allowSorting; }
-			set { allowSorting = value; }
-		}
+		public AllowSortingEnum AllowSorting { get; set; }
 
 		// Kept only: long text is not spilled into empty neighbours.
-		public AllowMergingEnum AllowMerging
-		{
-			get { return allowMerging; }
-			set { allowMerging = value; }
-		}
+		public AllowMergingEnum AllowMerging { get; set; }
 
 		// Kept only: the grid always looks like a DataGridView.
-		public VisualStyle VisualStyle
-		{
-			get { return visualStyle; }
-			set { visualStyle = value; }
-		}
+		public VisualStyle VisualStyle { get; set; }
 
 		// "count,fixed,_,_,_,width,..." — only the column count, fixed columns and width are used.
 		public string ColumnInfo
