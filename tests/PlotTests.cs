@@ -141,7 +141,7 @@ namespace Tests
 				}
 
 				// Grid View selects the row of the first sample the chart shows (6 of 30) in the
-				// model's block of the grid.
+				// model's block of the grid; the grid's Plot View goes back to a plot that works.
 				string[] selected = new string[2];
 				for (int m = 0; m < 2; m++)
 				{
@@ -151,11 +151,12 @@ namespace Tests
 						for (int i = 0; i < 5; i++)
 							Ui.Wait();
 						selected[m] = frmGrid.objfg.flxGrid.Selection.Clip;
-						f.Close();
+						Ui.Call(f, "PlotView");
 					});
 				}
 				Assert.Matches(@"^sample 6:.*_1_\d+_a_first\.txt\.xls$", selected[0]);
 				Assert.Equal("sample 6:a_first.txt ", selected[1]);
+				Assert.True(plot.Visible && plot.Enabled && tray.Enabled);
 			}
 			finally
 			{

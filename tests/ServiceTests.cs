@@ -139,6 +139,8 @@ namespace Tests
 			Assert.Equal(new[] { "Selected model file in the configuration file does not exist at specified location" }, Start("nomodel", "batchC"));
 			Assert.Empty(Ui.Get<ListBox>(tray, "lstCurList").Items);
 			Assert.True(File.Exists(config));
+			// Start stays enabled for another configuration.
+			Assert.True(Ui.Get<Button>(tray, "btnStart").Enabled);
 		}
 
 		[Fact]

@@ -31,12 +31,14 @@ namespace Tests
 		}
 
 
-		// Closes the tray form without its closing ending the test run, as an exit under way would.
-		static void CloseTray(Form tray)
+		// Logs in with the login form's OK. The tray form opens beside the hidden login, not as its
+		// dialog, so the click returns with it shown (a dialog would be hidden here to end it).
+		static frmMain LogIn(frmLogin login)
 		{
-			Ui.Set(typeof(frmMain), "m_bExiting", true);
-			tray.Close();
-			Ui.Set(typeof(frmMain), "m_bExiting", false);
+			Ui.Get<TextBox>(login, "txtUserName").Text = "operator1";
+			Assert.Empty(Ui.Answer(() => login.btnOK_Click(null, EventArgs.Empty), DialogResult.OK, f => f.Hide()));
+			Assert.True(frmMain.fmain.Visible);
+			return frmMain.fmain;
 		}
 
 		static void RunMain(Action<Form> onForm, List<string> messages)
@@ -119,12 +121,53 @@ namespace Tests
 					messages.AddRange(Ui.Answer(() => login.btnOK_Click(null, EventArgs.Empty)));
 				}
 				Assert.Equal(new[] { "Enter user name", "Enter alphabets or alphanumerics only as a user name.", "Enter alphabets or alphanumerics only as a user name." }, messages);
-
-				user.Text = "operator1";
-				Form shown = null;
-				Assert.Empty(Ui.Answer(() => login.btnOK_Click(null, EventArgs.Empty), DialogResult.OK, f => { shown = f; CloseTray(f); }));
-				Assert.Same(frmMain.fmain, shown);
+				LogIn(login).Hide();
 			}
+		}
+
+		// Exit closes every form of its application domain, so the program runs in one of its own.
+		[Fact]
+		public void ExitFromTheTrayFormEndsTheProgram()
+		{
+			Licence(Full);
+			AppDomain domain = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				domain.DoCallBack(RunToExit);
+				Assert.Equal(true, domain.GetData("ended"));
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
+		}
+
+		// Starts the program, logs in and clicks Exit. Main should return; if it doesn't within two
+		// seconds, its loop is ended from here.
+		static void RunToExit()
+		{
+			bool exited = false;
+			int ticks = 0;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				if (exited && ++ticks == 40)
+					Application.Exit();
+			};
+			timer.Start();
+			Ui.Answer(() => Ui.Call(typeof(frmActivation), "Main"), DialogResult.OK, f =>
+			{
+				if (f is frmLogin)
+					LogIn((frmLogin)f);
+				else if (f == frmMain.fmain && !exited)
+				{
+					exited = true;
+					Ui.Call(f, "btnExit_Click");
+				}
+			});
+			timer.Stop();
+			AppDomain.CurrentDomain.SetData("ended", exited && ticks < 40);
 		}
 
 		[Fact]
@@ -149,9 +192,13 @@ namespace Tests
 		public void TrayFormHidesWhenMinimisedAndKeepsRunningServices()
 		{
 			Licence(Full);
-			frmMain tray = frmMain.fmain;
-			tray.Show();
-			tray.WindowState = FormWindowState.Minimized;
+			frmMain tray;
+			using (frmLogin login = new frmLogin())
+			{
+				login.Show();
+				tray = LogIn(login);
+			}
+			Ui.Minimise(tray);
 			for (int i = 0; i < 100 && tray.Visible; i++)
 				Ui.Wait();
 			Assert.False(tray.Visible);
@@ -253,9 +300,21 @@ namespace Tests
 		public void ProductInfoShowsTheLicenceOfATrialInstallation()
 		{
 			Licence("Test", "21/08/2006", "InstallationType", 1, "SerialKeyInfo", "TRIAL_SERIAL_KEY_PLACEHOLDER");
+			frmMain tray = frmMain.fmain;
+			tray.Show();
 			Form shown = null;
-			Ui.Answer(() => frmMain.fmain.btnLicinfo_Click(null, EventArgs.Empty), DialogResult.OK, f => { shown = f; f.Close(); });
+			Ui.Answer(() => tray.btnLicinfo_Click(null, EventArgs.Empty), DialogResult.OK, f =>
+			{
+				shown = f;
+				// OK acts on the active form, so it is clicked once the dialog is active.
+				for (int i = 0; i < 100 && Form.ActiveForm != f; i++)
+					Ui.Wait();
+				Ui.Get<Button>(f, "btnLicOk").PerformClick();
+			});
 			Assert.IsType<LicenseInformation>(shown);
+			// The tray form works again after the dialog.
+			Assert.True(tray.Enabled);
+			tray.Hide();
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -106,6 +107,25 @@ namespace Tests
 				timer.Stop();
 			}
 			return messages;
+		}
+
+		[DllImport("libX11")]
+		static extern IntPtr XOpenDisplay(IntPtr name);
+		[DllImport("libX11")]
+		static extern int XIconifyWindow(IntPtr display, IntPtr window, int screen);
+		[DllImport("libX11")]
+		static extern int XCloseDisplay(IntPtr display);
+
+		// Asks the window manager to minimise the form's window, as its title bar's button does,
+		// once the window is on the screen.
+		public static void Minimise(Form form)
+		{
+			for (int i = 0; i < 25; i++)
+				Wait();
+			object hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd").GetMethod("ObjectFromHandle").Invoke(null, new object[] { form.Handle });
+			IntPtr display = XOpenDisplay(IntPtr.Zero);
+			XIconifyWindow(display, Get<IntPtr>(hwnd, "whole_window"), 0);
+			XCloseDisplay(display);
 		}
 
 		// Lets the window system and the other processes work for a moment.

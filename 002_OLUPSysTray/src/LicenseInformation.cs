@@ -204,9 +204,9 @@ namespace OLUPSysTray
 
 		private void btnLicOk_Click(object sender, System.EventArgs e)
 		{
-			// Hides whichever form is active at the time of the click, which is normally this
-			// dialog. The form is hidden, not closed or disposed.
-			System.Windows.Forms.Form.ActiveForm.Visible = false;
+			// Closes whichever form is active at the time of the click, which is normally this
+			// dialog. Mono enables the forms a dialog disabled only when it closes, not when it hides.
+			System.Windows.Forms.Form.ActiveForm.Close();
 		}
 		private void btnLicCancel_Click(object sender, System.EventArgs e)
 		{

@@ -1439,9 +1439,9 @@ namespace OLUPSysTray
         private void PlotView(object sender, System.EventArgs e)
         {
             plotviewClick = true;
-            // Hides this form instead of closing it, so the grid keeps its contents for when it is
-            // shown again.
-            objfg.Visible = false;
+            // Closes the dialog; it is not disposed, so the grid keeps its contents for when it is
+            // shown again. Mono enables the forms a dialog disabled only when it closes, not when it hides.
+            objfg.Close();
             frmPlot.objfp.Visible = true;
             frmPlot.objfp.Activate();
         }

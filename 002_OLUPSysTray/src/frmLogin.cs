@@ -477,7 +477,7 @@ namespace OLUPSysTray
                         {
                             // in any other case this form is ready to be displayed		
                             frmMain.fmain.SetUserName(strUserName, strNewPasswd);
-                            frmMain.fmain.ShowDialog();
+                            frmMain.fmain.Show();
 
                         }
                         catch

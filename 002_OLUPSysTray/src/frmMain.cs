@@ -155,6 +155,9 @@ namespace OLUPSysTray
 				{
 					components.Dispose();
 				}
+				// Mono's NotifyIcon does not join the container it is given, so the tray icon is
+				// disposed here; left shown, it fails in its finalizer after the program ends.
+				niSystemTray.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -785,7 +788,6 @@ namespace OLUPSysTray
 				}
 
 
-				btnStart.Enabled=false;
 				btnPlot.Visible=false;
 				
 				string servicename=lstRemList.SelectedItem.ToString();
@@ -934,6 +936,8 @@ namespace OLUPSysTray
 								{
 									Prediction.Enabled=false;
 								}
+								// Start is disabled only once a service starts: a refused start leaves it enabled.
+								btnStart.Enabled=false;
 								// Start receives threadPool before this thread is added to it.
 								rServiceThread.Start(threadPool);
 								threadPool.Add(rServiceThread);
@@ -977,6 +981,7 @@ namespace OLUPSysTray
 								rServiceThread.m_iOlux1=new Olux();
 								rServiceThread.m_iOlux1=m_iOluX;
 								rServiceThread.m_bOluxforpolling=m_bOlup;
+								btnStart.Enabled=false;
 								rServiceThread.Start(threadPool);
 								threadPool.Add(rServiceThread);
 							}
