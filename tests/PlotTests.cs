@@ -85,6 +85,8 @@ namespace Tests
 				charts[0].ShowTooltip += (s, e) => tip = e.TooltipText;
 				MouseTo(charts[0], 27, y[26]);
 				Assert.Equal("Sample No = 27\nY-Predicted = " + y[26], tip);
+				// Its window belongs to the thread that shows the plot, which draws it beside the mouse.
+				Assert.False(Ui.Get<Control>(Ui.Get<ToolTip>(charts[0], "tip"), "tooltip_window").InvokeRequired);
 				// A click on it shows its name and Y-Deviation too.
 				plot.arrChart_Click(charts[0], EventArgs.Empty);
 				Assert.Equal(string.Format("Sample No = 27\nSample Name = b_second.txt\nY-Predicted = {0:#.############}\nY-Deviation = {1}", double.Parse(y[26].ToString()), protein.m_rOLResultMatrix[3].getData(26, 0, 1)),
@@ -141,9 +143,10 @@ namespace Tests
 				}
 
 				// Grid View selects the row of the first sample the chart shows (6 of 30) in the
-				// model's block of the grid; the grid's Plot View goes back to a plot that works.
+				// model's block of the grid (the second model's first: the grid scrolls to it as it is
+				// first shown); the grid's Plot View goes back to a plot that works.
 				string[] selected = new string[2];
-				for (int m = 0; m < 2; m++)
+				foreach (int m in new[] { 1, 0 })
 				{
 					plot.arrChart_MouseEnter(charts[m], EventArgs.Empty);
 					Ui.Answer(() => Ui.Call(plot, "GridView"), onForm: f =>
@@ -151,6 +154,10 @@ namespace Tests
 						for (int i = 0; i < 5; i++)
 							Ui.Wait();
 						selected[m] = frmGrid.objfg.flxGrid.Selection.Clip;
+						// The grid's scroll bar runs down its right side.
+						DataGridView cells = Ui.Get<DataGridView>(frmGrid.objfg.flxGrid, "dgv");
+						ScrollBar bar = Ui.Get<ScrollBar>(cells, "verticalScrollBar");
+						Assert.True(bar.Left > cells.Width / 2);
 						Ui.Call(f, "PlotView");
 					});
 				}

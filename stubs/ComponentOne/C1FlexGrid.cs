@@ -296,7 +296,9 @@ namespace C1.Win.C1FlexGrid
 			if (row < 0 || col < 0 || row >= dgv.RowCount || col >= dgv.ColumnCount || !dgv.Rows[row].Visible)
 				return;
 			dgv.ClearSelection();
-			if (show)
+			// A hidden grid makes the cell current when it is shown: set now, Mono lays the scroll
+			// bars out at the hidden grid's size.
+			if (show && dgv.Visible)
 				dgv.CurrentCell = dgv.Rows[row].Cells[col];
 			dgv.Rows[row].Cells[col].Selected = true;
 			if (!dgv.Visible)
