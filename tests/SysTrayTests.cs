@@ -46,6 +46,22 @@ namespace Tests
 			messages.AddRange(Ui.Answer(() => Ui.Call(typeof(frmActivation), "Main"), DialogResult.OK, onForm));
 		}
 
+		// Runs the program's code in an application domain of its own, where Application.Exit closes
+		// only that domain's forms; returns what it left as "result".
+		static object Apart(CrossAppDomainDelegate run)
+		{
+			AppDomain domain = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				domain.DoCallBack(run);
+				return domain.GetData("result");
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
+		}
+
 		[Fact]
 		public void StartRefusesWithoutInstallationAndShowsActivationWithTheMachineCode()
 		{
@@ -98,12 +114,37 @@ namespace Tests
 			foreach (object[] licence in expired)
 			{
 				Licence(licence);
+				if (licence[3].Equals(2))
+				{
+					// The trial key is refused over it, and the licence stays as it was.
+					Assert.Contains("Trial key cannot be re-entered over trial/absolute key. Please verify the key you have entered.", (string[])Apart(TypeTrialKey));
+					RegistryKey key = Registry.LocalMachine.OpenSubKey(frmActivation.RegVersion);
+					Assert.Equal(2, key.GetValue("InstallationType"));
+					Assert.Null(key.GetValue("ProductExpDt"));
+				}
 				List<string> messages = new List<string>();
 				List<Form> forms = new List<Form>();
 				RunMain(f => { forms.Add(f); f.Close(); }, messages);
 				Assert.Contains("This license has expired now", messages[0]);
 				Assert.IsType<frmActivation>(Assert.Single(forms));
 			}
+		}
+
+		// Starts the program and types the trial key into the activation form it opens.
+		static void TypeTrialKey()
+		{
+			List<string> messages = new List<string>();
+			RunMain(f =>
+			{
+				if (f is frmActivation)
+				{
+					Ui.Get<TextBox>(f, "txtLicenseKey").Text = "TRIAL-KEY-PLACEHOLDER";
+					messages.AddRange(Ui.Answer(() => Ui.Call(f, "btnActivate_Click")));
+				}
+				else
+					f.Close();
+			}, messages);
+			AppDomain.CurrentDomain.SetData("result", messages.ToArray());
 		}
 
 		[Fact]
@@ -125,21 +166,11 @@ namespace Tests
 			}
 		}
 
-		// Exit closes every form of its application domain, so the program runs in one of its own.
 		[Fact]
 		public void ExitFromTheTrayFormEndsTheProgram()
 		{
 			Licence(Full);
-			AppDomain domain = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
-			try
-			{
-				domain.DoCallBack(RunToExit);
-				Assert.Equal(true, domain.GetData("ended"));
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-			}
+			Assert.Equal(true, Apart(RunToExit));
 		}
 
 		// Starts the program, logs in and clicks Exit. Main should return; if it doesn't within two
@@ -167,7 +198,7 @@ namespace Tests
 				}
 			});
 			timer.Stop();
-			AppDomain.CurrentDomain.SetData("ended", exited && ticks < 40);
+			AppDomain.CurrentDomain.SetData("result", exited && ticks < 40);
 		}
 
 		[Fact]
@@ -299,7 +330,7 @@ namespace Tests
 		[Fact]
 		public void ProductInfoShowsTheLicenceOfATrialInstallation()
 		{
-			Licence("Test", "21/08/2006", "InstallationType", 1, "SerialKeyInfo", "TRIAL_SERIAL_KEY_PLACEHOLDER");
+			Licence("Test", "21/08/2006", "InstallationType", 1, "SerialKeyInfo", "TRIAL-KEY-PLACEHOLDER");
 			frmMain tray = frmMain.fmain;
 			tray.Show();
 			Form shown = null;

@@ -193,7 +193,7 @@ namespace OLUPSysTray
 	private void btnActivate_Click(object sender, System.EventArgs e)
 	{
 			
-		string firsttimekey = "TRIAL_SERIAL_KEY_PLACEHOLDER";
+		string firsttimekey = "TRIAL-KEY-PLACEHOLDER";
 		string licensekey = txtLicenseKey.Text ;
 		if(licensekey == "")
 		{
@@ -375,6 +375,7 @@ namespace OLUPSysTray
 				{
 					MessageBox.Show("Trial key cannot be re-entered over trial/absolute key. Please verify the key you have entered.","Unscrambler-Online");
 					Application.Exit();
+					return;
 				}
 				if(dtExpire != null)
 				{

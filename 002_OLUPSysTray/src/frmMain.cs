@@ -1464,7 +1464,7 @@ namespace OLUPSysTray
 				getExpiryDate(provKey.ToCharArray(), bufDate);
 				
 				// A key equal to the trial constant shows the licence dialog with no expiry date.
-				if(provKey=="TRIAL_SERIAL_KEY_PLACEHOLDER")
+				if(provKey=="TRIAL-KEY-PLACEHOLDER")
 				{
 					//trial version
 					LicenseInformation licinfo=new LicenseInformation();
