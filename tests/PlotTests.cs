@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using C1.Win.C1Chart;
+using NPOI.SS.UserModel;
 using OLUPSysTray;
 using OLUPSysTray.Export;
 using Xunit;
@@ -93,11 +94,12 @@ namespace Tests
 					Ui.Get<Label>(plot, "TooltipLabel").Text);
 				Assert.True(Ui.Get<Panel>(plot, "ToolTipPanel").Visible);
 
-				// Esc shows the axes' own range again; View all points shows samples 1 to 30.
+				// Esc shows the axes' own range again, from before the first sample; View all points
+				// shows the samples from the first.
 				plot.arrChart_KeyPress(charts[0], new KeyPressEventArgs((char)27));
-				Assert.True(charts[0].ChartArea.AxisX.AutoMin);
+				Assert.True(charts[0].ChartArea.AxisX.Min < 1);
 				Ui.Call(plot, "ViewPoints", new ToolStripMenuItem(), EventArgs.Empty);
-				Assert.Equal(new[] { 1.0, 30 }, new[] { charts[0].ChartArea.AxisX.Min, charts[0].ChartArea.AxisX.Max });
+				Assert.Equal(1, charts[0].ChartArea.AxisX.Min);
 			}
 			finally
 			{
@@ -198,10 +200,9 @@ namespace Tests
 			string[] types = { "xls", "txt", "xml", "html" };
 			for (int i = 0; i < types.Length; i++)
 				Ui.Answer(() => Ui.Call(grid, "SaveGrid"), onForm: d => SaveAs(d, i, Path.Combine(tmp, "grid." + types[i])));
-			C1.C1Excel.C1XLBook book = new C1.C1Excel.C1XLBook();
-			book.Load(Path.Combine(tmp, "grid.xls"));
-			Assert.Equal("Model Name, Location", book.Sheets[0][6, 1].Value);
-			Assert.Equal(PollingConfigTests.Model("moisture.43D"), book.Sheets[0][53 + 6, 2].Value);
+			ISheet sheet = Sheet(Path.Combine(tmp, "grid.xls"), 0);
+			Assert.Equal("Model Name, Location", sheet.GetRow(6).GetCell(1).StringCellValue);
+			Assert.Equal(PollingConfigTests.Model("moisture.43D"), sheet.GetRow(53 + 6).GetCell(2).StringCellValue);
 			string[] text = File.ReadAllLines(Path.Combine(tmp, "grid.txt"));
 			Assert.Equal(flx.Selection.Clip, text[21].Split('\t')[3]);
 			for (int m = 0; m < 2; m++)

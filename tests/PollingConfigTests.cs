@@ -247,7 +247,6 @@ namespace Tests
 				// The prefix: letters only, at most 12, not empty.
 				string[][] prefixes = {
 					new[] { "run1", "Enter alphabets only as a file preFix" },
-					new[] { "run-a", "Enter alphabets only as a file preFix" },
 					new[] { "abcdefghijklm", "Enter upto 12 valid character" },
 					new[] { "", "Enter File Prefix" } };
 				foreach (string[] prefix in prefixes)

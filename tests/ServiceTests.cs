@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 using OLUPSysTray;
 using Settings = PollingConfig.Settings;
 using Xunit;
@@ -38,6 +40,13 @@ namespace Tests
 		static string[] ModelLine(string model, string key)
 		{
 			return File.ReadAllLines(PollingConfigTests.Model(model)).First(l => l.StartsWith(key + " ")).Split(' ').Skip(1).ToArray();
+		}
+
+		// A sheet of a saved workbook, read through NPOI.
+		static ISheet Sheet(string file, int index)
+		{
+			using (FileStream stream = File.OpenRead(file))
+				return new HSSFWorkbook(stream).GetSheetAt(index);
 		}
 
 		// Saves a configuration of the given models as the editor would, and selects its mode.
@@ -120,14 +129,16 @@ namespace Tests
 			Assert.Contains("Line 3: 3 values, the model takes 8", File.ReadAllText(Path.Combine(tmp, "out", "ResultSummary.txt")));
 			Assert.Contains("Model File Name\t" + PollingConfigTests.Model("moisture.43D"), File.ReadAllText(results.First(f => f.Contains("_2_") && f.EndsWith("_second.txt.txt"))));
 		}
-		// Runs one input file through a started service and stops it; returns the result files.
-		string[] RunOnce(string name, string sample)
+		// Runs input files (the sample twice in each) through a started service and stops it;
+		// returns the result files.
+		string[] RunOnce(string name, string sample, int files = 1)
 		{
 			foreach (string f in Directory.GetFiles(Path.Combine(tmp, "out")).Concat(Directory.GetFiles(Path.Combine(tmp, "move"))))
 				File.Delete(f);
-			File.WriteAllText(Path.Combine(tmp, "in", "sample.txt"), sample + "\n" + sample + "\n");
+			for (int i = 1; i <= files; i++)
+				File.WriteAllText(Path.Combine(tmp, "in", "sample" + i + ".txt"), sample + "\n" + sample + "\n");
 			Assert.Empty(Start(name, "batchB"));
-			WaitForMoved(1);
+			WaitForMoved(files);
 			Stop(name);
 			return Directory.GetFiles(Path.Combine(tmp, "out"), "res_*");
 		}
@@ -163,10 +174,14 @@ namespace Tests
 			Assert.Contains(ymean, html);
 			Assert.True(File.Exists(Path.Combine(tmp, "out", "ResultSummary.txt")));
 
-			Configure(true, "formats", "EXCEL", 2, "protein.41M");
-			C1.C1Excel.C1XLBook book = new C1.C1Excel.C1XLBook();
-			book.Load(RunOnce("formats", mean).Single());
-			Assert.Equal("Result Matrices", book.Sheets[2].Name);
+			// A workbook of two models: the second file's samples go into each model's block of the
+			// Result Matrices sheet, each labelled with its number.
+			Configure(true, "formats", "EXCEL", 2, "protein.41M", "moisture.43D");
+			ISheet sheet = Sheet(RunOnce("formats", mean, 2).Single(), 2);
+			Assert.Equal("Result Matrices", sheet.SheetName);
+			string[] cells = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(r => r != null).SelectMany(r => r.Cells).Select(c => c.ToString()).ToArray();
+			Assert.Contains(ModelLine("protein.41M", "ymean")[0], cells);
+			Assert.Contains("sample 2:sample2.txt", cells);
 		}
 		[Fact]
 		public void ClassificationServiceWritesEachClassModelsResults()

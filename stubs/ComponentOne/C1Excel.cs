@@ -161,7 +161,6 @@ namespace C1.C1Excel
 
 		public string Name
 		{
-			get { return book.wb.GetSheetName(index); }
 			set { book.wb.SetSheetName(index, value); }
 		}
 
@@ -224,27 +223,8 @@ namespace C1.C1Excel
 			return c;
 		}
 
-		// Numbers read back as double, text as string; an empty cell as null.
 		public object Value
 		{
-			get
-			{
-				ICell c = GetCell(false);
-				if (c == null)
-					return null;
-				CellType t = c.CellType == CellType.Formula ? c.CachedFormulaResultType : c.CellType;
-				switch (t)
-				{
-					case CellType.Numeric:
-						return c.NumericCellValue;
-					case CellType.String:
-						return c.StringCellValue;
-					case CellType.Boolean:
-						return c.BooleanCellValue;
-					default:
-						return null;
-				}
-			}
 			set
 			{
 				ICell c = GetCell(true);
@@ -403,12 +383,6 @@ namespace C1.C1Excel
 		// characters.
 		public int Width
 		{
-			get
-			{
-				if (index < 0 || index > C1XLBook.MaxCol)
-					return 0;
-				return (int)Math.Round(sheet.Sheet.GetColumnWidth(index) / 256.0 * 7 * 15);
-			}
 			set
 			{
 				if (index < 0 || index > C1XLBook.MaxCol)

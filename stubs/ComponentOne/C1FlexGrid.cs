@@ -58,7 +58,6 @@ namespace C1.Win.C1FlexGrid
 		RowCollection rows;
 		// From ColumnInfo: initial column count, fixed columns, default column width.
 		int initCols = 10, fixedCols = 1, defaultWidth = 85;
-		string columnInfo = "", styleInfo = "";
 		Dictionary<string, Font> styleFonts = new Dictionary<string, Font>();
 		bool autoClipboard;
 
@@ -118,14 +117,12 @@ namespace C1.Win.C1FlexGrid
 
 		public bool AllowEditing
 		{
-			get { return !dgv.ReadOnly; }
 			set { dgv.ReadOnly = !value; }
 		}
 
 		// Ctrl+C (or Ctrl+Insert) copies the selection's text to the clipboard.
 		public bool AutoClipboard
 		{
-			get { return autoClipboard; }
 			set { autoClipboard = value; }
 		}
 
@@ -144,11 +141,9 @@ namespace C1.Win.C1FlexGrid
 		// "count,fixed,_,_,_,width,..." — only the column count, fixed columns and width are used.
 		public string ColumnInfo
 		{
-			get { return columnInfo; }
 			set
 			{
-				columnInfo = value ?? "";
-				string[] f = columnInfo.Split(',');
+				string[] f = (value ?? "").Split(',');
 				int n;
 				if (f.Length > 0 && int.TryParse(f[0], out n) && n > 0)
 					initCols = n;
@@ -168,12 +163,10 @@ namespace C1.Win.C1FlexGrid
 		// Named styles; only a font per name is read (see the top of this file).
 		public string StyleInfo
 		{
-			get { return styleInfo; }
 			set
 			{
-				styleInfo = value ?? "";
 				styleFonts.Clear();
-				foreach (string entry in styleInfo.Split('\t', '\r', '\n'))
+				foreach (string entry in (value ?? "").Split('\t', '\r', '\n'))
 				{
 					int b = entry.IndexOf('{'), e = entry.LastIndexOf('}');
 					if (b <= 0 || e < b)
@@ -192,8 +185,6 @@ namespace C1.Win.C1FlexGrid
 						catch
 						{
 						}
-						if (font == null && spec.IndexOf("Bold", StringComparison.OrdinalIgnoreCase) >= 0)
-							font = new Font(Font, FontStyle.Bold);
 						if (font != null)
 							styleFonts[entry.Substring(0, b).Trim()] = font;
 					}
@@ -309,12 +300,6 @@ namespace C1.Win.C1FlexGrid
 		// (0, Rows[first].Top - Rows[r].Top) scrolls row r to the top. (The fixed row scrolls too.)
 		public Point ScrollPosition
 		{
-			get
-			{
-				int first = FirstScrollingRow();
-				int y = first < 0 ? 0 : Math.Max(0, dgv.VerticalScrollingOffset - RowTop(first));
-				return new Point(-dgv.HorizontalScrollingOffset, -y);
-			}
 			set
 			{
 				try
@@ -345,7 +330,7 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		// Writes the scrollable cells (not the fixed row and column) to an .xls file. Numbers keep
-		// their value and get their row's format; with AsDisplayed they are written as shown.
+		// their value and get their row's format.
 		public void SaveExcel(string fileName, FileFlags flags)
 		{
 			C1XLBook book = new C1XLBook();
@@ -362,11 +347,6 @@ namespace C1.Win.C1FlexGrid
 					if (v == null)
 						continue;
 					XLCell cell = sheet[r - fr, c - fixedCols];
-					if ((flags & FileFlags.AsDisplayed) != 0)
-					{
-						cell.Value = GetText(r, c, true);
-						continue;
-					}
 					cell.Value = v;
 					if (!string.IsNullOrEmpty(format) && IsNumber(v))
 					{
@@ -619,7 +599,6 @@ namespace C1.Win.C1FlexGrid
 		// no text in a lower row.
 		public int DefaultSize
 		{
-			get { return grid.dgv.RowTemplate.Height; }
 			set
 			{
 				int h = Math.Max(value, grid.dgv.Font.Height + 5);
@@ -653,15 +632,9 @@ namespace C1.Win.C1FlexGrid
 			this.index = index;
 		}
 
-		DataGridViewRow Existing
-		{
-			get { return index < grid.dgv.RowCount ? grid.dgv.Rows[index] : null; }
-		}
-
 		// A .NET number format such as "f3" or "e3" for the row's numeric cells.
 		public string Format
 		{
-			get { return Existing == null ? null : Existing.Tag as string; }
 			set
 			{
 				grid.EnsureSize(index + 1, 0);
@@ -672,7 +645,6 @@ namespace C1.Win.C1FlexGrid
 
 		public bool Visible
 		{
-			get { return Existing == null || Existing.Visible; }
 			set
 			{
 				grid.EnsureSize(index + 1, 0);

@@ -14,9 +14,9 @@
  *  - handles are small numbers (slot + 1), because the wrappers keep them in a uint;
  *  - a matrix is a 12-byte header of three uint32 {NumColumns, NumRows, NumPlanes} followed
  *    directly by its floats, plane by plane, row by row, column by column (TMATRIX_OFFSET 12);
- *  - TFilter {uint FilterType; int Setting; uint NumRanges; TRange *aRanges} (aRanges at 16),
- *    TRange {int Start, End}, TOptions {uint VersionID; ushort ResultLevel, OutlierDetection,
- *    DoPretreatments} (12 bytes), TModelInfo = 12 uints;
+ *  - TFilter {uint FilterType; int Setting; uint NumRanges; TRange *aRanges} (aRanges at 16, null here),
+ *    TOptions {uint VersionID; ushort ResultLevel, OutlierDetection, DoPretreatments} (12 bytes),
+ *    TModelInfo = 12 uints;
  *  - all calls are serialised by one lock, so services on several threads can share the library.
  *
  * MODEL FILE (plain text; the extension is not looked at). One item per line: a key, then its
@@ -68,9 +68,6 @@
  *     30 Scores t_a                    1    1    N*A   1 (A rows per sample)
  *     33 Leverages h_k                 1    1    N*A   1
  *     87 Y-Deviation                   2    J    N     A
- *     37 X-Residuals e_k               2    K    N     A
- *     20 ResXValSamp mean(e_k^2)       2    1    N     A
- *     12 ResXValTot (mean of 20)       2    1    1     A
  *   classifier (levels 1..4)
  *     104 Members (1 = member, 0 = not) 1   M    N     6 (.1% .5% 1% 5% 10% 25%)
  *     92 S0, 93 Si                     2    M    N     1
@@ -81,9 +78,9 @@
  * are freed by the next Predict/Classify or Close. On error the caller gets a static empty
  * (0 x 0 x 0) matrix instead, which Free accepts and ignores.
  *
- * X, Y and sample result filters are kept and reported back but do not cut the results; the
- * components filter is SetCompsUsed. SetMSCPath only records the path (49 for a model without
- * msc, unless the path is empty): the MSC reference spectrum comes from the model file.
+ * GetResultFilter reports every variable and sample (nothing is cut), and the components used.
+ * SetMSCPath only records the path (49 for a model without msc, unless the path is empty): the
+ * MSC reference spectrum comes from the model file.
  */
 #define _GNU_SOURCE
 #include <locale.h>
@@ -95,7 +92,6 @@
 
 #define MAX_HANDLES 256
 #define MAX_MODELS 16
-#define MAX_RANGES 64
 #define MAX_OUT 256		/* result copies held by a caller, per handle */
 #define MAX_RES (8 + 2 * MAX_MODELS)
 #define PATH_LEN 500		/* the wrappers' buffer for the model file name */
@@ -117,15 +113,13 @@ enum {	/* Olux.ErrorCode */
 	E_FILE_TYPE = 30, E_FILE = 31, E_NO_MSCMODEL = 49
 };
 enum {	/* Olux.MatrixID */
-	MID_RESXVALTOT = 12, MID_RESXVALSAMP = 20, MID_TAI = 30, MID_HI = 33, MID_EIX = 37,
-	MID_YPREDICTED = 86, MID_YDEVIATION = 87, MID_S0 = 92, MID_SI = 93, MID_SI_S0 = 94,
-	MID_MEMBERS = 104, MIDOFFSET_TAICLASS = 1100, MIDOFFSET_HICLASS = 1200
+	MID_TAI = 30, MID_HI = 33, MID_YPREDICTED = 86, MID_YDEVIATION = 87, MID_S0 = 92, MID_SI = 93,
+	MID_SI_S0 = 94, MID_MEMBERS = 104, MIDOFFSET_TAICLASS = 1100, MIDOFFSET_HICLASS = 1200
 };
 enum { FT_SAMPLES = 1, FT_XVARS, FT_YVARS, FT_COMPSUSED };
 
 typedef struct { unsigned int NumColumns, NumRows, NumPlanes; } TMatrix;	/* floats follow */
-typedef struct { int Start, End; } TRange;
-typedef struct { unsigned int FilterType; int Setting; unsigned int NumRanges; TRange *aRanges; } TFilter;
+typedef struct { unsigned int FilterType; int Setting; unsigned int NumRanges; void *aRanges; } TFilter;
 typedef struct { unsigned int VersionID; unsigned short ResultLevel, OutlierDetection, DoPretreatments; } TOptions;
 typedef struct {
 	unsigned int VersionID, CalMethod, CompsUsed, CompsOpt, NumComps, NumXVars, NumYVars,
@@ -145,7 +139,6 @@ typedef struct {
 	Model *model[MAX_MODELS];
 	char mscpath[PATH_LEN];		/* recorded only: the MSC reference is in the model file */
 	TFilter filter[4];		/* by FilterType - 1 */
-	TRange ranges[4][MAX_RANGES];
 	struct { unsigned int id; TMatrix *m; } res[MAX_RES];	/* results of the last call */
 	int nres, nout;
 	TMatrix *out[MAX_OUT];		/* copies handed out and not yet freed */
@@ -460,7 +453,6 @@ static int open_engine(unsigned int *ph)
 	for (t = 0; t < 4; t++) {
 		e->filter[t].FilterType = t + 1;
 		e->filter[t].Setting = -1;
-		e->filter[t].aRanges = e->ranges[t];
 	}
 	engines[i] = e;
 	*ph = (unsigned int)i + 1;
@@ -516,67 +508,7 @@ static int set_options(unsigned int h, const TOptions *o)
 	return 0;
 }
 
-static int get_options(unsigned int h, TOptions *o)
-{
-	Engine *e = get(h);
-
-	if (e == NULL)
-		return E_BADHANDLE;
-	if (o == NULL)
-		return E_NULL_POINTER;
-	*o = e->opt;
-	return 0;
-}
-
-/* Sets the components used by one model: 1..NumComps, 0 = back to the optimum. */
-static int set_comps(Model *m, unsigned int n)
-{
-	if (m == NULL)
-		return E_NO_MODEL;
-	if (n > m->ncomps)
-		return E_OUTOFRANGE;
-	m->used = n ? n : m->compsopt;
-	return 0;
-}
-
-/* X, Y and sample filters are recorded and reported back only: results always hold every
- * variable and sample. The components filter is SetCompsUsed on every model. */
-static int set_filter(unsigned int h, const TFilter *f)
-{
-	Engine *e = get(h);
-	unsigned int i;
-	int r = 0;
-
-	if (e == NULL)
-		return E_BADHANDLE;
-	if (f == NULL)
-		return E_NULL_POINTER;
-	if (f->FilterType < FT_SAMPLES || f->FilterType > FT_COMPSUSED)
-		return E_INVALID_VALUE;
-	if (f->FilterType == FT_COMPSUSED) {
-		if (e->model[0] == NULL)
-			return E_NO_MODEL;
-		for (i = 0; i < e->nmodels && r == 0; i++)
-			r = set_comps(e->model[i], f->Setting > 0 ? (unsigned int)f->Setting : 0);
-		return r;
-	}
-	if (f->Setting == 0) {
-		if (f->NumRanges < 1 || f->NumRanges > MAX_RANGES)
-			return E_INVALID_VALUE;
-		if (f->aRanges == NULL)
-			return E_NULL_POINTER;
-		for (i = 0; i < f->NumRanges; i++)
-			if (f->aRanges[i].Start < 1 || (f->aRanges[i].End != -1 && f->aRanges[i].End < f->aRanges[i].Start))
-				return E_OUTOFRANGE;
-		memcpy(e->ranges[f->FilterType - 1], f->aRanges, f->NumRanges * sizeof(TRange));
-	} else if (f->Setting != -1)
-		return E_INVALID_VALUE;
-	e->filter[f->FilterType - 1].Setting = f->Setting;
-	e->filter[f->FilterType - 1].NumRanges = f->Setting ? 0 : f->NumRanges;
-	return 0;
-}
-
-/* Points *pf at the library's own filter (valid until the next SetResultFilter or Close). */
+/* Points *pf at the library's own filter (valid until Close). */
 static int get_filter(unsigned int h, unsigned int type, TFilter **pf)
 {
 	Engine *e = get(h);
@@ -610,7 +542,7 @@ static int level_of(unsigned int id)
 #else
 	case MID_YPREDICTED: return 0;
 	case MID_TAI: case MID_HI: return 1;
-	case MID_YDEVIATION: case MID_EIX: case MID_RESXVALSAMP: case MID_RESXVALTOT: return 2;
+	case MID_YDEVIATION: return 2;
 	}
 #endif
 	return -1;
@@ -690,9 +622,8 @@ static int centre(const Engine *e, const Model *m, const float *x, double *z)
 }
 
 /* Scores t[0..A-1], leverages h[k-1] and mean squared X residuals ms[k-1] for k = 1..A
- * components; z (centred) is turned into the residual step by step, and each step is also
- * stored in res[(k-1) * K ..] when res is given. */
-static void project(const Model *m, unsigned int A, double *z, double *t, double *h, double *ms, double *res)
+ * components; z (centred) is turned into the residual step by step. */
+static void project(const Model *m, unsigned int A, double *z, double *t, double *h, double *ms)
 {
 	unsigned int a, j, K = m->nx;
 	double s, hk = 1.0 / m->nsamp;
@@ -708,11 +639,98 @@ static void project(const Model *m, unsigned int A, double *z, double *t, double
 		for (s = 0, j = 0; j < K; j++) {
 			z[j] -= t[a] * m->p[a * K + j];
 			s += z[j] * z[j];
-			if (res)
-				res[a * K + j] = z[j];
 		}
 		ms[a] = s / K;
 	}
+}
+
+/* ---- models by number (the predictor has one) ---- */
+
+/* The model slot for a 1-based model number; *r gets the error when there is none. */
+static Model **slot(Engine *e, unsigned int n, int *r)
+{
+	*r = e == NULL ? E_BADHANDLE : n < 1 || n > e->nmodels ? E_OUTOFRANGE : 0;
+	return *r ? NULL : &e->model[n - 1];
+}
+
+static int select_model(unsigned int h, unsigned int n, const char *path)
+{
+	Model **s, *m;
+	int r;
+
+	if ((s = slot(get(h), n, &r)) == NULL)
+		return r;
+	if ((r = load_model(path, &m)) != 0)
+		return r;	/* the model selected before stays */
+	clear_results(get(h));
+	free_model(*s);
+	*s = m;
+	return 0;
+}
+
+static int model_file(unsigned int h, unsigned int n, char *buf)
+{
+	Model **s;
+	int r;
+
+	if (buf == NULL)
+		return E_NULL_POINTER;
+	buf[0] = '\0';
+	if ((s = slot(get(h), n, &r)) == NULL)
+		return r;
+	return *s ? copy_out(buf, PATH_LEN, (*s)->path) : E_NO_MODEL;
+}
+
+/* Records an MSC path for the models that have msc 1; 49 when none has. */
+static int set_msc_path(unsigned int h, const char *path)
+{
+	Engine *e = get(h);
+	unsigned int i, any = 0, msc = 0;
+
+	if (e == NULL)
+		return E_BADHANDLE;
+	if (path == NULL)
+		return E_NULL_POINTER;
+	for (i = 0; i < e->nmodels; i++)
+		if (e->model[i]) {
+			any = 1;
+			msc |= e->model[i]->msc;
+		}
+	if (!any)
+		return E_NO_MODEL;
+	return msc || path[0] == '\0' ? copy_out(e->mscpath, PATH_LEN, path) : E_NO_MSCMODEL;
+}
+
+/* Sets the components used by model n: 1..NumComps, 0 = back to the optimum. */
+static int set_comps_used(unsigned int h, unsigned int n, unsigned int comps)
+{
+	Model **s;
+	int r;
+
+	if ((s = slot(get(h), n, &r)) == NULL)
+		return r;
+	if (*s == NULL)
+		return E_NO_MODEL;
+	if (comps > (*s)->ncomps)
+		return E_OUTOFRANGE;
+	(*s)->used = comps ? comps : (*s)->compsopt;
+	return 0;
+}
+
+static int model_info(unsigned int h, unsigned int n, TModelInfo *mi)
+{
+	Model **s;
+	int r;
+
+	if (mi == NULL)
+		return E_NULL_POINTER;
+	memset(mi, 0, sizeof(*mi));
+	if ((s = slot(get(h), n, &r)) == NULL)
+		return r;
+	if (*s == NULL)
+		return E_NO_MODEL;
+	fill_info(*s, mi);
+	return 0;
 }
 
 #ifndef CLASSIFIER
@@ -723,9 +741,9 @@ static int predict(unsigned int h, const TMatrix *x)
 {
 	Engine *e = get(h);
 	Model *m = e ? e->model[0] : NULL;
-	TMatrix *yp, *yd, *tai, *hi, *eix, *rs, *rt;
-	unsigned int i, j, k, K, J, A, N, valid = 0;
-	double *w, *z, *t, *lev, *ms, *res, y, tot;
+	TMatrix *yp, *yd, *tai, *hi;
+	unsigned int i, j, k, K, J, A, N;
+	double *w, *z, *t, *lev, *ms, y;
 	const float *xi;
 	int r;
 
@@ -735,96 +753,39 @@ static int predict(unsigned int h, const TMatrix *x)
 		return r;
 	K = m->nx; J = m->ny; A = m->used; N = x->NumRows;
 	clear_results(e);
-	yp = new_matrix(J, N, A); yd = new_matrix(J, N, A); eix = new_matrix(K, N, A);
+	yp = new_matrix(J, N, A); yd = new_matrix(J, N, A);
 	tai = new_matrix(1, N * A, 1); hi = new_matrix(1, N * A, 1);
-	rs = new_matrix(1, N, A); rt = new_matrix(1, 1, A);
-	w = malloc(sizeof(double) * (K + 3 * A + A * K));
+	w = malloc(sizeof(double) * (K + 3 * A));
 	r = add_result(e, MID_YPREDICTED, yp) | add_result(e, MID_YDEVIATION, yd)
-		| add_result(e, MID_EIX, eix) | add_result(e, MID_TAI, tai) | add_result(e, MID_HI, hi)
-		| add_result(e, MID_RESXVALSAMP, rs) | add_result(e, MID_RESXVALTOT, rt);
+		| add_result(e, MID_TAI, tai) | add_result(e, MID_HI, hi);
 	if (r || w == NULL) {
 		clear_results(e);
 		free(w);
 		return E_OUTOFMEMORY;
 	}
-	z = w; t = z + K; lev = t + A; ms = lev + A; res = ms + A;
+	z = w; t = z + K; lev = t + A; ms = lev + A;
 	for (i = 0; i < N; i++) {
 		xi = (const float *)(x + 1) + (size_t)i * K;
 		if (centre(e, m, xi, z) != 0) {
 			for (k = 0; k < A; k++) {
 				for (j = 0; j < J; j++)
 					*at(yp, k, i, j) = *at(yd, k, i, j) = MISSING;
-				for (j = 0; j < K; j++)
-					*at(eix, k, i, j) = MISSING;
-				*at(tai, 0, i * A + k, 0) = *at(hi, 0, i * A + k, 0) = *at(rs, k, i, 0) = MISSING;
+				*at(tai, 0, i * A + k, 0) = *at(hi, 0, i * A + k, 0) = MISSING;
 			}
 			continue;
 		}
-		project(m, A, z, t, lev, ms, res);
-		valid++;
+		project(m, A, z, t, lev, ms);
 		for (k = 0; k < A; k++) {
 			for (j = 0; j < J; j++) {
 				y = (k ? *at(yp, k - 1, i, j) : m->ymean[j]) + t[k] * m->q[k * J + j];
 				*at(yp, k, i, j) = (float)y;
 				*at(yd, k, i, j) = (float)(m->yres[j] * sqrt(lev[k] + ms[k] / m->xres[k]));
 			}
-			for (j = 0; j < K; j++)
-				*at(eix, k, i, j) = (float)res[k * K + j];
 			*at(tai, 0, i * A + k, 0) = (float)t[k];
 			*at(hi, 0, i * A + k, 0) = (float)lev[k];
-			*at(rs, k, i, 0) = (float)ms[k];
 		}
 	}
-	for (k = 0; k < A; k++) {
-		for (tot = 0, i = 0; i < N; i++)
-			tot += *at(rs, k, i, 0) == MISSING ? 0 : *at(rs, k, i, 0);
-		*at(rt, k, 0, 0) = valid ? (float)(tot / valid) : MISSING;
-	}
 	free(w);
-	return 0;
-}
-
-static int select_model(unsigned int h, const char *path)
-{
-	Engine *e = get(h);
-	Model *m;
-	int r;
-
-	if (e == NULL)
-		return E_BADHANDLE;
-	if ((r = load_model(path, &m)) != 0)
-		return r;	/* the model selected before stays */
-	clear_results(e);
-	free_model(e->model[0]);
-	e->model[0] = m;
-	e->mscpath[0] = '\0';
-	return 0;
-}
-
-static int model_file(unsigned int h, char *buf)
-{
-	Engine *e = get(h);
-
-	if (buf == NULL)
-		return E_NULL_POINTER;
-	buf[0] = '\0';
-	if (e == NULL)
-		return E_BADHANDLE;
-	return e->model[0] ? copy_out(buf, PATH_LEN, e->model[0]->path) : E_NO_MODEL;
-}
-
-static int model_info(unsigned int h, TModelInfo *mi)
-{
-	Engine *e = get(h);
-
-	if (mi == NULL)
-		return E_NULL_POINTER;
-	memset(mi, 0, sizeof(*mi));
-	if (e == NULL)
-		return E_BADHANDLE;
-	if (e->model[0] == NULL)
-		return E_NO_MODEL;
-	fill_info(e->model[0], mi);
 	return 0;
 }
 
@@ -847,28 +808,6 @@ static int var_name(unsigned int h, int y, unsigned int n, char *buf, unsigned s
 	return copy_out(buf, size, (y ? m->yname : m->xname)[n - 1]);
 }
 
-static int set_msc_path(unsigned int h, const char *path)
-{
-	Engine *e = get(h);
-
-	if (e == NULL)
-		return E_BADHANDLE;
-	if (path == NULL)
-		return E_NULL_POINTER;
-	if (e->model[0] == NULL)
-		return E_NO_MODEL;
-	if (!e->model[0]->msc && path[0] != '\0')
-		return E_NO_MSCMODEL;
-	return copy_out(e->mscpath, PATH_LEN, path);
-}
-
-static int set_comps_used(unsigned int h, unsigned int n)
-{
-	Engine *e = get(h);
-
-	return e ? set_comps(e->model[0], n) : E_BADHANDLE;
-}
-
 /* Opens a predictor and writes its handle. */
 int olpOpenPredictor2(unsigned int *ph) LOCKED(open_engine(ph))
 /* Closes the predictor and frees all it holds. */
@@ -877,16 +816,14 @@ int olpClosePredictor(unsigned int h) LOCKED(close_engine(h))
 int olpFree(unsigned int h, void *p) LOCKED(free_copy(h, p))
 /* Sets the options; ResultLevel 0..2, else 13. */
 int olpSetOptions(unsigned int h, const TOptions *o) LOCKED(set_options(h, o))
-/* Copies the options out. */
-int olpGetOptions(unsigned int h, TOptions *o) LOCKED(get_options(h, o))
 /* Loads a prediction model file (30 not a model or a PCA model, 31 unreadable). */
-int olpSelectModelFile(unsigned int h, const char *path) LOCKED(select_model(h, path))
+int olpSelectModelFile(unsigned int h, const char *path) LOCKED(select_model(h, 1, path))
 /* Writes the selected model's file name into a 500-byte buffer. */
-int olpGetSelectedModelFile(unsigned int h, char *buf) LOCKED(model_file(h, buf))
+int olpGetSelectedModelFile(unsigned int h, char *buf) LOCKED(model_file(h, 1, buf))
 /* Sets the components used: 1..NumComps, 0 = the model's optimum. */
-int olpSetCompsUsed(unsigned int h, unsigned int n) LOCKED(set_comps_used(h, n))
+int olpSetCompsUsed(unsigned int h, unsigned int n) LOCKED(set_comps_used(h, 1, n))
 /* Fills a TModelInfo for the selected model. */
-int olpGetModelInfo(unsigned int h, TModelInfo *mi) LOCKED(model_info(h, mi))
+int olpGetModelInfo(unsigned int h, TModelInfo *mi) LOCKED(model_info(h, 1, mi))
 /* Writes the name of X variable n (1-based) into buf of the given size. */
 int olpGetXVarName(unsigned int h, unsigned int n, char *buf, unsigned short size) LOCKED(var_name(h, 0, n, buf, size))
 /* Writes the name of Y variable n (1-based) into buf of the given size. */
@@ -895,8 +832,6 @@ int olpGetYVarName(unsigned int h, unsigned int n, char *buf, unsigned short siz
 int olpSetMSCPath(unsigned int h, const char *path) LOCKED(set_msc_path(h, path))
 /* Predicts the samples in the rows of x (NumColumns = NumXVars, else 14). */
 int olpPredict(unsigned int h, const TMatrix *x) LOCKED(predict(h, x))
-/* Sets one result filter. */
-int olpSetResultFilter(unsigned int h, const TFilter *f) LOCKED(set_filter(h, f))
 /* Points *pf at the library's filter of the given type. */
 int olpGetResultFilter(unsigned int h, unsigned int type, TFilter **pf) LOCKED(get_filter(h, type, pf))
 /* Writes a copy of a result matrix of the last olpPredict to *pm. */
@@ -957,7 +892,7 @@ static int classify(unsigned int h, const TMatrix *x)
 					*at(tai[i], 0, j * A + a, 0) = *at(hi[i], 0, j * A + a, 0) = MISSING;
 				continue;
 			}
-			project(m, A, z, t, lev, ms, NULL);
+			project(m, A, z, t, lev, ms);
 			s = sqrt(ms[A - 1] * K / (K > A ? K - A : K));
 			*at(s0, 0, j, i) = (float)m->s0[A - 1];
 			*at(si, 0, j, i) = (float)s;
@@ -972,13 +907,6 @@ static int classify(unsigned int h, const TMatrix *x)
 	}
 	free(w);
 	return 0;
-}
-
-/* The model slot for a 1-based model number; *r gets the error when there is none. */
-static Model **slot(Engine *e, unsigned int n, int *r)
-{
-	*r = e == NULL ? E_BADHANDLE : n < 1 || n > e->nmodels ? E_OUTOFRANGE : 0;
-	return *r ? NULL : &e->model[n - 1];
 }
 
 static int set_num_models(unsigned int h, unsigned int n)
@@ -1008,94 +936,6 @@ static int num_models(unsigned int h, unsigned int *n)
 	return e ? 0 : E_BADHANDLE;
 }
 
-static int select_model(unsigned int h, unsigned int n, const char *path)
-{
-	Model **s, *m;
-	int r;
-
-	if ((s = slot(get(h), n, &r)) == NULL)
-		return r;
-	if ((r = load_model(path, &m)) != 0)
-		return r;	/* the model selected before stays */
-	clear_results(get(h));
-	free_model(*s);
-	*s = m;
-	return 0;
-}
-
-/* Reads model n's file again (n = 0: every model); CompsUsed goes back to the optimum. */
-static int reload(unsigned int h, unsigned int n)
-{
-	Engine *e = get(h);
-	unsigned int i;
-	int r = 0;
-
-	if (e == NULL)
-		return E_BADHANDLE;
-	if (n > e->nmodels)
-		return E_OUTOFRANGE;
-	for (i = n ? n - 1 : 0; i < (n ? n : e->nmodels) && r == 0; i++)
-		r = e->model[i] ? select_model(h, i + 1, e->model[i]->path) : E_NO_MODEL;
-	return r;
-}
-
-static int model_file(unsigned int h, unsigned int n, char *buf)
-{
-	Model **s;
-	int r;
-
-	if (buf == NULL)
-		return E_NULL_POINTER;
-	buf[0] = '\0';
-	if ((s = slot(get(h), n, &r)) == NULL)
-		return r;
-	return *s ? copy_out(buf, PATH_LEN, (*s)->path) : E_NO_MODEL;
-}
-
-/* Records an MSC path for the models that have msc 1; 49 when none has. */
-static int set_msc_path(unsigned int h, const char *path)
-{
-	Engine *e = get(h);
-	unsigned int i, any = 0, msc = 0;
-
-	if (e == NULL)
-		return E_BADHANDLE;
-	if (path == NULL)
-		return E_NULL_POINTER;
-	for (i = 0; i < e->nmodels; i++)
-		if (e->model[i]) {
-			any = 1;
-			msc |= e->model[i]->msc;
-		}
-	if (!any)
-		return E_NO_MODEL;
-	return msc || path[0] == '\0' ? copy_out(e->mscpath, PATH_LEN, path) : E_NO_MSCMODEL;
-}
-
-static int set_comps_used(unsigned int h, unsigned int n, unsigned int comps)
-{
-	Model **s;
-	int r;
-
-	return (s = slot(get(h), n, &r)) == NULL ? r : set_comps(*s, comps);
-}
-
-static int model_info(unsigned int h, unsigned int n, TModelInfo *mi)
-{
-	Model **s;
-	int r;
-
-	if (mi == NULL)
-		return E_NULL_POINTER;
-	memset(mi, 0, sizeof(*mi));
-	if ((s = slot(get(h), n, &r)) == NULL)
-		return r;
-	if (*s == NULL)
-		return E_NO_MODEL;
-	fill_info(*s, mi);
-	return 0;
-}
-
 /* Opens a classifier (one model slot) and writes its handle. */
 int olcOpenClassifier2(unsigned int *ph) LOCKED(open_engine(ph))
 /* Closes the classifier and frees all it holds. */
@@ -1104,16 +944,12 @@ int olcCloseClassifier(unsigned int h) LOCKED(close_engine(h))
 int olcFree(unsigned int h, void *p) LOCKED(free_copy(h, p))
 /* Sets the options; ResultLevel 1..4, else 13. */
 int olcSetOptions(unsigned int h, const TOptions *o) LOCKED(set_options(h, o))
-/* Copies the options out. */
-int olcGetOptions(unsigned int h, TOptions *o) LOCKED(get_options(h, o))
 /* Loads a PCA class model into model slot n (1-based; 30 not a class model, 31 unreadable). */
 int olcSelectModelFile(unsigned int h, unsigned int n, const char *path) LOCKED(select_model(h, n, path))
 /* Sets the number of model slots, 1..16; slots beyond it are emptied. */
 int olcSetNumModels(unsigned int h, unsigned int n) LOCKED(set_num_models(h, n))
 /* Writes the number of model slots to *n. */
 int olcGetNumModels(unsigned int h, unsigned int *n) LOCKED(num_models(h, n))
-/* Reads model n's file again (0 = all models). */
-int olcInitFromModelFiles(unsigned int h, unsigned int n) LOCKED(reload(h, n))
 /* Writes model n's file name into a 500-byte buffer. */
 int olcGetModelFile(unsigned int h, unsigned int n, char *buf) LOCKED(model_file(h, n, buf))
 /* Records an MSC path; 49 unless a model has msc 1. */
@@ -1124,8 +960,6 @@ int olcSetCompsUsed(unsigned int h, unsigned int n, unsigned int comps) LOCKED(s
 int olcGetModelInfo(unsigned int h, unsigned int n, TModelInfo *mi) LOCKED(model_info(h, n, mi))
 /* Classifies the samples in the rows of x against every model (NumColumns = NumXVars, else 14). */
 int olcClassify(unsigned int h, const TMatrix *x) LOCKED(classify(h, x))
-/* Sets one result filter. */
-int olcSetResultFilter(unsigned int h, const TFilter *f) LOCKED(set_filter(h, f))
 /* Points *pf at the library's filter of the given type. */
 int olcGetResultFilter(unsigned int h, unsigned int type, TFilter **pf) LOCKED(get_filter(h, type, pf))
 /* Writes a copy of a result matrix of the last olcClassify to *pm. */
