@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using OLUPSysTray;
@@ -173,21 +174,11 @@ namespace Tests
 			Assert.Equal(true, Apart(RunToExit));
 		}
 
-		// Starts the program, logs in and clicks Exit. Main should return; if it doesn't within two
-		// seconds, its loop is ended from here.
+		// Starts the program, logs in and clicks Exit.
 		static void RunToExit()
 		{
 			bool exited = false;
-			int ticks = 0;
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
-			{
-				if (exited && ++ticks == 40)
-					Application.Exit();
-			};
-			timer.Start();
-			Ui.Answer(() => Ui.Call(typeof(frmActivation), "Main"), DialogResult.OK, f =>
+			AppDomain.CurrentDomain.SetData("result", RunToEnd(f =>
 			{
 				if (f is frmLogin)
 					LogIn((frmLogin)f);
@@ -196,27 +187,69 @@ namespace Tests
 					exited = true;
 					Ui.Call(f, "btnExit_Click");
 				}
-			});
+				return exited;
+			}));
+		}
+
+		// Starts the program and hands its windows to onForm, which returns true once it has asked
+		// the program to end. Main should then return; if it doesn't within two seconds, its loop is
+		// ended from here and the result is false.
+		static bool RunToEnd(Func<Form, bool> onForm)
+		{
+			bool ending = false;
+			int ticks = 0;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				if (ending && ++ticks == 40)
+					EndLoop();
+			};
+			timer.Start();
+			Ui.Answer(() => Ui.Call(typeof(frmActivation), "Main"), DialogResult.OK, f => ending |= onForm(f));
 			timer.Stop();
-			AppDomain.CurrentDomain.SetData("result", exited && ticks < 40);
+			return ending && ticks < 40;
+		}
+
+		// Ends the running loop. Under Mono, Application.Exit can't end a loop whose form went while a
+		// dialog's loop ran, so the loop's context lets go of that form first.
+		static void EndLoop()
+		{
+			object thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic).GetProperty("Current").GetValue(null, null);
+			Ui.Get<ApplicationContext>(thread, "context").MainForm = null;
+			Application.Exit();
 		}
 
 		[Fact]
-		public void RightClickOnLoginOffersLicenceChangeUnlessTheLicenceIsFull()
+		public void RightClickOnLoginOffersLicenceChangeWhoseCancelEndsTheProgram()
 		{
 			Licence("Test", "21/08/2006", "InstallationType", 1, "DtCon", DateTime.Now.DayOfYear, "ProductExpDt", DateTime.Now.DayOfYear + 10);
-			using (frmLogin login = new frmLogin())
+			Assert.Equal(new object[] { "Change License...", true, true }, (object[])Apart(ChangeLicenceAndCancel));
+		}
+
+		// Starts the program, chooses Change License on the login form and clicks Cancel on the
+		// activation form it opens.
+		static void ChangeLicenceAndCancel()
+		{
+			string item = null;
+			bool yetNotActivated = false;
+			bool ended = RunToEnd(f =>
 			{
-				login.Show();
-				// The menu's popup would wait for a real click; with no control to show it on, the
-				// handler stops there with the menu set up, and its item is clicked.
-				Assert.Throws<ArgumentException>(() => Ui.Call(login, "frmLogin_MouseDown", null, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0)));
-				MenuItem change = login.ContextMenu.MenuItems[0];
-				Assert.Equal("Change License...", change.Text);
-				Form shown = null;
-				Ui.Answer(() => change.PerformClick(), DialogResult.OK, f => { shown = f; f.Close(); });
-				Assert.True(Ui.Get<bool>(shown, "bYetNotActivated"));
-			}
+				if (f is frmLogin)
+				{
+					// The menu's popup would wait for a real click; with no control to show it on, the
+					// handler stops there with the menu set up, and its item is clicked once this returns.
+					Assert.Throws<ArgumentException>(() => Ui.Call(f, "frmLogin_MouseDown", null, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0)));
+					MenuItem change = f.ContextMenu.MenuItems[0];
+					item = change.Text;
+					f.BeginInvoke(new MethodInvoker(change.PerformClick));
+					return false;
+				}
+				yetNotActivated = Ui.Get<bool>(f, "bYetNotActivated");
+				Ui.Call(f, "btnCancel_Click");
+				return true;
+			});
+			AppDomain.CurrentDomain.SetData("result", new object[] { item, yetNotActivated, ended });
 		}
 
 		[Fact]

@@ -559,11 +559,21 @@ namespace OLUPSysTray
         private void ChangeLicense(object sender, System.EventArgs e)
         {
             frmActivation frmact = new frmActivation();
-            // Both flags are set before ShowDialog, so they are in place when the dialog opens.
+            // Both flags are set before Show, so they are in place when the form opens.
             frmact.bYetNotActivated = true;
             frmact.bLicenseChangeOptionClicked = true;   //frmLogin has sent license key chang option clicked =true to frmActivation
-            frmact.ShowDialog();
+            // Shown beside this form, not as its dialog: under Mono, Application.Exit in a dialog
+            // (Cancel, a refused key) closes every form but ends only the dialog's loop, and this
+            // form's loop would go on with no window. This form waits disabled, as a dialog's owner.
+            this.Enabled = false;
+            frmact.FormClosed += new FormClosedEventHandler(frmact_FormClosed);
+            frmact.Show(this);
             
+        }
+
+        private void frmact_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            this.Enabled = true;
         }
 
 
