@@ -11,7 +11,8 @@ using Xunit;
 namespace Tests
 {
 	// Each test starts as the program does: the configuration folders exist (the installer makes
-	// them) and the static per-model lists are empty.
+	// them), the static per-model lists are empty, and the working directory is another folder
+	// (as a shortcut may leave it).
 	public class PollingConfigTests : IDisposable
 	{
 		static readonly string Bin = Application.StartupPath;
@@ -24,6 +25,7 @@ namespace Tests
 				foreach (string sub in new[] { "Input", "Output", "RunningConfiguration", "Move" })
 					Directory.CreateDirectory(Path.Combine(Bin, "PollingConfigurationsfor" + mode, sub));
 			Directory.CreateDirectory(tmp);
+			Environment.CurrentDirectory = Path.GetDirectoryName(Bin);
 			frmMain.arrNumComps.Clear();
 			frmMain.arrLowerlimit.Clear();
 			frmMain.arrUpperlimit.Clear();
@@ -32,6 +34,7 @@ namespace Tests
 
 		public void Dispose()
 		{
+			Environment.CurrentDirectory = Bin;
 			Directory.Delete(tmp, true);
 			configs.ForEach(File.Delete);
 		}
@@ -156,6 +159,31 @@ namespace Tests
 				Assert.Contains("Y-VARIABLES\t\t:Moisture", C<TextBox>(form, "txtModelInfo").Text);
 				Assert.Equal("3,3", C<Settings>(form, "allSettings").Output.NumOfPCs);
 			}
+		}
+
+		// The engine wrappers report a failed call as one: a file that is no model leaves no model
+		// loaded, and there are no results before a prediction or classification.
+		[Fact]
+		public void EngineWrappersReportAFailedCallAsAFailure()
+		{
+			string junk = Path.Combine(tmp, "notes.41M");
+			File.WriteAllText(junk, "not a model");
+			Olux.TModelInfo info;
+			Olux.ResultMatrix result;
+			Olup32Dll predictor = new Olup32Dll(Bin);
+			Assert.NotEqual(0, predictor.SelectModelFile(junk));
+			Assert.Equal(Olux.DLL_NO_MODEL_LOADED, predictor.getCurrentModelInfo(out info));
+			Assert.NotEqual(0, predictor.GetResultMatrix(Olux.MatrixID.MID_YPREDICTED, out result));
+
+			Oluc32Dll classifier = new Oluc32Dll(Bin);
+			long[] codes = new long[2];
+			Assert.Equal(new[] { "Bad file type specified", "Required setting/value undefined" }, Ui.Answer(() =>
+			{
+				codes[0] = classifier.SelectModelFile(junk);
+				codes[1] = classifier.GetResultMatrix(Olux.MatrixID.MID_MEMBERS, out result);
+			}));
+			Assert.DoesNotContain(0L, codes);
+			Assert.False(classifier.isModelFileLoaded());
 		}
 
 		[Fact]

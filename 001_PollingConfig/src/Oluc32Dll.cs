@@ -199,8 +199,9 @@ namespace PollingConfig
 					this.GetErrorMessage (ret);
 				}
 
-				// Set regardless of the return codes above.
-				m_bModelFileLoaded = true;				
+				// Set once the selection succeeds; a failed one leaves the flag as it was.
+				if (ret == DLL_OK)
+					m_bModelFileLoaded = true;
 				return ret;
 			}
 			return DLL_NOT_LOADED;
@@ -226,6 +227,8 @@ namespace PollingConfig
 			if (m_hModule != 0)
 			{
 				uint* pNoOfModel = (uint*)(void*) System.Runtime.InteropServices.Marshal.AllocHGlobal(10);
+				// No models unless the library writes its count.
+				*pNoOfModel = 0;
 				uint funcptr;
 				funcptr	= GetProcAddress(m_hModule, "olcGetNumModels");
 
@@ -264,6 +267,8 @@ namespace PollingConfig
 				// The path is read for model number m_nNoofModel, the last model. It is converted
 				// and passed to olcSetMSCPath before the buffer is freed, so that order must stay.
 				char* pszBuf = (char*)(void*)System.Runtime.InteropServices.Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
+				// The path reads as empty if the call fails.
+				*pszBuf = '\0';
 				long ret = InvokeFunc(funcptr, m_hClassify, (uint)this.m_nNoofModel, (void*)pszBuf);
 				GetErrorMessage (ret);
 				sSelectedModelFile = System.Runtime.InteropServices.Marshal.PtrToStringAnsi((System.IntPtr)pszBuf);
@@ -409,14 +414,17 @@ namespace PollingConfig
 				uint funcptr;
 				funcptr = GetProcAddress(this.m_hModule, "olcSetResultFilter");
 
-				// X variables are set first, then samples. The first nonzero code is reported and
-				// returned at once.
+				// X variables are set first, then samples, then the number of components when one
+				// is given. The first nonzero code is reported and returned at once. The library
+				// keeps its own copy, so each range array is freed after its call.
 				Olux.TFilter argFilter;
 				
 				// set the XVariables
 				this.ParseFilter(out argFilter, sXVars, Olux.FilterTypes.FT_XVARS);
 				long ret;
-				if ((ret = InvokeFunc(funcptr, m_hClassify, &argFilter)) != 0)
+				ret = InvokeFunc(funcptr, m_hClassify, &argFilter);
+				System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)argFilter.aRanges);
+				if (ret != 0)
 				{
 					this.GetErrorMessage (ret);
 					return ret;
@@ -424,7 +432,9 @@ namespace PollingConfig
 
 				// set the Samples
 				this.ParseFilter(out argFilter, sSamples, Olux.FilterTypes.FT_SAMPLES);
-				if ((ret = InvokeFunc(funcptr, m_hClassify,  &argFilter)) != 0)
+				ret = InvokeFunc(funcptr, m_hClassify,  &argFilter);
+				System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)argFilter.aRanges);
+				if (ret != 0)
 				{
 					this.GetErrorMessage (ret);
 					return ret;
@@ -435,12 +445,15 @@ namespace PollingConfig
 				sComps = sComps.Trim();
 				if (sComps != "")
 				{
-					int i = (int)int.Parse(sComps);
-				}
-				if ((ret = InvokeFunc(funcptr, m_hClassify, &argFilter)) != 0)
-				{
-					this.GetErrorMessage (ret);
-					return ret;
+					// A components filter carries the number itself in Setting.
+					argFilter = new Olux.TFilter();
+					argFilter.FilterType = (uint)Olux.FilterTypes.FT_COMPSUSED;
+					argFilter.Setting = (int)int.Parse(sComps);
+					if ((ret = InvokeFunc(funcptr, m_hClassify, &argFilter)) != 0)
+					{
+						this.GetErrorMessage (ret);
+						return ret;
+					}
 				}
 
 				return 0;
@@ -501,6 +514,13 @@ namespace PollingConfig
 				// TMATRIX_OFFSET from it.
 				long ret = InvokeFunc(funcptr, m_hClassify, (uint)mId, (void*)&rpOLUPMatrix);
 				GetErrorMessage (ret);
+				// On failure, such as no classification yet, the error comes back with an empty
+				// result and the pointer is not read.
+				if (ret != 0)
+				{
+					rResultMatrix = rResult;
+					return ret;
+				}
 
 				rResult.nRows = rpOLUPMatrix->NumRows;
 				rResult.nColumns = rpOLUPMatrix->NumColumns;
@@ -739,9 +759,9 @@ namespace PollingConfig
 		{
 			//open library file
 			string dllFile;
-			// The relative path is resolved against the current working directory. If loading
-			// fails, m_hModule stays zero and every call returns DLL_NOT_LOADED.
-			dllFile = ".\\" + "OLUC32.dll";
+			// The library is loaded from the given root directory. If loading fails, m_hModule
+			// stays zero and every call returns DLL_NOT_LOADED.
+			dllFile = rootDirectory + "\\" + "OLUC32.dll";
 
 			if (this.m_hModule != 0)
 			{

@@ -227,11 +227,14 @@ namespace PollingConfig
                 uint olp_SelectModelFile = GetProcAddress(m_hModule, "olpSelectModelFile");
                 // Now call the method
                 long retValue = InvokeFunc(olp_SelectModelFile, m_hPred, sModelFile);
-                // The model info is cached and the loaded flag set whatever olpSelectModelFile
-                // returned. getCurrentModelInfo, getCalibrationMethod and the name lists all read
-                // this cache rather than the library.
-                GetModelInfo(out m_rCurrentModelUsed);
-                m_bModelFileLoaded = true;
+                // Once olpSelectModelFile succeeds, the model info is cached and the loaded flag
+                // set. getCurrentModelInfo, getCalibrationMethod and the name lists all read this
+                // cache rather than the library.
+                if (retValue == DLL_OK)
+                {
+                    GetModelInfo(out m_rCurrentModelUsed);
+                    m_bModelFileLoaded = true;
+                }
                 return retValue;
             }
             return (DLL_NOT_LOADED);
@@ -255,7 +258,8 @@ namespace PollingConfig
                 char* retPtr = (char*)(void*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
 
                 // The buffer is MAX_LABEL_LENGTH (500) bytes of unmanaged memory. The library
-                // fills it with a NUL-terminated ANSI string.
+                // fills it with a NUL-terminated ANSI string; it reads as empty if the call fails.
+                *retPtr = '\0';
                 long retValue = InvokeFunc(olp_GetSelectedModelFile, m_hPred, retPtr);
                 // Reading stops at the first NUL, and the managed copy is taken before the buffer
                 // is freed below.
@@ -481,36 +485,49 @@ namespace PollingConfig
 
                 TFilter rFilter;
                 // Filters go to the library one call per type: X variables, then Y variables, then
-                // samples. The first nonzero return stops the sequence, so the later filters are
-                // not sent.
+                // samples, then the number of components when one is given. The first nonzero
+                // return stops the sequence, so the later filters are not sent. The library keeps
+                // its own copy, so each range array is freed after its call.
                 ParseFilter(out rFilter, sXVars, FilterTypes.FT_XVARS);
                 // Now call the method              
-                if ((retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter)) != 0)
+                retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter);
+                Marshal.FreeHGlobal((IntPtr)rFilter.aRanges);
+                if (retValue != 0)
                 {
                     return (retValue);
                 }
 
                 ParseFilter(out rFilter, sYVars, FilterTypes.FT_YVARS);
                 // Now call the method              
-                if ((retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter)) != 0)
+                retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter);
+                Marshal.FreeHGlobal((IntPtr)rFilter.aRanges);
+                if (retValue != 0)
                 {
                     return (retValue);
                 }
 
                 ParseFilter(out rFilter, sSamples, FilterTypes.FT_SAMPLES);
                 // Now call the method              
-                if ((retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter)) != 0)
+                retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter);
+                Marshal.FreeHGlobal((IntPtr)rFilter.aRanges);
+                if (retValue != 0)
                 {
                     return (retValue);
                 }
 
-                sComps.Trim();
+                sComps = sComps.Trim();
                 if (sComps != "")
-                    Int32.Parse(sComps);
-                // Now call the method              
-                if ((retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter)) != 0)
                 {
-                    return (retValue);
+                    // A components filter carries the number itself in Setting, as FilterToString
+                    // reads it back.
+                    rFilter = new TFilter();
+                    rFilter.FilterType = (uint)FilterTypes.FT_COMPSUSED;
+                    rFilter.Setting = Int32.Parse(sComps);
+                    // Now call the method              
+                    if ((retValue = InvokeFunc(olp_SetResultFilter, m_hPred, &rFilter)) != 0)
+                    {
+                        return (retValue);
+                    }
                 }
                 return (0);
             }
@@ -593,7 +610,14 @@ namespace PollingConfig
                 // The library allocates the result matrix and writes its address here. The block
                 // is handed back through olpFree once its values are copied.
                 TMatrix* pTMatrix;
-                InvokeFunc(olp_GetResultMatrix, m_hPred, (uint)mId, &pTMatrix);
+                long retValue = InvokeFunc(olp_GetResultMatrix, m_hPred, (uint)mId, &pTMatrix);
+                // On failure, such as no prediction yet, the error comes back with an empty
+                // result and the pointer is not read.
+                if (retValue != 0)
+                {
+                    rResultMatrix = r;
+                    return (retValue);
+                }
                 r.nRows = pTMatrix->NumRows;
                 r.nColumns = pTMatrix->NumColumns;
                 r.nPlanes = pTMatrix->NumPlanes;
@@ -787,7 +811,7 @@ namespace PollingConfig
                 filt.Setting = 0;
 
                 // The range array is unmanaged memory that the filter points to, so it outlives
-                // this method.
+                // this method; SetResultFilter frees it after its call.
                 filt.aRanges = (TRange*)(void*)Marshal.AllocHGlobal((int)(sizeof(TRange) * (long)filt.NumRanges));
                 (*filt.aRanges).StartElement = Int32.Parse(sFilter);
                 (*filt.aRanges).EndElement = -1;
@@ -849,14 +873,13 @@ namespace PollingConfig
         /// <param name="rootDirectory"></param>
         public Olup32Dll(string rootDirectory)
         {
-            // Open the DLL
-            string strOlup32FilePath = ".\\Olup32.dll";
+            // Open the DLL in the given root directory
+            string strOlup32FilePath = rootDirectory + "\\Olup32.dll";
 
             // Call olpOpenPredictor to load Olup32 DLL, Open Predictor Handle and basic DataSets
             if (m_hModule != 0)
                 FreeLibrary(m_hModule);
-            // A relative path is resolved by the Windows loader. A zero handle means the load
-            // failed, and every wrapper then returns DLL_NOT_LOADED.
+            // A zero handle means the load failed, and every wrapper then returns DLL_NOT_LOADED.
             m_hModule = LoadLibrary(strOlup32FilePath);
 
             // open a new predictor

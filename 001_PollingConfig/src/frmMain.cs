@@ -1814,11 +1814,10 @@ namespace PollingConfig
 		private static System.Xml.Serialization.XmlSerializer XmSerialiser;
 
         /// <summary>
-        /// The model libraries are created with the working directory at form construction, which
-        /// may differ from Application.StartupPath.
+        /// The model libraries are loaded from the program folder, whatever the working directory.
         /// </summary>
-        Olup32Dll m_iOlup32Dll = new Olup32Dll(Environment.CurrentDirectory);
-		Oluc32Dll m_iOluc32Dll = new Oluc32Dll(Environment.CurrentDirectory);
+        Olup32Dll m_iOlup32Dll = new Olup32Dll(Application.StartupPath);
+		Oluc32Dll m_iOluc32Dll = new Oluc32Dll(Application.StartupPath);
 		bool m_bFirstTimeTab = true;
         public ArrayList filelist = new ArrayList();
 		private Tab m_eCurTab;
@@ -2387,7 +2386,7 @@ namespace PollingConfig
 							lstModelFiles.SelectedIndex = 0;
 						}
 						string strr = (string)lstModelFiles.SelectedItem;
-						if (0 != m_iOluc32Dll.SelectModelFile(txtModelFileName.Text))
+						if (0 != m_iOluc32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
 						{
 							MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 							txtModelFileName.Text = "";
@@ -2428,6 +2427,7 @@ namespace PollingConfig
 						}
 					}
 				}
+				DllInfoXmReader.Close();
 				// lstImportFile is data-bound here. Outputtab adds to Items directly, which
 				// WinForms allows only while DataSource is unset, so edit mode must not run this
 				// block.
@@ -2539,7 +2539,7 @@ namespace PollingConfig
                     lstModelFiles.SelectedIndex = 0;
                 }
                 string strr = (string)lstModelFiles.SelectedItem;
-                if (0 != m_iOluc32Dll.SelectModelFile(txtModelFileName.Text))
+                if (0 != m_iOluc32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
                 {
                     MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                     txtModelFileName.Text = "";
@@ -2632,7 +2632,7 @@ namespace PollingConfig
 			{
 				// A separate instance is used only to validate the chosen file, so the model
 				// loaded in m_iOlup32Dll is untouched unless the file is accepted.
-				Olup32Dll stOlup32Dll = new Olup32Dll("nothing");
+				Olup32Dll stOlup32Dll = new Olup32Dll(Application.StartupPath);
 				if (0 != stOlup32Dll.SelectModelFile(fileellipse))
 				{
 					MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
@@ -2763,7 +2763,7 @@ namespace PollingConfig
 			else
 			{   
 				
-				Oluc32Dll stOluc32Dll = new Oluc32Dll("nothing");
+				Oluc32Dll stOluc32Dll = new Oluc32Dll(Application.StartupPath);
                 stOluc32Dll.SetNumModels(1);
 				if (0 != stOluc32Dll.SelectModelFile(fileellipse))
 				{
@@ -3660,6 +3660,7 @@ namespace PollingConfig
 					}
 				}
 			}
+			DllInfoReader.Close();
             if (m_bOlux == true)
             {
                 clstOutputMatrices.Items.Add("Y - Predicted");
@@ -3870,6 +3871,7 @@ namespace PollingConfig
 					}
 				}
 			}
+			DllInfoXmReader.Close();
             // When the format is not found, index equals the number of formats, and SetSelected
             // throws ArgumentOutOfRangeException.
             lstImportFile.SetSelected(index, true);

@@ -4,8 +4,9 @@
  *
  * The wrappers keep module handles and function addresses in 32-bit uints, so this loader
  * hands out small numbers instead of pointers:
- *  - LoadLibrary maps a file name such as ".\Olup32.dll" to "lib<base name>.so" beside this
- *    library (base name lower-cased, ".dll" dropped), opens it and returns its slot + 1,
+ *  - LoadLibrary maps a file name such as "C:\App\Olup32.dll" to "lib<base name>.so" in that
+ *    folder (".\" is the working directory, as on Windows), or beside this library when the name
+ *    has no folder (base name lower-cased, ".dll" dropped), opens it and returns its slot + 1,
  *    or 0 when there is no such library.
  *  - GetProcAddress looks the symbol up, keeps it in a table and returns its slot + 1
  *    (0 when not found). InvokeFunc (invoke.c) calls the table entry.
@@ -14,7 +15,9 @@
 #define _GNU_SOURCE
 #include <ctype.h>
 #include <dlfcn.h>
+#include <limits.h>
 #include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
 
 #define MAX_LIBS 64
@@ -31,7 +34,7 @@ void *kernel32_func(unsigned int slot)
 
 unsigned int LoadLibrary(const char *file)
 {
-	char dir[1024], base[256], path[1400];
+	char dir[1024], full[PATH_MAX], base[256], path[PATH_MAX + 300], *d;
 	const char *name = file, *p;
 	Dl_info info;
 	size_t n = 0;
@@ -49,11 +52,19 @@ unsigned int LoadLibrary(const char *file)
 		base[n - 4] = '\0';
 
 	strcpy(dir, ".");
-	if (dladdr((void *)LoadLibrary, &info) && info.dli_fname && strrchr(info.dli_fname, '/')) {
+	if (name > file) {
+		snprintf(dir, sizeof(dir), "%.*s", (int)(name - file - 1), file);
+		for (d = dir; *d; d++)
+			if (*d == '\\')
+				*d = '/';
+	} else if (dladdr((void *)LoadLibrary, &info) && info.dli_fname && strrchr(info.dli_fname, '/')) {
 		snprintf(dir, sizeof(dir), "%s", info.dli_fname);
 		*strrchr(dir, '/') = '\0';
 	}
-	snprintf(path, sizeof(path), "%s/lib%s.so", dir, base);
+	/* A full path, so that a library of the same name loaded from another folder isn't taken. */
+	if (realpath(dir, full) == NULL)
+		return 0;
+	snprintf(path, sizeof(path), "%s/lib%s.so", full, base);
 
 	for (i = 0; i < MAX_LIBS; i++) {
 		if (libs[i] == NULL) {
