@@ -160,6 +160,8 @@ namespace Tests
 						DataGridView cells = Ui.Get<DataGridView>(frmGrid.objfg.flxGrid, "dgv");
 						ScrollBar bar = Ui.Get<ScrollBar>(cells, "verticalScrollBar");
 						Assert.True(bar.Left > cells.Width / 2);
+						// The selected row is the top one.
+						Assert.Equal(cells.SelectedCells[0].RowIndex, cells.FirstDisplayedScrollingRowIndex);
 						Ui.Call(f, "PlotView");
 					});
 				}

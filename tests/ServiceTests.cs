@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
 	// Services started from the tray form: they poll their input folder, run the engine and write
-	// the results.
+	// the results. The working directory is another folder, as a shortcut may leave it.
 	public partial class ServiceTests : IDisposable
 	{
 		readonly string tmp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -27,11 +27,15 @@ namespace Tests
 			SysTrayTests.Licence(SysTrayTests.Full);
 			foreach (string folder in new[] { "in", "out", "move" })
 				Directory.CreateDirectory(Path.Combine(tmp, folder));
+			Environment.CurrentDirectory = Path.GetDirectoryName(Application.StartupPath);
 		}
 
 		public void Dispose()
 		{
+			Environment.CurrentDirectory = Application.StartupPath;
 			Directory.Delete(tmp, true);
+			if (config == null)
+				return;
 			File.Delete(config);
 			File.Delete(Path.Combine(Path.GetDirectoryName(config), "RunningConfiguration", Path.GetFileName(config)));
 		}
@@ -143,6 +147,33 @@ namespace Tests
 			return Directory.GetFiles(Path.Combine(tmp, "out"), "res_*");
 		}
 
+		// The engine wrappers report a failed call as one: a missing model leaves no model loaded,
+		// there are no results before a prediction or classification, and an engine that isn't in
+		// the folder given isn't loaded.
+		[Fact]
+		public void EngineWrappersReportAFailedCallAsAFailure()
+		{
+			string missing = Path.Combine(tmp, "missing.41M");
+			PollingConfig.Olux.ResultMatrix result;
+			Olup32Dll predictor = new Olup32Dll(Application.StartupPath);
+			Oluc32Dll classifier = new Oluc32Dll(Application.StartupPath);
+			long[] codes = new long[4];
+			Assert.Equal(new[] { "Error during file I/O", "Required setting/value undefined", "Error during file I/O", "Required setting/value undefined" }, Ui.Answer(() =>
+			{
+				codes[0] = predictor.SelectModelFile(missing);
+				codes[1] = predictor.GetResultMatrix(PollingConfig.Olux.MatrixID.MID_YPREDICTED, out result);
+				codes[2] = classifier.SelectModelFile(missing);
+				codes[3] = classifier.GetResultMatrix(PollingConfig.Olux.MatrixID.MID_MEMBERS, out result);
+			}));
+			Assert.DoesNotContain(0L, codes);
+			Assert.False(predictor.isModelFileLoaded());
+			Assert.False(classifier.isModelFileLoaded());
+
+			Olup32Dll elsewhere = new Olup32Dll(tmp);
+			Assert.Equal(0u, elsewhere.GetModule());
+			Assert.Equal((long)PollingConfig.Olux.DLL_NOT_LOADED, elsewhere.SetMscPath(""));
+		}
+
 		[Fact]
 		public void StartRefusesAConfigurationWhoseModelIsMissing()
 		{
@@ -182,6 +213,38 @@ namespace Tests
 			string[] cells = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(r => r != null).SelectMany(r => r.Cells).Select(c => c.ToString()).ToArray();
 			Assert.Contains(ModelLine("protein.41M", "ymean")[0], cells);
 			Assert.Contains("sample 2:sample2.txt", cells);
+
+			// Two models of two Y variables, and a second file whose second of three samples is
+			// missing: each sample of it goes into its own row of each model's block, its values in
+			// the columns of the first file's sample (the same X), or the missing marks in their place;
+			// in the workbook as in the grid.
+			Configure(true, "formats", "EXCEL", 2, "fat.42M", "fat.42M");
+			string fat = string.Join(" ", ModelLine("fat.42M", "xmean")), missing = string.Join(" ", ModelLine("fat.42M", "xmean").Select(x => "NaN"));
+			foreach (string f in Directory.GetFiles(Path.Combine(tmp, "out")).Concat(Directory.GetFiles(Path.Combine(tmp, "move"))))
+				File.Delete(f);
+			File.WriteAllText(Path.Combine(tmp, "in", "a.txt"), fat + "\n");
+			File.WriteAllText(Path.Combine(tmp, "in", "b.txt"), fat + "\n" + missing + "\n" + fat + "\n");
+			Assert.Empty(Start("formats", "batchB"));
+			WaitForMoved(2);
+			Stop("formats");
+			sheet = Sheet(Directory.GetFiles(Path.Combine(tmp, "out"), "res_*").Single(), 2);
+			SamplesInTheirRows((r, c) => sheet.GetRow(r) == null || sheet.GetRow(r).GetCell(c) == null ? "" : sheet.GetRow(r).GetCell(c).ToString(), sheet.LastRowNum + 1);
+			SamplesInTheirRows((r, c) => frmGrid.objfg.flxGrid[r, c] + "", Ui.Get<DataGridView>(frmGrid.objfg.flxGrid, "dgv").RowCount);
+		}
+
+		// Each of the 3 samples of the file b.txt has a row in each of the 2 model blocks, with
+		// Y-Predicted to Y-Deviation (columns 4 to 15) as the first block's first sample has them,
+		// or missing for the second sample.
+		static void SamplesInTheirRows(Func<int, int, string> cell, int rows)
+		{
+			string[] first = Enumerable.Range(4, 12).Select(c => cell(22, c)).ToArray();
+			for (int k = 1; k <= 3; k++)
+			{
+				int[] found = Enumerable.Range(0, rows).Where(r => cell(r, 1).StartsWith("sample " + k + ":") && cell(r, 1).Contains("b.txt")).ToArray();
+				Assert.Equal(2, found.Length);
+				foreach (int r in found)
+					Assert.Equal(k == 2 ? Enumerable.Repeat("{missing value}", 12).ToArray() : first, Enumerable.Range(4, 12).Select(c => cell(r, c)).ToArray());
+			}
 		}
 		[Fact]
 		public void ClassificationServiceWritesEachClassModelsResults()

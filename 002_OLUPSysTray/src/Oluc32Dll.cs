@@ -207,8 +207,9 @@ namespace OLUPSysTray
                     GetModelInfo( out m_rCurrentModelUsed , i) ;
                     GetErrorMessage(lRetVal) ;
                 }
-                // Set to true even when the selection failed.
-                m_bModelFileLoaded = true ;
+                // Set once the selection succeeds; a failed one leaves the flag as it was.
+                if (lRetVal == DLL_OK)
+                    m_bModelFileLoaded = true ;
                 return lRetVal ;
             }
             return DLL_NOT_LOADED ;            
@@ -233,12 +234,15 @@ namespace OLUPSysTray
         { 
             if (m_hModule != 0)
             {
-                // The engine writes the model count into this unmanaged buffer.
+                // The engine writes the model count into this unmanaged buffer; no models unless
+                // it does.
                 uint *pnModel = (uint *) (void *)System.Runtime.InteropServices.Marshal.AllocHGlobal(10) ;
+                *pnModel = 0 ;
                 uint funcptr = GetProcAddress (m_hModule,"olcGetNumModels");            
                 
                 long lRetVal = InvokeFunc(funcptr ,m_hClassify , pnModel ) ;
                 m_nNoofModel = (int)*pnModel ;
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(( System.IntPtr) pnModel) ;
                 GetErrorMessage(lRetVal) ;
                 return lRetVal ;
             }
@@ -271,7 +275,9 @@ namespace OLUPSysTray
                 char* pszBuf = (char *) (void *)System.Runtime.InteropServices.Marshal.AllocHGlobal(MAX_LABEL_LENGTH) ;
                 uint funcptr = GetProcAddress (m_hModule,"olcGetModelFile");            
                 // Asks for the file of model number m_nNoofModel, the last model. The engine must
-                // write a null-terminated ANSI string of at most MAX_LABEL_LENGTH bytes.
+                // write a null-terminated ANSI string of at most MAX_LABEL_LENGTH bytes; the path
+                // reads as empty if the call fails.
+                *pszBuf = '\0' ;
                 long lRetVal = InvokeFunc(funcptr ,m_hClassify ,(uint) m_nNoofModel ,(void *) pszBuf ) ;
                 sSelectedModelFile = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(( System.IntPtr) pszBuf) ;
 
@@ -408,31 +414,42 @@ namespace OLUPSysTray
 
           if (m_hModule != 0)
           {
-              // The X-variable filter is sent first, then the sample filter. The first call that
-              // fails ends the method and returns that code.
+              // The X-variable filter is sent first, then the sample filter, then the number of
+              // components when one is given. The first call that fails ends the method and
+              // returns that code. The engine keeps its own copy, so each range array is freed
+              // after its call.
               uint funcptr = GetProcAddress (m_hModule,"olcSetResultFilter");
               TFilter filter;
               ParseFilter(out filter , sXVars , FilterTypes.FT_XVARS);
               long lRetVal;
 
-              if ((lRetVal = InvokeFunc(funcptr, m_hClassify ,&filter)) != 0)
+              lRetVal = InvokeFunc(funcptr, m_hClassify ,&filter);
+              System.Runtime.InteropServices.Marshal.FreeHGlobal(( System.IntPtr) filter.aRanges) ;
+              if (lRetVal != 0)
               {
 	              GetErrorMessage(lRetVal);
 	              return lRetVal;
               }
               ParseFilter(out filter , sSamples ,FilterTypes.FT_SAMPLES);
-              if ((lRetVal = InvokeFunc(funcptr ,m_hClassify ,&filter)) != 0)
+              lRetVal = InvokeFunc(funcptr ,m_hClassify ,&filter);
+              System.Runtime.InteropServices.Marshal.FreeHGlobal(( System.IntPtr) filter.aRanges) ;
+              if (lRetVal != 0)
               {
 	              GetErrorMessage(lRetVal) ;
 	              return lRetVal ;
 	          }
-              sComps.Trim();
+              sComps = sComps.Trim();
               if (sComps != "")
-	              int.Parse(sComps);
-              if ((lRetVal = InvokeFunc(funcptr ,m_hClassify ,&filter)) != 0)
               {
-                  GetErrorMessage(lRetVal);
-                  return lRetVal;
+                  // A component filter carries the number itself in Setting.
+                  filter = new TFilter();
+                  filter.FilterType = (uint) FilterTypes.FT_COMPSUSED;
+                  filter.Setting = int.Parse(sComps);
+                  if ((lRetVal = InvokeFunc(funcptr ,m_hClassify ,&filter)) != 0)
+                  {
+                      GetErrorMessage(lRetVal);
+                      return lRetVal;
+                  }
               }
               return 0;
           }
@@ -495,6 +512,13 @@ namespace OLUPSysTray
                 // 12-byte data offset.
                 long lRetVal = InvokeFunc(funcptr ,m_hClassify ,(uint)mId ,(void *)&pResMatrix ) ;
                 GetErrorMessage(lRetVal) ;
+                // On failure, such as no classification yet, the error comes back with an empty
+                // result and the pointer is not read.
+                if (lRetVal != 0)
+                {
+                    rResultMatrix = res ;
+                    return lRetVal ;
+                }
 
                 res.nRows= pResMatrix->NumRows;
                 res.nColumns = pResMatrix->NumColumns;
@@ -733,11 +757,10 @@ namespace OLUPSysTray
 
         public Oluc32Dll(string rootDirectory)
         {
-            string szDllName = ".\\OLUC32.dll";
+            string szDllName = rootDirectory + "\\OLUC32.dll";
             if (m_hModule != 0)
                 FreeLibrary(m_hModule) ;
-            // The relative path is resolved against the process's current directory, not against
-            // the location of the executable.
+            // The library is loaded from the given root directory.
             m_hModule = LoadLibrary(szDllName);            
             // Opens the classifier right away. A failure is reported only through GetErrorMessage,
             // and the object is still created.

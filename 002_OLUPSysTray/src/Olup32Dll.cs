@@ -154,11 +154,14 @@ namespace OLUPSysTray
 				UInt32 func = GetProcAddress(m_hModule, "olpSelectModelFile");
 				Int64 retval = InvokeFunc( func, m_hPred, sModelFile );
 				GetErrorMessage( retval );
-				// The model info is cached right after selection. getCurrentModelInfo,
+				// The model info is cached right after a successful selection. getCurrentModelInfo,
 				// getCalibrationMethod and the variable name lists all read this cached copy
 				// instead of asking the engine again.
-				GetModelInfo( out m_rCurrentModelUsed );
-				m_bModelFileLoaded = true;
+				if( retval == DLL_OK )
+				{
+					GetModelInfo( out m_rCurrentModelUsed );
+					m_bModelFileLoaded = true;
+				}
 				return retval;
 			}
 			return DLL_NOT_LOADED;
@@ -178,6 +181,8 @@ namespace OLUPSysTray
 					// The buffer is MAX_LABEL_LENGTH bytes, and the name is read as ANSI up to its
 					// first null.
 					Char* pszBuf = (Char *)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);	// Allocate the memory
+					// The name reads as empty if the call fails.
+					*pszBuf = '\0';
 					Int64 retval = InvokeFunc(func, m_hPred, pszBuf);
 					GetErrorMessage( retval );
 					// The text is copied into a managed string before the native buffer is freed.
@@ -282,9 +287,13 @@ namespace OLUPSysTray
 
 		public Int64 SetMscPath( string strMscPath )
 		{
-			UInt32 func = GetProcAddress(m_hModule, "olpSetMSCPath");
-			Int64 retval = InvokeFunc( func, m_hPred, strMscPath );
-			return retval;
+			if( m_hModule != 0 )
+			{
+				UInt32 func = GetProcAddress(m_hModule, "olpSetMSCPath");
+				Int64 retval = InvokeFunc( func, m_hPred, strMscPath );
+				return retval;
+			}
+			return DLL_NOT_LOADED;
 		}
 
 		public override unsafe Int64 Predict (Single[] aData, UInt32 nPredictVars) 
@@ -334,30 +343,41 @@ namespace OLUPSysTray
 				TFilter filter;
 				Int64 retval;
 				ParseFilter(out filter, sXVars, FilterTypes.FT_XVARS);
-				// Each filter type is sent in its own call. The first nonzero return stops the
-				// sequence, so any later filters are not sent.
-				if(( retval = InvokeFunc(func, m_hPred, &filter)) != 0 )
+				// Each filter type is sent in its own call, the number of components only when one
+				// is given. The first nonzero return stops the sequence, so any later filters are
+				// not sent. The engine keeps its own copy, so each range array is freed after its
+				// call.
+				retval = InvokeFunc(func, m_hPred, &filter);
+				Marshal.FreeHGlobal((IntPtr)filter.aRanges);
+				if( retval != 0 )
 				{
 					return retval;
 				}
 				ParseFilter(out filter, sYVars, FilterTypes.FT_YVARS);
-				if(( retval = InvokeFunc(func, m_hPred, &filter)) != 0 )
+				retval = InvokeFunc(func, m_hPred, &filter);
+				Marshal.FreeHGlobal((IntPtr)filter.aRanges);
+				if( retval != 0 )
 				{
 					return retval;
 				}
 				ParseFilter(out filter, sSamples, FilterTypes.FT_SAMPLES);
-				if(( retval = InvokeFunc(func, m_hPred, &filter)) != 0 )
+				retval = InvokeFunc(func, m_hPred, &filter);
+				Marshal.FreeHGlobal((IntPtr)filter.aRanges);
+				if( retval != 0 )
 				{
 					return retval;
 				}
-				sComps.Trim();
+				sComps = sComps.Trim();
 				if( sComps != "" )
 				{
-					Int32.Parse(sComps);
-				}
-				if(( retval = InvokeFunc(func, m_hPred, &filter)) != 0 )
-				{
-					return retval;
+					// The component filter carries the number itself in Setting.
+					filter = new TFilter();
+					filter.FilterType = (UInt32)FilterTypes.FT_COMPSUSED;
+					filter.Setting = Int32.Parse(sComps);
+					if(( retval = InvokeFunc(func, m_hPred, &filter)) != 0 )
+					{
+						return retval;
+					}
 				}
 				return DLL_OK;
 			}
@@ -413,6 +433,13 @@ namespace OLUPSysTray
 				// FreeHGlobal.
 				Int64 retval = InvokeFunc( func, m_hPred, (UInt32) mId, &TResMat );
 				GetErrorMessage( retval );
+				// On failure, such as no prediction yet, the error comes back with an empty result
+				// and the block is neither read nor freed.
+				if( retval != 0 )
+				{
+					rResultMatrix = returnMatrix;
+					return retval;
+				}
 				returnMatrix.nRows = TResMat->NumRows;
 				returnMatrix.nColumns = TResMat->NumColumns;
 				returnMatrix.nPlanes = TResMat->NumPlanes;
@@ -624,9 +651,8 @@ namespace OLUPSysTray
 
 		public Olup32Dll(string rootDirectory)
 		{ 
-			// This relative path is resolved by LoadLibrary against the process's current
-			// directory and search order.
-			string dllPath = ".\\Olup32.dll";
+			// The library is loaded from the given root directory.
+			string dllPath = rootDirectory + "\\Olup32.dll";
 
 			if( m_hModule != 0 )
 				FreeLibrary(m_hModule);

@@ -243,7 +243,7 @@ namespace OLUPSysTray
                                     {
                                         if (iData[i, ij] == -9.973e+23f)
                                         {
-                                            objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                            objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                         }
                                         else
                                         {
@@ -260,14 +260,14 @@ namespace OLUPSysTray
                                 {
                                     if (iData[i, ij] == -9.973e+23f)
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                     }
                                     else
                                     {
                                         objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
                                         objfg.flxGrid.Rows[System.Convert.ToInt32(temRowDisp)].Format = strCutVal;
-                                        nPlnNo++;
                                     }
+                                    nPlnNo++;
                                     iCount = ij + 1;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[n].m_nCol > 1)
@@ -275,14 +275,14 @@ namespace OLUPSysTray
                                     if (iData[i, ij] == -9.973e+23f)
                                     {
 
-                                        objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                     }
                                     else
                                     {
                                         objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
                                         objfg.flxGrid.Rows[System.Convert.ToInt32(temRowDisp)].Format = strCutVal;
-                                        nPlnNo++;
                                     }
+                                    nPlnNo++;
                                     iCount = ij + 1;
                                 }
 
@@ -290,7 +290,7 @@ namespace OLUPSysTray
                                 {
                                     if (iData[i, ij] == -9.973e+23f)
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo++)] = "{missing value}";
+                                        objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo++)] = "{missing value}";
                                     }
                                     else
                                     {
@@ -305,7 +305,7 @@ namespace OLUPSysTray
                                     {
                                         if (iData[i, ij] == -9.973e+23f)
                                         {
-                                            objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                            objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                         }
                                         else
                                         {
@@ -322,7 +322,7 @@ namespace OLUPSysTray
                                 {
                                     if (iData[i, ij] == -9.973e+23f)
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo++)] = "{missing value}";
+                                        objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo++)] = "{missing value}";
                                     }
                                     else
                                     {
@@ -334,7 +334,7 @@ namespace OLUPSysTray
                                 {
                                     if (iData[i, ij] == -9.973e+23f)
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo + nRowInsert)] = "{missing value}";
+                                        objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo + nRowInsert)] = "{missing value}";
                                     }
                                     else
                                     {
@@ -355,7 +355,6 @@ namespace OLUPSysTray
                                         objfg.flxGrid[System.Convert.ToInt32(temRowDisp), 1] = "sample " + nsinglesample + ":" + sFilename2;
                                     }
                                 }
-                                tempCalc++;
                             }
                             if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "ModPower")
                             {
@@ -383,6 +382,8 @@ namespace OLUPSysTray
                                 nPlnNo = nPlnNo + nRowInsert;
                                 nRowInsert = 0;
                             }
+                            // tempCalc advances once per matrix row, whatever the number of columns.
+                            tempCalc++;
                             iTempRow++;
                         }
 
@@ -646,10 +647,8 @@ namespace OLUPSysTray
                                     }
                                     else if ((sName == "Y-Deviation" || sName == "Y-Predicted") && rMatrix.m_nCol > 1)
                                     {
-                                        if (SetGridValue(nRow, nPlnNo, iData[i, ij], strCutVal))
-                                        {
-                                            nPlnNo++;
-                                        }
+                                        SetGridValue(nRow, nPlnNo, iData[i, ij], strCutVal);
+                                        nPlnNo++;
                                         iCount = ij + 1;
                                     }
                                     else if (sName == "ModPower")
@@ -900,8 +899,8 @@ namespace OLUPSysTray
         // Writes a value, or the missing value text, into the grid; returns true when a value was written.
         private static bool SetGridValue(uint nRow, uint nCol, float fValue, string strCutVal)
         {
-            // A value equal to this marker is shown as "{missing value}" and false is returned.
-            // Callers use the result to decide whether to move to the next column.
+            // A value equal to this marker is shown as "{missing value}" and false is returned;
+            // the marker takes its column as a value would.
             if (fValue == -9.973e+23f)
             {
                 objfg.flxGrid[System.Convert.ToInt32(nRow), System.Convert.ToInt32(nCol)] = "{missing value}";
@@ -1154,10 +1153,8 @@ namespace OLUPSysTray
                                 }
                                 else if ((sName == "Y-Deviation" || sName == "Y-Predicted") && rMatrix.m_nCol > 1)
                                 {
-                                    if (SetGridValue(nRow, nPlnNo, iData[i, ij], strCutVal))
-                                    {
-                                        nPlnNo++;
-                                    }
+                                    SetGridValue(nRow, nPlnNo, iData[i, ij], strCutVal);
+                                    nPlnNo++;
                                     // iCount records how many columns the row spans; it rewinds
                                     // nPlnNo after the row.
                                     iCount = ij + 1;
@@ -1482,7 +1479,9 @@ namespace OLUPSysTray
         {
             if (e.Button == MouseButtons.Right)
             {
-                // The menu and its items are built anew on each right click.
+                // The menu and its items are built anew on each right click; the last one goes.
+                if (mnu != null)
+                    mnu.Dispose();
                 mnu = new ContextMenuStrip();
 
                 Copy = new ToolStripMenuItem();
@@ -1513,7 +1512,6 @@ namespace OLUPSysTray
 
         protected override void Dispose(bool disposing)
         {
-            disposing = false;
             if (disposing && components != null)
             {
                 components.Dispose();

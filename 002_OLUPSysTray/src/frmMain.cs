@@ -46,7 +46,7 @@ namespace OLUPSysTray
 			File
 		}
 		[DllImport("user32.Dll")]
-		public static extern IntPtr EnableMenuItem(int hMenu,int nPosition,long wFlags);
+		public static extern IntPtr EnableMenuItem(int hMenu,int nPosition,int wFlags);
 		[DllImport("User32.Dll")]
 		public static extern IntPtr GetSystemMenu(int hWnd,bool bRevert);
 		[DllImport("User32.Dll")]
@@ -1119,7 +1119,7 @@ namespace OLUPSysTray
 				return;
 			}
 				/* to show plot button when there is no running service */
-			if( lstCurList.SelectedItems.Count==0 && m_bOlup==true)
+			if( lstCurList.Items.Count==0 && m_bOlup==true)
 			{
 				plotVisible();
 				

@@ -143,7 +143,6 @@ namespace OLUPSysTray
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
-			disposing = false;
 			if(disposing)
 			{
 				if (components != null) 
@@ -284,8 +283,8 @@ namespace OLUPSysTray
                     int nSurface = 0, seriesIndex = 0;
                     int nPlotSurface = 0, nPlotArea = 0;
                     int n = 0, m = 0;
-                    // n is the series and m the point under the cursor; -1 in either means no data
-                    // point is near enough.
+                    // n is the series under the cursor and m its distance in pixels; -1 in either
+                    // means no data point is near enough.
                     cc.ChartGroups[0].CoordToSeriesIndex(ptnt.X, ptnt.Y, C1.Win.C1Chart.PlotElementEnum.Points, ref n, ref m);
                     if ((n.ToString() == "-1") || (m.ToString() == "-1"))
                         return;
@@ -498,7 +497,7 @@ namespace OLUPSysTray
 						int idxx = (int)(Math.Round(x,0,MidpointRounding.AwayFromZero));				
 						if((idxx<=sum) && (idxx>0))
 						{
-							e.TooltipText = string.Format("Sample No = {0:#}\nY-Predicted = {1:#.#######}", idxx, chartDataSeries.Y[idxx-1].ToString());
+							e.TooltipText = string.Format("Sample No = {0:#}\nY-Predicted = {1:#.#######}", idxx, double.Parse(chartDataSeries.Y[idxx-1].ToString()));
 						}
 					}
 				}
@@ -616,8 +615,9 @@ namespace OLUPSysTray
 				// The first sample visible on the X axis decides which grid row is selected.
 				int idx1 = Convert.ToInt32(activeChart.ChartArea.AxisX.Min);
 				
-				// The row is selected and scrolled to only when the grid is not maximized.
-				if(frmGrid.objfg.WindowState != FormWindowState.Maximized)
+				// The row is selected and scrolled to only when the grid is not maximized, and only
+				// for the chart of a listed model file.
+				if(frmGrid.objfg.WindowState != FormWindowState.Maximized && modelindex > 0)
 				{
 					
 					if(modelindex==1)
@@ -637,7 +637,7 @@ namespace OLUPSysTray
 					else
 					{
 						frmGrid.objfg.flxGrid.Select((modelindex*21+num*(modelindex-1)+(modelindex)+(modelindex-1))+(idx1-1),1,true);
-						int idx=(modelindex*21+num*(modelindex-1)+(modelindex)+(idx1-1));
+						int idx=(modelindex*21+num*(modelindex-1)+(modelindex)+(modelindex-1))+(idx1-1);
 						int idxx=frmGrid.objfg.flxGrid.Rows.Fixed+frmGrid.objfg.flxGrid.Rows.Frozen;
 						int top=frmGrid.objfg.flxGrid.Rows[idx].Top-frmGrid.objfg.flxGrid.Rows[idxx].Top;
 						//the scroll position must be negative
@@ -720,6 +720,7 @@ namespace OLUPSysTray
 						break;
 				}
 			}		
+			bmp.Dispose();
 		}
 
         /// <summary>
@@ -734,7 +735,9 @@ namespace OLUPSysTray
 				if (e.Button == System.Windows.Forms.MouseButtons.Right)
 				{
 					// The menu is rebuilt on every right-click so the View all points tick always
-					// matches viewChecked.
+					// matches viewChecked; the last one goes.
+					if(mnu!=null)
+						mnu.Dispose();
 					mnu = new ContextMenuStrip(); 
 					gView=new ToolStripMenuItem();
 					gView.Name ="Grid View";

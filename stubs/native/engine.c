@@ -6,7 +6,7 @@
  * distances. The numbers come from model and sample, but they are not the real engine's.
  *
  * build.sh compiles this file twice: as bin/libolup32.so (predictor) and, with -DCLASSIFIER, as
- * bin/liboluc32.so (classifier). kernel32.c maps ".\Olup32.dll" / ".\OLUC32.dll" to them and
+ * bin/liboluc32.so (classifier). kernel32.c maps "<folder>\Olup32.dll" / "<folder>\OLUC32.dll" to them and
  * invoke.c calls the exports with the wrappers' integer and pointer arguments.
  *
  * Conventions (64-bit process, as the C# wrappers call in):

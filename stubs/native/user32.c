@@ -14,7 +14,7 @@ intptr_t GetMenuItemCount(int hMenu)
 	return 0;
 }
 
-intptr_t EnableMenuItem(int hMenu, int nPosition, long wFlags)
+intptr_t EnableMenuItem(int hMenu, int nPosition, unsigned int wFlags)
 {
 	return 0;
 }

@@ -75,7 +75,7 @@ namespace OLUPSysTray.Export
 			sb.Append("\r\n");
 			sb.Append("Date and Time");
 			sb.Append("\t\t");
-			sb.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + DateTime.Now.ToString("HH:mm:ss"));
+			sb.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + rResultInfo.m_rGeneralInfo.Date.ToString("HH:mm:ss"));
 			sb.Append("\r\n");
 			sb.Append("Raw Data File");
 			sb.Append("\t\t");

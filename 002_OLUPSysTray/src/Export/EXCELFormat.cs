@@ -246,7 +246,7 @@ namespace OLUPSysTray.Export
                                     {
                                         if (temp[nR, nC] == XLConstants.XLMISSING)
                                         {
-                                            allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = "{missing value}";
+                                            allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col)].Value = "{missing value}";
                                         }
                                         else
                                         {
@@ -257,6 +257,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(tempCalc)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                         col = col + 1;
@@ -272,7 +273,7 @@ namespace OLUPSysTray.Export
                                     // can go back after the row.
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = "{missing value}";
+                                        allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = "{missing value}";
                                     }
                                     else
                                     {
@@ -283,16 +284,17 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Rows[Convert.ToInt16(RowNo)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                        graphics.Dispose();
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                        col = col + 1;
                                     }
+                                    col = col + 1;
                                     iMeB = nC + 1;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = "{missing value}";
+                                        allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = "{missing value}";
                                     }
                                     else
                                     {
@@ -303,9 +305,10 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Rows[Convert.ToInt16(RowNo)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                        graphics.Dispose();
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                        col = col + 1;
                                     }
+                                    col = col + 1;
                                     iMeB = nC + 1;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
@@ -315,7 +318,7 @@ namespace OLUPSysTray.Export
                                     // the next matrix is pushed right by max.
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = "{missing value}";
+                                        allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col++)].Value = "{missing value}";
                                     }
                                     else
                                     {
@@ -326,6 +329,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Rows[Convert.ToInt16(tempCalc)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                        graphics.Dispose();
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                     }
                                     max = nC;
@@ -340,7 +344,7 @@ namespace OLUPSysTray.Export
                                     {
                                         if (temp[nR, nC] == XLConstants.XLMISSING)
                                         {
-                                            allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = "{missing value}";
+                                            allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = "{missing value}";
                                         }
                                         else
                                         {
@@ -351,6 +355,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(RowNo)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                         nR++;
@@ -363,7 +368,7 @@ namespace OLUPSysTray.Export
                                 {
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = "{missing value}";
+                                        allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col++)].Value = "{missing value}";
                                     }
                                     else
                                     {
@@ -374,6 +379,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Rows[Convert.ToInt16(tempCalc)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                        graphics.Dispose();
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                     }
                                 }
@@ -383,7 +389,7 @@ namespace OLUPSysTray.Export
                                     // max is the last ModPower column index or 0.
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col + max)].Value = "{missing value}";
+                                        allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col + max)].Value = "{missing value}";
                                     }
                                     else
                                     {
@@ -405,9 +411,6 @@ namespace OLUPSysTray.Export
                                         allSheets[2][Convert.ToInt32(RowNo), 1].Value = "sample " + nsinglesample + ":" + strInputFileName;
                                     }
                                 }
-                                // In this method tempCalc advances once per value written, not
-                                // once per matrix row.
-                                tempCalc++;
                             }
 
                             if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
@@ -439,6 +442,8 @@ namespace OLUPSysTray.Export
                                 col = col + max;
                                 max = 0;
                             }
+                            // tempCalc advances once per matrix row, whatever the number of columns.
+                            tempCalc++;
                             row++;
                         }
 
@@ -501,6 +506,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                        graphics.Dispose();
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                     }
                                     // A long X-Residuals row goes on in the next sheet row once
@@ -964,7 +970,7 @@ namespace OLUPSysTray.Export
                     }
                     else
                     {
-                        allSheets[2][k + 6, 2].Value = rResultInfo.m_rGeneralInfo.ResultType;
+                        allSheets[2][k + 6, 2].Value = "Classification";
                     }                                        
                     allSheets[2][k + 7, 1].Value = "Model Name, Location";
                     allSheets[2][k + 7, 2].Value = rResultInfo.m_rGeneralInfo.settings.sModelname;
@@ -1167,6 +1173,7 @@ namespace OLUPSysTray.Export
                                                     allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                    graphics.Dispose();
                                                     allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                                 }
                                                 col = col + 1;
@@ -1191,9 +1198,11 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                                col = col + 1;
                                             }
+
+                                            col = col + 1;
 
                                             iMsRe = nC + 1;
                                         }
@@ -1212,9 +1221,11 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                                col = col + 1;
                                             }
+
+                                            col = col + 1;
 
                                             iMsRe = nC + 1;
                                         }
@@ -1234,6 +1245,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             max = nC;
@@ -1258,6 +1270,7 @@ namespace OLUPSysTray.Export
                                                     allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                    graphics.Dispose();
                                                     allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                                 }
                                                 nR++;
@@ -1281,6 +1294,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
 
@@ -1300,6 +1314,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                         }
@@ -1399,6 +1414,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             if (col == 256)
@@ -1548,6 +1564,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             col = col + 1;
@@ -1571,9 +1588,10 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                            col = col + 1;
                                         }
+                                        col = col + 1;
                                         iMsRe = nC + 1;
                                     }
 
@@ -1592,9 +1610,10 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                            col = col + 1;
                                         }
+                                        col = col + 1;
                                         iMsRe = nC + 1;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
@@ -1612,6 +1631,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                         max = nC;
@@ -1633,6 +1653,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             nR++;
@@ -1656,6 +1677,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                     }
@@ -1674,6 +1696,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             // Unlike the Offset and ModPower cases, the width here
                                             // is set on the column that received the value, col +
                                             // max.
@@ -1778,6 +1801,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                            graphics.Dispose();
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                         if (col == 256)
@@ -1902,7 +1926,7 @@ namespace OLUPSysTray.Export
                     strBuild.Append("\r\n");
                     strBuild.Append("Date and Time");
                     strBuild.Append("\t\t");
-                    strBuild.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + DateTime.Now.ToString("HH:mm:ss"));
+                    strBuild.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + rResultInfo.m_rGeneralInfo.Date.ToString("HH:mm:ss"));
                     strBuild.Append("\r\n");
                     strBuild.Append("Raw Data File");
                     strBuild.Append("\t\t");
@@ -2274,6 +2298,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                    graphics.Dispose();
                                                     sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                                 }
                                                 col = col + 1;
@@ -2297,9 +2322,10 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                                col = col + 1;
                                             }
+                                            col = col + 1;
                                             iMsRe = nC + 1;
                                         }
 
@@ -2318,9 +2344,10 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                                col = col + 1;
                                             }
+                                            col = col + 1;
                                             iMsRe = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
@@ -2338,6 +2365,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             max = nC;
@@ -2359,6 +2387,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                    graphics.Dispose();
                                                     sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                                 }
                                                 nR++;
@@ -2382,6 +2411,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
 
@@ -2403,6 +2433,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col + max)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                         }
@@ -2507,6 +2538,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             if (col == 256)
@@ -2572,7 +2604,7 @@ namespace OLUPSysTray.Export
                     strBuild.Append("\r\n");
                     strBuild.Append("Date and Time");
                     strBuild.Append("\t\t");
-                    strBuild.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + DateTime.Now.ToString("HH:mm:ss"));
+                    strBuild.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + rResultInfo.m_rGeneralInfo.Date.ToString("HH:mm:ss"));
                     strBuild.Append("\r\n");
                     strBuild.Append("Raw Data File");
                     strBuild.Append("\t\t");
@@ -2888,6 +2920,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                    graphics.Dispose();
                                                     sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                                 }
                                                 col = col + 1;
@@ -2912,9 +2945,10 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                                col = col + 1;
                                             }
+                                            col = col + 1;
                                             iMsRe = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
@@ -2932,9 +2966,10 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
-                                                col = col + 1;
                                             }
+                                            col = col + 1;
                                             iMsRe = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
@@ -2952,6 +2987,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             max = nC;
@@ -2973,6 +3009,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                    graphics.Dispose();
                                                     sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                                 }
                                                 nR++;
@@ -2996,6 +3033,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
 
@@ -3015,6 +3053,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col + max)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                         }
@@ -3110,6 +3149,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
+                                                graphics.Dispose();
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             if (col == 256)

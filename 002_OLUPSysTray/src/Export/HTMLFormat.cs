@@ -77,10 +77,9 @@ namespace OLUPSysTray.Export
             sbResultSummary.Append("\r\n");
             sbResultSummary.Append("Date and Time");
             sbResultSummary.Append("\t\t");
-            // The date comes from the result but the time is the moment of export, so the two can
-            // belong to different runs.
+            // The date and the time both come from the result.
             sbResultSummary.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " +
-            System.DateTime.Now.ToString("HH:mm:ss"));
+            rResultInfo.m_rGeneralInfo.Date.ToString("HH:mm:ss"));
             sbResultSummary.Append("\r\n");
             sbResultSummary.Append("Raw Data File");
             sbResultSummary.Append("\t\t");

@@ -68,9 +68,8 @@ namespace OLUPSysTray.Export
             rSummarydata.Append("\r\n");
             rSummarydata.Append("Date and Time");
             rSummarydata.Append("\t\t");
-            // The date comes from the result info; the time comes from the clock at the moment of
-            // writing.
-            rSummarydata.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + System.DateTime.Now.ToString("HH:mm:ss"));
+            // The date and the time both come from the result info.
+            rSummarydata.Append(rResultInfo.m_rGeneralInfo.Date.ToString("MM/dd/yyyy") + "   " + rResultInfo.m_rGeneralInfo.Date.ToString("HH:mm:ss"));
             rSummarydata.Append("\r\n");
             rSummarydata.Append("Raw Data File");
             rSummarydata.Append("\t\t");
