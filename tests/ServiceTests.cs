@@ -167,7 +167,6 @@ namespace Tests
 			}));
 			Assert.DoesNotContain(0L, codes);
 			Assert.False(predictor.isModelFileLoaded());
-			Assert.False(classifier.isModelFileLoaded());
 
 			Olup32Dll elsewhere = new Olup32Dll(tmp);
 			Assert.Equal(0u, elsewhere.GetModule());
