@@ -1203,7 +1203,6 @@ namespace OLUPSysTray.Export
                                             }
 
                                             col = col + 1;
-
                                             iMsRe = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
@@ -1226,7 +1225,6 @@ namespace OLUPSysTray.Export
                                             }
 
                                             col = col + 1;
-
                                             iMsRe = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
