@@ -37,9 +37,9 @@ namespace PollingConfig
         public static ArrayList arrUpperlimit = new ArrayList();
         public static ArrayList arrPcsplot = new ArrayList();
         
-		public bool cbo=false;
+		public bool bSelectByCombo=false;
 		public bool Nextchange=false;
-		string[] sDetctMerge;
+		string[] sModelNameParts;
 		string sExtn;
 		bool m_bFiltSuccess;
         public const string HelpFile = "UnscramblerOnline.chm";
@@ -549,7 +549,7 @@ namespace PollingConfig
             this.browsebuttonforclassification.Tag = "Select Model File";
             this.browsebuttonforclassification.Text = "Sele&ct";
             this.browsebuttonforclassification.UseVisualStyleBackColor = false;
-            this.browsebuttonforclassification.Click += new System.EventHandler(this.button1_Click);
+            this.browsebuttonforclassification.Click += new System.EventHandler(this.browsebuttonforclassification_Click);
             // 
             // grpNumModelFiles
             // 
@@ -673,7 +673,7 @@ namespace PollingConfig
             this.btnProductInfoModelTab.Text = "&Prod. Info";
             this.btnProductInfoModelTab.UseVisualStyleBackColor = false;
             this.btnProductInfoModelTab.Visible = false;
-            this.btnProductInfoModelTab.Click += new System.EventHandler(this.button3_Click);
+            this.btnProductInfoModelTab.Click += new System.EventHandler(this.btnProductInfoModelTab_Click);
             // 
             // btnNextModelTab
             // 
@@ -894,7 +894,7 @@ namespace PollingConfig
             this.btnProductInfoOutputTab.Text = "&Prod. Info";
             this.btnProductInfoOutputTab.UseVisualStyleBackColor = true;
             this.btnProductInfoOutputTab.Visible = false;
-            this.btnProductInfoOutputTab.Click += new System.EventHandler(this.LicInfobtn_Click);
+            this.btnProductInfoOutputTab.Click += new System.EventHandler(this.btnProductInfoOutputTab_Click);
             // 
             // lblComponents
             // 
@@ -983,7 +983,7 @@ namespace PollingConfig
             this.clstOutputMatrices.TabIndex = 39;
             this.clstOutputMatrices.Tag = "Result Matrices";
             this.clstOutputMatrices.ThreeDCheckBoxes = true;
-            this.clstOutputMatrices.Validating += new System.ComponentModel.CancelEventHandler(this.BeforeCheckItem);
+            this.clstOutputMatrices.Validating += new System.ComponentModel.CancelEventHandler(this.clstOutputMatrices_Validating);
             this.clstOutputMatrices.EnabledChanged += new System.EventHandler(this.clstOutputMatrices_EnabledChanged);
             // 
             // btnPreviousOutputTab
@@ -1348,7 +1348,7 @@ namespace PollingConfig
             this.btnProductInfoInputTab.Text = "&Prod. Info";
             this.btnProductInfoInputTab.UseVisualStyleBackColor = true;
             this.btnProductInfoInputTab.Visible = false;
-            this.btnProductInfoInputTab.Click += new System.EventHandler(this.button4_Click);
+            this.btnProductInfoInputTab.Click += new System.EventHandler(this.btnProductInfoInputTab_Click);
             // 
             // groupBox1
             // 
@@ -1796,7 +1796,7 @@ namespace PollingConfig
             System.Windows.Forms.Application.Run(new frmMain());
 		}
 		#region validOutTab
-		public void BeforeCheckItem (object sender, System.ComponentModel.CancelEventArgs e)
+		public void clstOutputMatrices_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Never cancels, so focus can always leave the matrix list.
 			e.Cancel = false;
@@ -1825,7 +1825,7 @@ namespace PollingConfig
         public bool m_bOlux = true;
 		private Olux m_Olux = new Olux();
 		public ArrayList alFileFormat2D = new ArrayList();
-		public bool Next = true;
+		public bool bSyncingCombo = true;
         /// <summary>
         /// lstModelFiles, cboModelName, MSCPaths and the static arrNumComps, arrLowerlimit,
         /// arrUpperlimit and arrPcsplot are parallel. Entry i of each belongs to model i, so every
@@ -1853,28 +1853,27 @@ namespace PollingConfig
 			}
 			
 			// validate file prefix name
-            char[] ca1 = txtFileName.Text.ToCharArray();
             if (txtFileName.Text != "")
 			{
                 // txtFileName's MaxLength is already 12, so this catches text that arrives by
                 // other routes.
-                if (ca1.Length > 12)
+                if (txtFileName.Text.Length > 12)
                 {
                     MessageBox.Show("Enter upto 12 valid character", m_Utility.TITLE);
                     return false;
                 }
                 else
                 {
-                    char[] s1 = txtFileName.Text.ToCharArray();
+                    char[] prefixChars = txtFileName.Text.ToCharArray();
                     // The output prefix must be letters only: digits, space and the listed
                     // punctuation are all refused.
-                    char[] s = new char[] { ' ', '?', '.', ',', '!', '#', '@', '$', '%', '^', '&', '*', '(', ')', '_', '-', '?', '<', '>', ':', '/', '+', '~', '`', 
+                    char[] refusedChars = new char[] { ' ', '?', '.', ',', '!', '#', '@', '$', '%', '^', '&', '*', '(', ')', '_', '-', '?', '<', '>', ':', '/', '+', '~', '`', 
                                             '1', '2', '3', '4', '5', '6', '7', '8', '9', '0', '[', ']', '{', '}', '|', '\\', '=',',','\"' };
-                    for (int i = 0; i < s1.Length; i++)
+                    for (int i = 0; i < prefixChars.Length; i++)
                     {                        
-                        for (int j = 0; j < s.Length; j++)
+                        for (int j = 0; j < refusedChars.Length; j++)
                         {
-                            if (s1[i] == s[j])
+                            if (prefixChars[i] == refusedChars[j])
                             {
                                 MessageBox.Show("Enter alphabets only as a file preFix", m_Utility.TITLE);
                                 return false;
@@ -1998,11 +1997,11 @@ namespace PollingConfig
 		#region Get Settings from Scan File/Service
 		private void loadFilterSettings()
 		{
-			string s1;
-			string s2;
-			string s3;
-			string s4;
-			string s5;
+			string sXVar;
+			string sYVar;
+			string sSamp;
+			string sComp;
+			string sModelPath;
 			
 			uint iComps = 0;
 		  
@@ -2011,7 +2010,7 @@ namespace PollingConfig
 				filtersettings_loaded = true;
 
 				Olux.TModelInfo stModelInfo = new Olux.TModelInfo();
-				m_iOlup32Dll.GetSelectedModelFile(out s5);
+				m_iOlup32Dll.GetSelectedModelFile(out sModelPath);
 
                 // Indexes the per-model limit lists by the combo selection, so cboModelName must
                 // already point at a model. btnNextModel_Click sets it from lstModelFiles first.
@@ -2066,7 +2065,7 @@ namespace PollingConfig
                     MessageBox.Show("Prediction can not be done for Optimal PC equals 0\nPC is set to 1", "Unscrambler-Online");
                 }
                 
-				if (0 != m_iOlup32Dll.GetResultFilter(out s1, out s2, out s3, out s4))
+				if (Olux.DLL_OK != m_iOlup32Dll.GetResultFilter(out sXVar, out sYVar, out sSamp, out sComp))
 				{
 					m_bFiltSuccess = false;
 					
@@ -2097,7 +2096,7 @@ namespace PollingConfig
                 grpLimit.Visible = false;
                 lblPcstoPlot.Visible = false;
                 numPcsPlot.Visible = false;
-				m_Olux.GetSelectedModelFile(out s5);
+				m_Olux.GetSelectedModelFile(out sModelPath);
                 if (m_bEditConfg ==false)
                 {
                     lstLimit.SelectedIndex = 3;
@@ -2129,7 +2128,7 @@ namespace PollingConfig
 					textMovetoDir.Text = Application.StartupPath + @"\PollingConfigurationsforOLUC\Move";
 				}
 
-				if (0 != m_Olux.GetResultFilter(out s1, out s2, out s3, out s4))
+				if (Olux.DLL_OK != m_Olux.GetResultFilter(out sXVar, out sYVar, out sSamp, out sComp))
 				{
 					m_bFiltSuccess = false;
 					
@@ -2140,69 +2139,64 @@ namespace PollingConfig
 				{
 					m_bFiltSuccess = true;
 					clstOutputMatrices_Check();
-					if (s4 == "0")
+					if (sComp == "0")
 					{
-						s4 = Convert.ToString(1);
+						sComp = "1";
 					}
 				}
 			}
 			lstModelName.Items.Clear();
-			string s = s5;
-			string[] detctFileName = s.Split('\\');
-			string sModelfile;
-			sModelfile = null;
-			// Concatenating onto null yields just the file name. For "C:\m\a.42M" this gives
-			// "a.42M".
-			sModelfile += detctFileName[detctFileName.Length - 1];
+			string[] sPathParts = sModelPath.Split('\\');
+			// The file name alone: "C:\m\a.42M" gives "a.42M".
+			string sModelfile = sPathParts[sPathParts.Length - 1];
 			lstModelName.Items.Add(sModelfile);
 			
-			sExtn = null;
-			sDetctMerge = sModelfile.Split('.');
+			sModelNameParts = sModelfile.Split('.');
             // Keeps the text after the last dot without the dot. "a.42M" gives sExtn "42M".
-            sExtn += sDetctMerge[sDetctMerge.Length-1];
-			string strZigFilter;
+            sExtn = sModelNameParts[sModelNameParts.Length-1];
+			string strSavedFilter;
 			
-			strZigFilter = allSettings.Output.Filters.XVar;
+			strSavedFilter = allSettings.Output.Filters.XVar;
 			// A saved filter of "ALL" falls back to the model's own filter. In edit mode, a custom
 			// saved filter is kept as it was.
-			if (strZigFilter == "ALL")
+			if (strSavedFilter == "ALL")
 			{
-				txtFilterXVariables.Text = s1;
+				txtFilterXVariables.Text = sXVar;
 			}
 			else
 			{
 			    if(m_bEditConfg ==false)
 			    {
-			        txtFilterXVariables.Text = s1;  
+			        txtFilterXVariables.Text = sXVar;  
 			    }
 			    else
 			    {
-                    txtFilterXVariables.Text = strZigFilter;  
+                    txtFilterXVariables.Text = strSavedFilter;  
 			    }
 				
 			}
-			strZigFilter = allSettings.Output.Filters.YVar;
-			if (strZigFilter == "ALL")
+			strSavedFilter = allSettings.Output.Filters.YVar;
+			if (strSavedFilter == "ALL")
 			{
-				txtFilterYVariables.Text = s2;
+				txtFilterYVariables.Text = sYVar;
 			}
             else
             {
                 if(m_bEditConfg ==false)
                 {
-                    txtFilterYVariables.Text = s2;
+                    txtFilterYVariables.Text = sYVar;
                 }
                 else
                 {
-                    txtFilterYVariables.Text = strZigFilter;
+                    txtFilterYVariables.Text = strSavedFilter;
                 }
             }
-			txtFilterSamples.Text = s3;
-			txtFilterComponnets.Text = s4;
+			txtFilterSamples.Text = sSamp;
+			txtFilterComponnets.Text = sComp;
 			
 			if (m_bOlux == false)
 			{
-				numPCs.Value = Convert.ToInt32(s4);
+				numPCs.Value = Convert.ToInt32(sComp);
 				allSettings.Output.NumOfPCs = Convert.ToString(numPCs.Value);
 			}
             // Only a single model in a new configuration takes its PC count from the model filter.
@@ -2212,7 +2206,7 @@ namespace PollingConfig
             {
                 if (m_bOlux == false)
                 {
-                    if (Convert.ToInt32(s4) == 0)
+                    if (Convert.ToInt32(sComp) == 0)
                     {
                         MessageBox.Show("Calculation can not be done for  PC = 0", "Unscrambler-Online");
                         btnNextOutputBrowse.Enabled = false;
@@ -2224,11 +2218,11 @@ namespace PollingConfig
 
                 btnNextOutputBrowse.Enabled = true;
                 txtFileName.Enabled = true;
-                numPCs.Value = Convert.ToInt32(s4);
+                numPCs.Value = Convert.ToInt32(sComp);
                
             }
-			allSettings.Output.Filters.Samp = s3;
-			allSettings.Output.Filters.Comp = s4;
+			allSettings.Output.Filters.Samp = sSamp;
+			allSettings.Output.Filters.Comp = sComp;
 		}
 		#endregion
 		
@@ -2239,11 +2233,12 @@ namespace PollingConfig
             // Nextchange makes loadFilterSettings reload the selected model and restore its saved
             // PC values.
             Nextchange = true;
-            // Next is true only around this assignment, so cboModelName_SelectedIndexChanged skips
-            // its first branch while the combo is synchronised with the list.
-            Next = true;
+            // bSyncingCombo is true until the first Next and around this assignment, so
+            // cboModelName_SelectedIndexChanged skips its first branch while the combo is
+            // synchronised with the list.
+            bSyncingCombo = true;
             cboModelName.SelectedIndex = lstModelFiles.SelectedIndex;
-            Next = false;
+            bSyncingCombo = false;
             if (lstModelFiles.SelectedIndex < 0)
             {
                 MessageBox.Show("Please select model file", m_Utility.TITLE);
@@ -2299,7 +2294,7 @@ namespace PollingConfig
 				allSettings.bSingle = true;
                 if (txtModelFileNameclassification.Text != "")
                 {
-                    if (0 != m_iOluc32Dll.SelectModelFile(txtModelFileNameclassification.Text))
+                    if (Olux.DLL_OK != m_iOluc32Dll.SelectModelFile(txtModelFileNameclassification.Text))
                     {
                         MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                         txtModelFileNameclassification.Text = "";
@@ -2313,7 +2308,7 @@ namespace PollingConfig
                 {
                     if (m_bOlux == true)
                     {
-                        if (0 != m_iOlup32Dll.SelectModelFile(txtModelFileName.Text))
+                        if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(txtModelFileName.Text))
                         {
                             MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                             txtModelFileName.Text = "";
@@ -2326,7 +2321,7 @@ namespace PollingConfig
                     }
                     else
                     {
-                        if (0 != m_iOluc32Dll.SelectModelFile(txtModelFileName.Text))
+                        if (Olux.DLL_OK != m_iOluc32Dll.SelectModelFile(txtModelFileName.Text))
                         {
                             MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                             txtModelFileName.Text = "";
@@ -2361,8 +2356,7 @@ namespace PollingConfig
 						{
 							lstModelFiles.SelectedIndex = 0;
 						}
-						string str = (string)lstModelFiles.SelectedItem;
-						if (0 != m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
+						if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
 						{
 							MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                             txtModelFileName.Text = "";
@@ -2385,8 +2379,7 @@ namespace PollingConfig
 						{
 							lstModelFiles.SelectedIndex = 0;
 						}
-						string strr = (string)lstModelFiles.SelectedItem;
-						if (0 != m_iOluc32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
+						if (Olux.DLL_OK != m_iOluc32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
 						{
 							MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 							txtModelFileName.Text = "";
@@ -2514,8 +2507,7 @@ namespace PollingConfig
                 {
                     lstModelFiles.SelectedIndex = 0;
                 }
-                string str = (string)lstModelFiles.SelectedItem;
-                if (0 != m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
+                if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
                 {
                     MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                     txtModelFileName.Text = "";
@@ -2538,8 +2530,7 @@ namespace PollingConfig
                 {
                     lstModelFiles.SelectedIndex = 0;
                 }
-                string strr = (string)lstModelFiles.SelectedItem;
-                if (0 != m_iOluc32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
+                if (Olux.DLL_OK != m_iOluc32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
                 {
                     MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                     txtModelFileName.Text = "";
@@ -2569,7 +2560,7 @@ namespace PollingConfig
 			txtModelFileName.Text = frm.FileName;
 			if (m_bOlux == true)
 			{
-				if (0 != m_iOlup32Dll.SelectModelFile(txtModelFileName.Text))
+				if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(txtModelFileName.Text))
 				{
 					MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 					txtModelFileName.Text = "";
@@ -2587,7 +2578,7 @@ namespace PollingConfig
 				// m_Olux and m_iOluc32Dll refer to the same object from here on, so later m_Olux
 				// calls act on the classification model.
 				m_Olux = m_iOluc32Dll;
-				if (0 != m_Olux.SelectModelFile(txtModelFileName.Text))
+				if (Olux.DLL_OK != m_Olux.SelectModelFile(txtModelFileName.Text))
 				{
 					MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 					txtModelFileName.Text = "";
@@ -2623,8 +2614,8 @@ namespace PollingConfig
 			frm.CheckFileExists = true;
 			frm.RestoreDirectory = true;
 			frm.ShowDialog();
-			string fileellipse = frm.FileName;
-			if (fileellipse == "")
+			string sNewModelFile = frm.FileName;
+			if (sNewModelFile == "")
 			{
 				return;
 			}
@@ -2633,7 +2624,7 @@ namespace PollingConfig
 				// A separate instance is used only to validate the chosen file, so the model
 				// loaded in m_iOlup32Dll is untouched unless the file is accepted.
 				Olup32Dll stOlup32Dll = new Olup32Dll(Application.StartupPath);
-				if (0 != stOlup32Dll.SelectModelFile(fileellipse))
+				if (Olux.DLL_OK != stOlup32Dll.SelectModelFile(sNewModelFile))
 				{
 					MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 					return;
@@ -2650,16 +2641,16 @@ namespace PollingConfig
 				// up with lstModelFiles.
 				if (lstModelFiles.Items.Count == 0)
 				{
-					m_iOlup32Dll.SelectModelFile(fileellipse);
-					lstModelFiles.Items.Add(fileellipse);
+					m_iOlup32Dll.SelectModelFile(sNewModelFile);
+					lstModelFiles.Items.Add(sNewModelFile);
                     MSCPaths.Insert(0, "");
                     arrNumComps.Clear();
                     arrLowerlimit.Clear();
                     arrUpperlimit.Clear();
                     arrPcsplot.Clear();
-                    SplitModelName(fileellipse);
+                    SplitModelName(sNewModelFile);
 					cboModelName.Items.Add(splitModelName);
-					filelist.Add(fileellipse);
+					filelist.Add(sNewModelFile);
 					arrLowerlimit.Add("");
 					arrUpperlimit.Add("");
 					Olux.TModelInfo stModelInfo = new Olux.TModelInfo();
@@ -2718,7 +2709,7 @@ namespace PollingConfig
 						{
 							// Duplicates are detected by exact path string. The same file reached
 							// through a different spelling of the path is not caught.
-							if (lstModelFiles.Items[i].ToString() == fileellipse)
+							if (lstModelFiles.Items[i].ToString() == sNewModelFile)
 							{
 								comp = true;
 								MessageBox.Show("Selected model file already exists in the list.", m_Utility.TITLE);
@@ -2727,9 +2718,9 @@ namespace PollingConfig
 						}
 						if (comp == false)
 						{
-							lstModelFiles.Items.Add(fileellipse);
+							lstModelFiles.Items.Add(sNewModelFile);
 							MSCPaths.Add("");
-							SplitModelName(fileellipse);
+							SplitModelName(sNewModelFile);
 							cboModelName.Items.Add(splitModelName);
 							arrLowerlimit.Add("");
 							arrUpperlimit.Add("");
@@ -2765,7 +2756,7 @@ namespace PollingConfig
 				
 				Oluc32Dll stOluc32Dll = new Oluc32Dll(Application.StartupPath);
                 stOluc32Dll.SetNumModels(1);
-				if (0 != stOluc32Dll.SelectModelFile(fileellipse))
+				if (Olux.DLL_OK != stOluc32Dll.SelectModelFile(sNewModelFile))
 				{
 					MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 					return;
@@ -2780,7 +2771,7 @@ namespace PollingConfig
 				{
 					m_iOluc32Dll.SetNumModels(1);
 					m_Olux = m_iOluc32Dll;
-					if (0 != m_Olux.SelectModelFile(fileellipse))
+					if (Olux.DLL_OK != m_Olux.SelectModelFile(sNewModelFile))
 					{
 						MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 						txtModelFileName.Text = "";
@@ -2792,11 +2783,11 @@ namespace PollingConfig
 						MessageBox.Show(m_rLocalization.GetString("Model file not selected"));
 						return;
 					}
-					lstModelFiles.Items.Add(fileellipse);
+					lstModelFiles.Items.Add(sNewModelFile);
 					MSCPaths.Insert(0, "");
-					SplitModelName(fileellipse);
+					SplitModelName(sNewModelFile);
 					cboModelName.Items.Add(splitModelName);
-					filelist.Add(fileellipse);
+					filelist.Add(sNewModelFile);
 				}
 				else
 				{
@@ -2811,7 +2802,7 @@ namespace PollingConfig
 						bool comp = false;
 						for (int i = 0; i < lstModelFiles.Items.Count; i++)
 						{
-							if (lstModelFiles.Items[i].ToString() == fileellipse)
+							if (lstModelFiles.Items[i].ToString() == sNewModelFile)
 							{
 								comp = true;
 								MessageBox.Show("Selected model file already exists in the list", m_Utility.TITLE);
@@ -2820,18 +2811,18 @@ namespace PollingConfig
 						}
 						if (comp == false)
 						{
-							lstModelFiles.Items.Add(fileellipse);
+							lstModelFiles.Items.Add(sNewModelFile);
 							MSCPaths.Add("");
-							SplitModelName(fileellipse);
+							SplitModelName(sNewModelFile);
 							cboModelName.Items.Add(splitModelName);
-							filelist.Add(fileellipse);
+							filelist.Add(sNewModelFile);
 						}
 						// After each add, m_iOluc32Dll keeps whichever of the two models has fewer
 						// components. With 8 loaded and 5 added, it switches to the 5-component
 						// file, and later compatibility checks compare against that one.
 						if (stModelInfo1.NumComps > stModelInfo2.NumComps)
 						{
-							m_iOluc32Dll.SelectModelFile(fileellipse);
+							m_iOluc32Dll.SelectModelFile(sNewModelFile);
 						}
 					}
 					else
@@ -2845,7 +2836,7 @@ namespace PollingConfig
 			// Selecting the file raises lstModelFiles_SelectedIndexChanged, which loads it and
 			// refreshes the model information. For a duplicate, IndexOf returns the existing
 			// entry.
-			lstModelFiles.SelectedIndex = lstModelFiles.Items.IndexOf(fileellipse);
+			lstModelFiles.SelectedIndex = lstModelFiles.Items.IndexOf(sNewModelFile);
 		}
 		#endregion
         /// <summary>
@@ -2863,10 +2854,10 @@ namespace PollingConfig
         { 
             Olux.TModelInfo stModelInfo = new Olux.TModelInfo();
             iOlup32Dll.getCurrentModelInfo(out stModelInfo);
-            string[] sVarNames;
-            iOlup32Dll.getXVarNames(out sVarNames);
-            string[] sVarNames1;
-            iOlup32Dll.getYVarNames(out sVarNames1);
+            string[] sXVarNames;
+            iOlup32Dll.getXVarNames(out sXVarNames);
+            string[] sYVarNames;
+            iOlup32Dll.getYVarNames(out sYVarNames);
             bool delimiter = false;
             string sModelfile = "";
             iOlup32Dll.GetSelectedModelFile(out sModelfile);
@@ -2875,7 +2866,7 @@ namespace PollingConfig
             txtModelInfo.Text += "\r\nX-VARIABLES \t\t:";
             delimiter = false;
             // Joins the variable names with commas and no trailing comma: ["a", "b"] gives "a,b".
-            foreach (string str in sVarNames)
+            foreach (string str in sXVarNames)
             {
                 if (delimiter == true)
                 {
@@ -2886,7 +2877,7 @@ namespace PollingConfig
             }
             txtModelInfo.Text += "\r\nY-VARIABLES\t\t:";
             delimiter = false;
-            foreach (string str in sVarNames1)
+            foreach (string str in sYVarNames)
             {
                 if (delimiter == true)
                 {
@@ -2911,10 +2902,10 @@ namespace PollingConfig
 		{
 			Olux.TModelInfo stModelInfo = new Olux.TModelInfo();
 			iOlux.getCurrentModelInfo(out stModelInfo);
-			string[] sVarNames;
-			iOlux.getXVarNames(out sVarNames);
-			string[] sVarNames1;
-			iOlux.getYVarNames(out sVarNames1);
+			string[] sXVarNames;
+			iOlux.getXVarNames(out sXVarNames);
+			string[] sYVarNames;
+			iOlux.getYVarNames(out sYVarNames);
 			string sModelfile = "";
 			iOlux.GetSelectedModelFile(out sModelfile);
 			txtModelInfo.Text = m_rLocalization.GetString("MODEL FILE NAME") + " : " + sModelfile;
@@ -3134,8 +3125,8 @@ namespace PollingConfig
 			// the split text before the first dot is compared.
 			foreach (FileInfo fiFile in fiConFiles)
 			{
-                string[] ampFile = fiFile.Name.Split('.');
-				if (ampFile[0].Equals(txtConfigFileName.Text))
+                string[] sNameParts = fiFile.Name.Split('.');
+				if (sNameParts[0].Equals(txtConfigFileName.Text))
 				{
 					txtConfigFileName.Text = "";
 					MessageBox.Show("The configuration file is already exists,Please choose another name", "Unscrambler-Online");
@@ -3164,7 +3155,7 @@ namespace PollingConfig
                         if (arrLowerlimit[i] == arrUpperlimit[i] || Convert.ToDouble(arrLowerlimit[i]) >= Convert.ToDouble(arrUpperlimit[i].ToString()))
                         {
                             MessageBox.Show("Lower limit cannot be greater than or equal to upper limit", "Unscrambler-Online");
-                            tabConfiguration.SelectedIndex = 1;
+                            tabConfiguration.SelectedIndex = (int)Tab.Output;
                             txtLowerLimit.SelectAll();
                             cboModelName.SelectedIndex = i;
                             txtLowerLimit.Focus();
@@ -3235,19 +3226,18 @@ namespace PollingConfig
 				
 				string sOluppath = Application.StartupPath + @"\PollingConfigurationsforOLUP\" + txtConfigFileName.Text + ".xml";
 				string sOlucpath = Application.StartupPath + @"\PollingConfigurationsforOLUC\" + txtConfigFileName.Text + ".xml";
-				char[] ca1 = txtConfigFileName.Text.ToCharArray();
 				if (txtConfigFileName.Text != "")
 				{
-                    char[] s1 = txtConfigFileName.Text.ToCharArray();
+                    char[] nameChars = txtConfigFileName.Text.ToCharArray();
                     // These characters are refused in the configuration name because it becomes
                     // the file name stem. Unlike the output prefix, digits are allowed here.
-                    char[] s = new char[] { ' ', ' ', '.', '!', '#', '@', '$', '%', '^', '&', '*', '(', ')', '_', '-', '?', '<', '>', ':', '/', '+', '~', 
+                    char[] refusedChars = new char[] { ' ', ' ', '.', '!', '#', '@', '$', '%', '^', '&', '*', '(', ')', '_', '-', '?', '<', '>', ':', '/', '+', '~', 
                                             '`', '[', ']', '{', '}', ';', '\\', '=',',','|','\"','|'};
-                    for (int i = 0; i < s1.Length; i++)
+                    for (int i = 0; i < nameChars.Length; i++)
                     {
-                        for (int j = 0; j < s.Length; j++)
+                        for (int j = 0; j < refusedChars.Length; j++)
                         {
-                            if (s1[i] == s[j])
+                            if (nameChars[i] == refusedChars[j])
                             {
                                 txtConfigFileName.Text = "";
                                 MessageBox.Show("Enter alphanumeric only as configuration file name", m_Utility.TITLE);
@@ -3259,7 +3249,7 @@ namespace PollingConfig
                     }
 					// txtConfigFileName's MaxLength is also 12, so this limit applies to text that
 					// arrives by other routes.
-					if (ca1.Length > 12)
+					if (txtConfigFileName.Text.Length > 12)
 					{
 						MessageBox.Show("Enter upto 12 character as configuration file name", m_Utility.TITLE);
 						boolConFile = false;
@@ -3362,19 +3352,19 @@ namespace PollingConfig
                         if (lstModelFiles.SelectedIndex < 0)
                         {
                             MessageBox.Show("Please select model file.",m_Utility.TITLE);
-                            tabConfiguration.SelectedIndex = 0;
+                            tabConfiguration.SelectedIndex = (int)Tab.Model;
                             return;
                         }
 						if ((m_iOluc32Dll.isModelFileLoaded() == false) && (m_bOlux == false))
 						{
                             MessageBox.Show("Please select model file.", m_Utility.TITLE);
-							tabConfiguration.SelectedIndex = 0;
+							tabConfiguration.SelectedIndex = (int)Tab.Model;
 							return;
 						}
 						if ((m_iOlup32Dll.isModelFileLoaded() == false) && (m_bOlux == true))
 						{
                             MessageBox.Show("Please select model file.", m_Utility.TITLE);
-							tabConfiguration.SelectedIndex = 0;
+							tabConfiguration.SelectedIndex = (int)Tab.Model;
 							return;
 						}
 						if (filtersettings_loaded == false)
@@ -3384,9 +3374,9 @@ namespace PollingConfig
                             filtersettings_loaded = true;
 
 						}
-                        if ((tabConfiguration.SelectedIndex == 2) && (validOutTab() == false))
+                        if ((tabConfiguration.SelectedIndex == (int)Tab.Input) && (validOutTab() == false))
                         {
-                            tabConfiguration.SelectedIndex = 0;
+                            tabConfiguration.SelectedIndex = (int)Tab.Model;
                             MessageBox.Show("Please select the tabs according to the order.",m_Utility.TITLE);
                             return;
                         }
@@ -3556,7 +3546,7 @@ namespace PollingConfig
 			    string[] selectedfile = sfile.ModelFile.Split(',');
 			    for (int i = 0; i < selectedfile.Length; i++)
 			    {
-				    lstModelFiles.Items.Add(selectedfile[i].ToString());
+				    lstModelFiles.Items.Add(selectedfile[i]);
                     SplitModelName(selectedfile[i]);
                     cboModelName.Items.Add(splitModelName);
 			    }
@@ -3567,7 +3557,7 @@ namespace PollingConfig
 				    MSCPaths.Add(msc[i]);
 			    }
 			    int index = 0;
-			    fname = selectedfile[index].ToString();
+			    fname = selectedfile[index];
 			    // Selecting the first file raises lstModelFiles_SelectedIndexChanged, which sets
 			    // Fileindex to 0. Outputtab reads NumOfPCs at that index.
 			    lstModelFiles.SelectedItem = lstModelFiles.Items[index];
@@ -3595,15 +3585,15 @@ namespace PollingConfig
 			if (m_bOlux == true)
 			{
 				txtModelFileName.Text = fname;
-                string filestring = Path.GetExtension(fname);
+                string sFileExt = Path.GetExtension(fname);
 
-                if (filestring.Equals(".11M") || filestring.Equals(".11D"))
+                if (sFileExt.Equals(".11M") || sFileExt.Equals(".11D"))
                 {                                                           
                     MessageBox.Show("PCA model files are not supported for prediction.", m_Utility.TITLE);
                     errcode = 10;
                     return 10;
                 }
-				if (0 != m_iOlup32Dll.SelectModelFile(txtModelFileName.Text))
+				if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(txtModelFileName.Text))
 				{
 					MessageBox.Show("The required model file " + fname + " could not be loaded. " +
                                      "Please check if the file exists in the path.", m_Utility.TITLE);
@@ -3621,7 +3611,7 @@ namespace PollingConfig
 
 				m_iOluc32Dll.SetNumModels(1);
 				m_Olux = m_iOluc32Dll;
-				if (0 != m_Olux.SelectModelFile(txtModelFileNameclassification.Text))	
+				if (Olux.DLL_OK != m_Olux.SelectModelFile(txtModelFileNameclassification.Text))	
 				{
 					MessageBox.Show("The required model file " + fname + " could not be loaded. " +
                                      "Please check if the file exists in the path.", m_Utility.TITLE);
@@ -3638,7 +3628,7 @@ namespace PollingConfig
 		#endregion
 		
 		#region "Set Output Tab Settings"
-		private void Outputtab(bool m_bOlux)
+		private void Outputtab(bool bOlup)
 		{
 			ArrayList alInputFormat = new ArrayList();
 			// Fills lstImportFile.Items directly. This needs lstImportFile to be unbound (see
@@ -3661,7 +3651,7 @@ namespace PollingConfig
 				}
 			}
 			DllInfoReader.Close();
-            if (m_bOlux == true)
+            if (bOlup == true)
             {
                 clstOutputMatrices.Items.Add("Y - Predicted");
                 clstOutputMatrices.Items.Add("Scores");
@@ -3707,7 +3697,7 @@ namespace PollingConfig
 				temp += i.ToString();
 			}
 			temp += "E+04";
-			rdBExponential.Text = temp.ToString();
+			rdBExponential.Text = temp;
             int index = 0;
 			//output file information settings
             switch (allSettings.Output.Format)
@@ -3730,7 +3720,7 @@ namespace PollingConfig
 			txtOutputLocation.Text = allSettings.Output.Directory;
 			txtFileName.Text = allSettings.Output.FilePrefix;
             //output matrix settings
-			if (m_bOlux == true)
+			if (bOlup == true)
 			{
 				for (int i = 0; i < 4; i++)
 				{
@@ -3757,7 +3747,7 @@ namespace PollingConfig
             {
                 clstOutputMatrices.SetItemChecked(0, true);
             }
-			if (m_bOlux == true)
+			if (bOlup == true)
 			{
 				// Fileindex must be inside the comma list of PC counts, or Convert and the indexer
 				// throw.
@@ -3771,7 +3761,7 @@ namespace PollingConfig
 			Lastxtxt.Text = allSettings.Input.LastX;
 			Pointstxt.Text = allSettings.Input.Points;
 			
-			if (m_bOlux == false)
+			if (bOlup == false)
 			{
 				if (iDetailLevel == 1)
 				{
@@ -3787,7 +3777,7 @@ namespace PollingConfig
 			// clstOutputMatrices_Check before the countdown below adds its own ticks.
 			numResultLevel.Value = iDetailLevel;
            
-			if (m_bOlux == true)
+			if (bOlup == true)
 			{
 
 				while (--iDetailLevel >= 0)
@@ -3959,7 +3949,7 @@ namespace PollingConfig
 				temp += i.ToString();
 			}
 			temp += "E+04";
-			rdBExponential.Text = temp.ToString();
+			rdBExponential.Text = temp;
 		}
 		
 		private void rdBExponential_CheckedChanged(object sender, System.EventArgs e)
@@ -4058,20 +4048,19 @@ namespace PollingConfig
                 if (m_bOlux == true)
                 {
                     string filestring = lstModelFiles.SelectedItem.ToString();
-                    string sExtn;
-                    sExtn = Path.GetExtension(filestring);
+                    string sFileExt = Path.GetExtension(filestring);
                     // PCA model files (.11M, .11D) are skipped in prediction mode; setInfo rejects
                     // them with a message.
-                    if (sExtn.Equals(".11M") || sExtn.Equals(".11D"))
+                    if (sFileExt.Equals(".11M") || sFileExt.Equals(".11D"))
                     {
                         return;
                     }
 
                     // On the Output tab the model is chosen by the combo, so the combo index picks
                     // which listed file is loaded.
-                    if (cbo == true && cboModelName.SelectedIndex >= 0)
+                    if (bSelectByCombo == true && cboModelName.SelectedIndex >= 0)
                     {
-                        if (0 != m_iOlup32Dll.SelectModelFile(Convert.ToString(lstModelFiles.Items[cboModelName.SelectedIndex])))
+                        if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(Convert.ToString(lstModelFiles.Items[cboModelName.SelectedIndex])))
                         {
                             MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                             return;
@@ -4079,13 +4068,13 @@ namespace PollingConfig
                     }
                     else
                     {
-                        if (0 != m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
+                        if (Olux.DLL_OK != m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
                         {
                             MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
                             return;
                         }
                     }
-                    if (tabConfiguration.SelectedIndex == 0)
+                    if (tabConfiguration.SelectedIndex == (int)Tab.Model)
 
                     {
                         m_iOlup32Dll.SelectModelFile(lstModelFiles.SelectedItem.ToString());
@@ -4157,7 +4146,7 @@ namespace PollingConfig
                     // PC values are restored only while the Output tab (index 1) is showing. Edit
                     // mode reads them from the saved comma list and new configurations from
                     // arrNumComps.
-                    if ((cboModelName.SelectedIndex >= 0) && ((int)(tabConfiguration.SelectedIndex) == 1))
+                    if ((cboModelName.SelectedIndex >= 0) && (tabConfiguration.SelectedIndex == (int)Tab.Output))
                     {
                         if (m_bEditConfg == true)
                         {
@@ -4166,7 +4155,7 @@ namespace PollingConfig
                                 // An index outside the list or a value outside the numPCs range
                                 // throws. The empty catch below leaves numPCs as it was.
                                 string[] NumComponents = allSettings.Output.NumOfPCs.Split(',');
-                                if (cbo == true)
+                                if (bSelectByCombo == true)
                                 {
                                     object oPcsPlot = arrPcsplot[cboModelName.SelectedIndex];
                                     if (stModelInfo.NumComps < Convert.ToDecimal(NumComponents[cboModelName.SelectedIndex]))
@@ -4210,7 +4199,7 @@ namespace PollingConfig
                             try
                             {
 
-                                if (cbo == true)
+                                if (bSelectByCombo == true)
 
                                 {
                                     object oPcsPlot = arrPcsplot[cboModelName.SelectedIndex];
@@ -4261,15 +4250,15 @@ namespace PollingConfig
                         }
                     }
                     
-                    string tempCompsOpt;
-                    string tempblength;
-                    string tempblipchecked;
-                    string tempNregactive;
+                    string sXVar;
+                    string sYVar;
+                    string sSamp;
+                    string sComp;
 
-                    m_iOlup32Dll.GetResultFilter(out tempCompsOpt, out tempblength, out tempblipchecked, out tempNregactive);
+                    m_iOlup32Dll.GetResultFilter(out sXVar, out sYVar, out sSamp, out sComp);
                     // Only the fourth value from GetResultFilter is shown; the other three are
                     // discarded.
-                    txtFilterComponnets.Text = tempNregactive;
+                    txtFilterComponnets.Text = sComp;
                 }
                 else
                 {
@@ -4278,7 +4267,7 @@ namespace PollingConfig
                     if (lstModelFiles.Items.Count > 1)
                     {
                         m_Olux.SetNumModels(1);
-                        if (0 != m_Olux.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
+                        if (Olux.DLL_OK != m_Olux.SelectModelFile(lstModelFiles.SelectedItem.ToString()))
                         {
                             MessageBox.Show("Incompatible model file", m_Utility.TITLE);
                             int selectedindex = lstModelFiles.SelectedIndex;
@@ -4330,7 +4319,7 @@ namespace PollingConfig
 
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void browsebuttonforclassification_Click(object sender, System.EventArgs e)
 		{
 			OpenFileDialog frm = new OpenFileDialog();
 			frm.Multiselect = false;
@@ -4345,7 +4334,7 @@ namespace PollingConfig
 
 			m_iOluc32Dll.SetNumModels(1);
 			m_Olux = m_iOluc32Dll;
-			if (0 != m_Olux.SelectModelFile(txtModelFileNameclassification.Text))
+			if (Olux.DLL_OK != m_Olux.SelectModelFile(txtModelFileNameclassification.Text))
 			{
                 MessageBox.Show("Selected file is not a valid file", m_Utility.TITLE);
 				txtModelFileNameclassification.Text = "";
@@ -4359,28 +4348,27 @@ namespace PollingConfig
 			DumpModelInfo(m_Olux);
 		}
 
-		private void button4_Click(object sender, System.EventArgs e)
+		private void btnProductInfoInputTab_Click(object sender, System.EventArgs e)
 		{
-			Information lic = new Information();
-			lic.ShowDialog();
+			Information info = new Information();
+			info.ShowDialog();
 		}
 
-		private void LicInfobtn_Click(object sender, System.EventArgs e)
+		private void btnProductInfoOutputTab_Click(object sender, System.EventArgs e)
 		{ 
-			Information lic = new Information();
-			lic.ShowDialog();
+			Information info = new Information();
+			info.ShowDialog();
 		}
 
-		private void button3_Click(object sender, System.EventArgs e)
+		private void btnProductInfoModelTab_Click(object sender, System.EventArgs e)
 		{
-			Information lic = new Information();
-			lic.ShowDialog();
+			Information info = new Information();
+			info.ShowDialog();
 		}
 
 		private void lstLimit_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			long index = lstLimit.SelectedIndex;
-            allSettings.Output.iLimitIndex = (int)index;
+            allSettings.Output.iLimitIndex = lstLimit.SelectedIndex;
 			// After a choice, focus moves to Next so that further keys do not change the
 			// selection.
 			if (lstLimit.Focused == true)
@@ -4426,9 +4414,9 @@ namespace PollingConfig
 
         private void numPCs_ValueChanged(object sender, EventArgs e)
         {
-            if (m_bOlux == true && numPCs.Value != 0 && tabConfiguration.SelectedIndex == 1)
+            if (m_bOlux == true && numPCs.Value != 0 && tabConfiguration.SelectedIndex == (int)Tab.Output)
             {
-                if ((tabConfiguration.SelectedIndex == 1) && m_bEditConfg == true && Nextchange == false)
+                if ((tabConfiguration.SelectedIndex == (int)Tab.Output) && m_bEditConfg == true && Nextchange == false)
                 {
                     if (numPCs.Value == Convert.ToDecimal(arrNumComps[cboModelName.SelectedIndex]))
                     {
@@ -4488,16 +4476,16 @@ namespace PollingConfig
 
         private void cboModelName_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // cbo tells lstModelFiles_SelectedIndexChanged to resolve the model through the combo
-            // index. Nothing shown resets it, so once set it stays true for the life of the form.
-            if (Next == false)
+            // bSelectByCombo tells lstModelFiles_SelectedIndexChanged to resolve the model through
+            // the combo index. Nothing shown resets it, so once set it stays true for the life of the form.
+            if (bSyncingCombo == false)
             {
-                cbo = true;
+                bSelectByCombo = true;
                 lstModelFiles_SelectedIndexChanged(sender, e);
             }
-            if (tabConfiguration.SelectedIndex == 1)
+            if (tabConfiguration.SelectedIndex == (int)Tab.Output)
             {
-                cbo = true;
+                bSelectByCombo = true;
                 lstModelFiles_SelectedIndexChanged(sender, e);
             }
         }
