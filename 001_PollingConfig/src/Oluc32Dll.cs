@@ -53,7 +53,7 @@ namespace PollingConfig
 		
 		/// <summary>
 		/// In each overload the first argument is the export address. In the others the second is
-		/// the classifier handle; the overload at 48 instead takes the address that receives a new
+		/// the classifier handle; the uint* overload instead takes the address that receives a new
 		/// handle.
 		/// </summary>
 		[DllImport("Invoke.Dll", CharSet=CharSet.Ansi)]
@@ -83,7 +83,7 @@ namespace PollingConfig
 		[DllImport("Invoke.Dll", CharSet=CharSet.Ansi)]
 		private static extern unsafe int InvokeFunc(uint funcptr, uint hOlup32, uint nModelno, uint nVarNo, char* pszBuf, ushort nBufSize);
 		[DllImport("Invoke.Dll", CharSet=CharSet.Ansi)]
-		private static extern int InvokeFunc(uint funcaddr, uint m_hClassify, uint nmodelno, uint nComponentsUsed);
+		private static extern int InvokeFunc(uint funcptr, uint hClassify, uint nModelno, uint nComponentsUsed);
 
 		/// <summary>
 		/// Memory handed out by the library goes back through the library's own olcFree.
@@ -192,10 +192,10 @@ namespace PollingConfig
 				// The same file is selected for each model 1..N, and the model info is reread
 				// after each one. Only the last call's code is returned; earlier codes only reach
 				// GetErrorMessage. With zero models the loop is skipped and 0 is returned.
-				for(uint i = (uint)1;i<=this.m_nNoofModel;i++)
+				for(uint i = 1;i<=this.m_nNoofModel;i++)
 				{
-					ret = 	InvokeFunc(funcptr, m_hClassify, (uint)i,sModelFile);	
-					this.GetModelInfo(out this.m_rCurrentModelUsed, (uint)i);
+					ret = 	InvokeFunc(funcptr, m_hClassify, i,sModelFile);	
+					this.GetModelInfo(out this.m_rCurrentModelUsed, i);
 					this.GetErrorMessage (ret);
 				}
 
@@ -226,7 +226,7 @@ namespace PollingConfig
 		{
 			if (m_hModule != 0)
 			{
-				uint* pNoOfModel = (uint*)(void*) System.Runtime.InteropServices.Marshal.AllocHGlobal(10);
+				uint* pNoOfModel = (uint*)System.Runtime.InteropServices.Marshal.AllocHGlobal(10);
 				// No models unless the library writes its count.
 				*pNoOfModel = 0;
 				uint funcptr;
@@ -266,7 +266,7 @@ namespace PollingConfig
 
 				// The path is read for model number m_nNoofModel, the last model. It is converted
 				// and passed to olcSetMSCPath before the buffer is freed, so that order must stay.
-				char* pszBuf = (char*)(void*)System.Runtime.InteropServices.Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
+				char* pszBuf = (char*)System.Runtime.InteropServices.Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
 				// The path reads as empty if the call fails.
 				*pszBuf = '\0';
 				long ret = InvokeFunc(funcptr, m_hClassify, (uint)this.m_nNoofModel, (void*)pszBuf);
@@ -380,7 +380,7 @@ namespace PollingConfig
 				funcptr = GetProcAddress(this.m_hModule, "olcClassify");
 
 				// allocate space for matrix and data
-				Olux.TMatrix* rXMatrix=(Olux.TMatrix*)(void*) System.Runtime.InteropServices.Marshal.AllocHGlobal(12 + (int)(nPredictVars*4));
+				Olux.TMatrix* rXMatrix=(Olux.TMatrix*)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)TMATRIX_OFFSET + (int)(nPredictVars*4));
 				// The values sit in the same block right after the header. For example, 100
 				// variables take 12 + 400 = 412 bytes, and one FreeHGlobal releases both header
 				// and data.
@@ -448,7 +448,7 @@ namespace PollingConfig
 					// A components filter carries the number itself in Setting.
 					argFilter = new Olux.TFilter();
 					argFilter.FilterType = (uint)Olux.FilterTypes.FT_COMPSUSED;
-					argFilter.Setting = (int)int.Parse(sComps);
+					argFilter.Setting = int.Parse(sComps);
 					if ((ret = InvokeFunc(funcptr, m_hClassify, &argFilter)) != 0)
 					{
 						this.GetErrorMessage (ret);
@@ -508,11 +508,11 @@ namespace PollingConfig
 
 				uint funcptr;
 				funcptr =  GetProcAddress(this.m_hModule, "olcGetResultMatrix");
-				Olux.TMatrix	* rpOLUPMatrix;
+				Olux.TMatrix	* pTMatrix;
 
 				// The library returns a pointer to its own matrix. Values are read at
 				// TMATRIX_OFFSET from it.
-				long ret = InvokeFunc(funcptr, m_hClassify, (uint)mId, (void*)&rpOLUPMatrix);
+				long ret = InvokeFunc(funcptr, m_hClassify, (uint)mId, (void*)&pTMatrix);
 				GetErrorMessage (ret);
 				// On failure, such as no classification yet, the error comes back with an empty
 				// result and the pointer is not read.
@@ -522,11 +522,11 @@ namespace PollingConfig
 					return ret;
 				}
 
-				rResult.nRows = rpOLUPMatrix->NumRows;
-				rResult.nColumns = rpOLUPMatrix->NumColumns;
-				rResult.nPlanes = rpOLUPMatrix->NumPlanes;
+				rResult.nRows = pTMatrix->NumRows;
+				rResult.nColumns = pTMatrix->NumColumns;
+				rResult.nPlanes = pTMatrix->NumPlanes;
 				
-				float* pf32= (float*)((byte*)rpOLUPMatrix + TMATRIX_OFFSET);
+				float* pf32= (float*)((byte*)pTMatrix + TMATRIX_OFFSET);
 
 				switch(mId)
 				{
@@ -571,13 +571,13 @@ namespace PollingConfig
 			
 				// Both branches copy in the same order, plane by plane and row by row within a
 				// plane.
-				if (rpOLUPMatrix->NumPlanes > 1)
+				if (pTMatrix->NumPlanes > 1)
 				{	
-					for (int np=0;  np<rpOLUPMatrix->NumPlanes; np++)
+					for (int np=0;  np<pTMatrix->NumPlanes; np++)
 					{
-						for (int nr=0; nr<rpOLUPMatrix->NumRows; nr++)
+						for (int nr=0; nr<pTMatrix->NumRows; nr++)
 						{
-							for (int nc=0; nc<rpOLUPMatrix->NumColumns; nc++, k++)
+							for (int nc=0; nc<pTMatrix->NumColumns; nc++, k++)
 							{
 								rResult.arrfResult[k] = *pf32;
 								pf32++;
@@ -588,9 +588,9 @@ namespace PollingConfig
 				else
 				{
 					uint l = 0;
-					for (int nr=0; nr<rpOLUPMatrix->NumRows; nr++)
+					for (int nr=0; nr<pTMatrix->NumRows; nr++)
 					{
-						for (int nc=0; nc<rpOLUPMatrix->NumColumns; nc++)
+						for (int nc=0; nc<pTMatrix->NumColumns; nc++)
 						{
 							rResult.arrfResult[l] = *pf32;
 							l++;
@@ -691,13 +691,13 @@ namespace PollingConfig
 
 			if (sFilter == "ALL")
 			{
-				aFilter.Setting = -1;
+				aFilter.Setting = FS_ALL;
 				filter = aFilter;
 				return;
 			}
 				
-			aFilter.Setting = 0;
-			aFilter.aRanges = (Olux.TRange*)(void*)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)(sizeof(Olux.TRange)* aFilter.NumRanges));
+			aFilter.Setting = FS_RANGES;
+			aFilter.aRanges = (Olux.TRange*)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)(sizeof(Olux.TRange)* aFilter.NumRanges));
 			aFilter.aRanges->StartElement = int.Parse(sFilter);
 			aFilter.aRanges->EndElement = -1;
 
@@ -724,15 +724,15 @@ namespace PollingConfig
 				return pFilter->Setting.ToString();
 			}
 
-			if ((*pFilter).Setting == -1)
+			if ((*pFilter).Setting == FS_ALL)
 			{
 				return "ALL";
 			}
-			else if ((*pFilter).Setting == 0)
+			else if ((*pFilter).Setting == FS_RANGES)
 			{
 				for (i=0; i<n; i++)
 				{
-					pRange = (Olux.TRange*)((byte*)pFilter->aRanges + (uint)(i*sizeof(Olux.TRange)));
+					pRange = pFilter->aRanges + i;
 
 					if (pRange->StartElement == pRange->EndElement)
 					{

@@ -249,10 +249,7 @@ namespace PollingConfig
 		}
 
 
-		/// <summary>
-		/// new ushort() is 0.
-		/// </summary>
-		public ushort	m_nCurResultLevel		= new ushort();
+		public ushort	m_nCurResultLevel;
 		
 		bool m_bModelFileLoaded					= false;
 		

@@ -171,10 +171,10 @@ namespace PollingConfig
                 // The level is cached before the call, so it holds the requested level even if
                 // olpSetOptions fails.
                 m_nCurResultLevel = options.ResultLevel;
-                options.OutlierDetection = 1;
                 // Always predict y with non zero residuals
-                options.VersionID = 3;
+                options.OutlierDetection = 1;
                 // version flag 3: Different cal and pred preprocessing, greyscale
+                options.VersionID = 3;
                 options.DoPretreatments = 1;
                 // get the address of the method from the olup32.dll
                 uint olp_SetOptions = GetProcAddress(m_hModule, "olpSetOptions");
@@ -255,7 +255,7 @@ namespace PollingConfig
                 // get the address of the method from the olup32.dll
                 uint olp_GetSelectedModelFile = GetProcAddress(m_hModule, "olpGetSelectedModelFile");
                 // Now call the method
-                char* retPtr = (char*)(void*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
+                char* retPtr = (char*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
 
                 // The buffer is MAX_LABEL_LENGTH (500) bytes of unmanaged memory. The library
                 // fills it with a NUL-terminated ANSI string; it reads as empty if the call fails.
@@ -263,8 +263,8 @@ namespace PollingConfig
                 long retValue = InvokeFunc(olp_GetSelectedModelFile, m_hPred, retPtr);
                 // Reading stops at the first NUL, and the managed copy is taken before the buffer
                 // is freed below.
-                sSelectedModelFile = Marshal.PtrToStringAnsi((System.IntPtr)(void*)retPtr);
-                Marshal.FreeHGlobal((IntPtr)(void*)retPtr);
+                sSelectedModelFile = Marshal.PtrToStringAnsi((IntPtr)retPtr);
+                Marshal.FreeHGlobal((IntPtr)retPtr);
                 return retValue;
             }
             return (DLL_NOT_LOADED);
@@ -375,12 +375,12 @@ namespace PollingConfig
                 // get the address of the method from the olup32.dll
                 uint olp_GetXVarName = GetProcAddress(m_hModule, "olpGetXVarName");
                 // Now call the method
-                char* retPtr = (char*)(void*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
+                char* retPtr = (char*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
                 // Variable numbers are 1-based, as getXVarNames shows. The buffer size goes down
                 // as a ushort, and 500 fits in that range.
                 long retValue = InvokeFunc(olp_GetXVarName, m_hPred, nVarNo, retPtr, (ushort)MAX_LABEL_LENGTH);
-                sXVarName = Marshal.PtrToStringAnsi((System.IntPtr)(void*)retPtr);
-                Marshal.FreeHGlobal((IntPtr)(void*)retPtr);
+                sXVarName = Marshal.PtrToStringAnsi((IntPtr)retPtr);
+                Marshal.FreeHGlobal((IntPtr)retPtr);
                 return retValue;
             }
             return (DLL_NOT_LOADED);
@@ -400,14 +400,14 @@ namespace PollingConfig
             if (m_hModule != 0)
             {
                 // get the address of the method from the olup32.dll
-                uint olp_GetYVarName = (uint)GetProcAddress(m_hModule, "olpGetYVarName");
+                uint olp_GetYVarName = GetProcAddress(m_hModule, "olpGetYVarName");
                 // Now call the method
-                char* retPtr = (char*)(void*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
+                char* retPtr = (char*)Marshal.AllocHGlobal(MAX_LABEL_LENGTH);
                 // Y variable names use the same 1-based numbering and 500-byte buffer as
                 // GetXVarName.
                 long retValue = InvokeFunc(olp_GetYVarName, m_hPred, nVarNo, retPtr, (ushort)MAX_LABEL_LENGTH);
-                sYVarName = Marshal.PtrToStringAnsi((System.IntPtr)(void*)retPtr);
-                Marshal.FreeHGlobal((IntPtr)(void*)retPtr);
+                sYVarName = Marshal.PtrToStringAnsi((IntPtr)retPtr);
+                Marshal.FreeHGlobal((IntPtr)retPtr);
                 return retValue;
             }
             return (DLL_NOT_LOADED);
@@ -431,7 +431,7 @@ namespace PollingConfig
             if (m_hModule != 0)
             {
                 // Allocate memory for the Matrix
-                TMatrix* pMatrix = (TMatrix*)(void*)Marshal.AllocHGlobal((int)12 + (int)nPredictVars * sizeof(float));
+                TMatrix* pMatrix = (TMatrix*)Marshal.AllocHGlobal((int)TMATRIX_OFFSET + (int)nPredictVars * sizeof(float));
 
                 // to correct the VB to C# complier problem, the 12(size of the stract) is
                 // added to the start of the aData
@@ -454,7 +454,7 @@ namespace PollingConfig
                     }
                 }
                 // get the address of the method from the olup32.dll
-                uint olp_Predict = (uint)GetProcAddress(m_hModule, "olpPredict");
+                uint olp_Predict = GetProcAddress(m_hModule, "olpPredict");
                 // Now call the method
                 long retValue = InvokeFunc(olp_Predict, m_hPred, pMatrix);
                 // The block is released as soon as olpPredict returns, whatever retValue is, so it
@@ -480,7 +480,7 @@ namespace PollingConfig
             if (m_hModule != 0)
             {
                 // get the address of the method from the olup32.dll
-                uint olp_SetResultFilter = (uint)GetProcAddress(m_hModule, "olpSetResultFilter");
+                uint olp_SetResultFilter = GetProcAddress(m_hModule, "olpSetResultFilter");
                 long retValue;
 
                 TFilter rFilter;
@@ -553,7 +553,7 @@ namespace PollingConfig
             if (m_hModule != 0)
             {
                 // get the address of the method from the olup32.dll
-                uint olp_GetResultFilter = (uint)GetProcAddress(m_hModule, "olpGetResultFilter");
+                uint olp_GetResultFilter = GetProcAddress(m_hModule, "olpGetResultFilter");
                 long retValue;
 
                 TFilter filter;
@@ -606,7 +606,7 @@ namespace PollingConfig
             if (m_hModule != 0)
             {
                 // get the address of the method from the olup32.dll
-                uint olp_GetResultMatrix = (uint)GetProcAddress(m_hModule, "olpGetResultMatrix");
+                uint olp_GetResultMatrix = GetProcAddress(m_hModule, "olpGetResultMatrix");
                 // The library allocates the result matrix and writes its address here. The block
                 // is handed back through olpFree once its values are copied.
                 TMatrix* pTMatrix;
@@ -751,7 +751,7 @@ namespace PollingConfig
             {
                 // The first failing name stops the loop. The caller then gets an empty array plus
                 // that error code, never a partial list.
-                if ((retVal = GetXVarName(i, out Names[i - 1])) != (Int64)DLL_OK)
+                if ((retVal = GetXVarName(i, out Names[i - 1])) != DLL_OK)
                 {
                     AsXVarNames = new string[0];
                     return (retVal);
@@ -774,7 +774,7 @@ namespace PollingConfig
             long retVal = 0;
             for (uint i = 1; i <= m_rCurrentModelUsed.NumYVars; i++)
             {
-                if ((retVal = GetYVarName(i, out Names[i - 1])) != (Int64)DLL_OK)
+                if ((retVal = GetYVarName(i, out Names[i - 1])) != DLL_OK)
                 {
                     AsYVarNames = new string[0];
                     return (retVal);
@@ -796,23 +796,23 @@ namespace PollingConfig
         {
             TFilter filt = new TFilter();
             filt.FilterType = (uint)type;
-            filt.NumRanges = (uint)1;
+            filt.NumRanges = 1;
             // Only the exact, case-sensitive string "ALL" selects everything, with Setting -1. Any
             // other text must parse as an Int32, or Int32.Parse throws.
             if (sFilter == "ALL")
             {
-                filt.Setting = -1;
+                filt.Setting = FS_ALL;
                 filter = filt;
             }
             else
             {
                 // Setting 0 marks a range filter. Exactly one TRange is built, starting at the
                 // parsed number with EndElement -1, so "5" gives StartElement 5 and EndElement -1.
-                filt.Setting = 0;
+                filt.Setting = FS_RANGES;
 
                 // The range array is unmanaged memory that the filter points to, so it outlives
                 // this method; SetResultFilter frees it after its call.
-                filt.aRanges = (TRange*)(void*)Marshal.AllocHGlobal((int)(sizeof(TRange) * (long)filt.NumRanges));
+                filt.aRanges = (TRange*)Marshal.AllocHGlobal((int)(sizeof(TRange) * filt.NumRanges));
                 (*filt.aRanges).StartElement = Int32.Parse(sFilter);
                 (*filt.aRanges).EndElement = -1;
                 filter = filt;
@@ -842,10 +842,10 @@ namespace PollingConfig
 
             // Setting -1 means every element and maps back to "ALL", matching what ParseFilter
             // sends.
-            if ((*pFilter).Setting == (-1))
+            if ((*pFilter).Setting == FS_ALL)
                 return ("ALL");
 
-            else if ((*pFilter).Setting == 0)
+            else if ((*pFilter).Setting == FS_RANGES)
             {
 
                 // With Setting 0, the ranges are joined with commas, and a range whose start
