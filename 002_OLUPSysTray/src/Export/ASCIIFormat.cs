@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using PollingConfig;
 
 namespace OLUPSysTray.Export
 {
 	public class ASCIIFormat 
 	{
 		
-		static bool m_iOlup;
+		static bool m_bOlup;
 		public ASCIIFormat()
 		{
 		}
@@ -16,10 +17,10 @@ namespace OLUPSysTray.Export
 		/// Sets the mode flag used by every later Serialize call. True writes the stored result
 		/// type and the first matrix-count table; false writes Classification and the second table.
 		/// </summary>
-		public static bool getOlux(bool m_iOlux) 
+		public static bool getOlux(bool bOlup) 
 		{
-			m_iOlup = m_iOlux;
-			return m_iOlup;
+			m_bOlup = bOlup;
+			return m_bOlup;
 		}
 		/// <summary>
 		/// Writes the run's general info and result matrices to sFileName and appends a short
@@ -28,15 +29,10 @@ namespace OLUPSysTray.Export
 		public static void Serialize(ResultInfo rResultInfo, string sFileName)
 		{
            
-            StringBuilder builder1 = new StringBuilder();
-            string sFilename;
-            sFilename=sFileName;
-            string sFilepath;
-            sFilepath=sFileName;
+            StringBuilder sbSummary = new StringBuilder();
             // Splits on backslash only; a path with forward slashes yields no folder, and the
             // summary file then goes to the working directory.
-            string[] sPath=sFilename.Split('\\');
-            sFilepath.Remove(sFileName.Length - sPath[sPath.Length - 1].Length, sPath[sPath.Length - 1].Length);
+            string[] sPath=sFileName.Split('\\');
             string sPath1=null;
             // Rebuilds the folder with a trailing backslash, e.g. C:\Data\Run01.txt gives
             // C:\Data\. A bare file name leaves sPath1 null, which concatenates as empty.
@@ -56,7 +52,7 @@ namespace OLUPSysTray.Export
 			sb.Append ("\r\n");
 			sb.Append("Result Type");
 			sb.Append("\t");
-			if (m_iOlup)
+			if (m_bOlup)
 			{
 				sb.Append(rResultInfo.m_rGeneralInfo.ResultType);
 			}
@@ -115,32 +111,32 @@ namespace OLUPSysTray.Export
 
 			sb.Append("\r\n");
 
-			builder1.Append("Result Summary");
-			builder1.Append("\r\n");
+			sbSummary.Append("Result Summary");
+			sbSummary.Append("\r\n");
 			// The summary copies the general info gathered so far; the matrix text is added to sb
 			// only afterwards, so it stays out of the summary.
-			builder1.Append(sb.ToString());
-			builder1.Append("Configuration File");
-			builder1.Append("\t");
-			builder1.Append(rResultInfo.m_rGeneralInfo.Configname);
-			builder1.Append("\r\n");
-			builder1.Append("File Prefix");
-			builder1.Append("\t");
-			builder1.Append(rResultInfo.m_rGeneralInfo.settings.sFileprefix);
-			builder1.Append("\r\n");
+			sbSummary.Append(sb.ToString());
+			sbSummary.Append("Configuration File");
+			sbSummary.Append("\t");
+			sbSummary.Append(rResultInfo.m_rGeneralInfo.Configname);
+			sbSummary.Append("\r\n");
+			sbSummary.Append("File Prefix");
+			sbSummary.Append("\t");
+			sbSummary.Append(rResultInfo.m_rGeneralInfo.settings.sFileprefix);
+			sbSummary.Append("\r\n");
 			if (rResultInfo.m_strErrorinPredictedsample != "")
 			{
-				builder1.Append("WARNING:-");
-				builder1.Append("\t");
-				builder1.Append(rResultInfo.m_strErrorinPredictedsample);
-				builder1.Append ("\r\n");
+				sbSummary.Append("WARNING:-");
+				sbSummary.Append("\t");
+				sbSummary.Append(rResultInfo.m_strErrorinPredictedsample);
+				sbSummary.Append ("\r\n");
 			}
 
             // The matrix count follows the result level and the mode flag. A level with no case
             // here leaves it at zero, so only the general info and the Result Matrix heading are
             // written.
             uint nMatrixCount = 0;
-            if (m_iOlup == true)
+            if (m_bOlup == true)
             {
 
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
@@ -165,7 +161,7 @@ namespace OLUPSysTray.Export
                         break;
                 }
             }
-            else if (m_iOlup == false)
+            else if (m_bOlup == false)
             {
 
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
@@ -199,20 +195,17 @@ namespace OLUPSysTray.Export
 			sb.Append("Result Matrix");
 			sb.Append("\r\n");
 
-			uint nMatrixTab = 0;
                                               
 			// Stops at the first null matrix slot with a bare return, so neither the result file
 			// nor the summary file is written for that run.
 			for (int j = 0; j < nMatrixCount; j++) 
 			{
-				nMatrixTab++;
 				if (null == rResultInfo.m_rOLResultMatrix[j]) 
 				{
 					return;
 				}
 				sb.Append(rResultInfo.m_rOLResultMatrix[j].sMatrixName);
 
-				nMatrixTab++;
 				sb.Append("\t");
 				sb.Append("Row =");
 				sb.Append(rResultInfo.m_rOLResultMatrix[j].m_nRow);
@@ -222,7 +215,6 @@ namespace OLUPSysTray.Export
 				sb.Append("\t");
 				sb.Append("PC =");
 				sb.Append(rResultInfo.m_rOLResultMatrix[j].m_nPln);
-				nMatrixTab++;
 				sb.Append("\r\n");
 				sb.Append("Matrix");
 				sb.Append("\r\n");
@@ -256,7 +248,7 @@ namespace OLUPSysTray.Export
 
 								// This exact float value is the missing-value marker; matching
 								// cells are written as {M} instead of a number.
-								if (ResultArray[n, k] == -9.973e+23f)
+								if (ResultArray[n, k] == Olux.MISSING)
 								{
                                     sb.Append("{M}");
 								}
@@ -301,7 +293,7 @@ namespace OLUPSysTray.Export
 				StreamWriter ST = new StreamWriter(sPath1 + "ResultSummary.txt", true);
 				string EndLine = "\r\n";
 				ST.Write(EndLine);
-				ST.Write(builder1.ToString());
+				ST.Write(sbSummary.ToString());
 
 				ST.Close();
 			}
@@ -312,7 +304,7 @@ namespace OLUPSysTray.Export
 				FileStream FSout = new FileStream(sPath1 +"ResultSummary.txt", FileMode.Create, FileAccess.Write, FileShare.Write);
 				FSout.Close();
 				StreamWriter ST = new StreamWriter(sPath1 +"ResultSummary.txt", true);
-				ST.WriteLine(builder1.ToString());
+				ST.WriteLine(sbSummary.ToString());
 				ST.Close();
 
 			}

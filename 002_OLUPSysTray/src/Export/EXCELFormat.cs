@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using C1.C1Excel;
 using System.Windows.Forms;
 using System.Globalization;
+using PollingConfig;
 using System.Drawing;
 
 namespace OLUPSysTray.Export
@@ -21,7 +22,7 @@ namespace OLUPSysTray.Export
             /// Cells holding exactly this value are written as the text {missing value} instead of
             /// a number. The comparison is exact float equality.
             /// </summary>
-            public const float XLMISSING = -9.973e+23f;
+            public const float XLMISSING = Olux.MISSING;
         }
 
         /// <summary>
@@ -114,24 +115,20 @@ namespace OLUPSysTray.Export
             col = 3;
             uint max = 0;
             uint MaxNoRowSamplesres = 0;
-            uint iMeB = 0;
-            uint MaxNoRowSamples = 0;
-            string sExponential = null;
+            uint nYColCount = 0;
+            uint nMatrixCount = 0;
+            string sFormatString = null;
             // Number format for value cells: "e" or "f" followed by the decimal places. For 3
             // places this gives e3 or f3.
             if (rResultInfo.m_rGeneralInfo.settings.bExponential)
             {
-                sExponential = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
             else
             {
-                sExponential = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
-            string filename = sFileName;
-            string newfile = sFileName;
-            string ssPath = filename;
-            string[] items = ssPath.Split(new char[] { '\\' });
-            newfile.Remove(sFileName.Length - items[items.Length - 1].Length, items[items.Length - 1].Length);            
+            string[] items = sFileName.Split(new char[] { '\\' });
             string Modelfilename = items[items.Length - 1];
             C1XLBook book = new C1XLBook();
             // This loads strFilename, not sFileName, so every sample goes into the workbook set up
@@ -146,11 +143,11 @@ namespace OLUPSysTray.Export
             {
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                 {
-                    case 2: MaxNoRowSamples = 4;
+                    case 2: nMatrixCount = 4;
                         break;
-                    case 1: MaxNoRowSamples = 3;
+                    case 1: nMatrixCount = 3;
                         break;
-                    case 0: MaxNoRowSamples = 1;
+                    case 0: nMatrixCount = 1;
                         break;
                 }
             }
@@ -158,20 +155,20 @@ namespace OLUPSysTray.Export
             {
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                 {
-                    case 4: MaxNoRowSamples = 6;
+                    case 4: nMatrixCount = 6;
                         break;
-                    case 3: MaxNoRowSamples = 5;
+                    case 3: nMatrixCount = 5;
                         break;
-                    case 2: MaxNoRowSamples = 3;
+                    case 2: nMatrixCount = 3;
                         break;
-                    case 1: MaxNoRowSamples = 1;
+                    case 1: nMatrixCount = 1;
                         break;
                 }
             }
 
             // Matrices are written in the same order as the header block gave their titles, so the
             // column positions line up with it.
-            for (int i = 0; i < MaxNoRowSamples; i++)
+            for (int i = 0; i < nMatrixCount; i++)
             {
                 int l = iRowInsert1stmodl;
                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
@@ -198,11 +195,6 @@ namespace OLUPSysTray.Export
                             // Y-Deviation and Leverages skip PCs - 1 columns first, leaving room
                             // after the PCs columns the matrix before them used.
                             col = col + rResultInfo.m_rGeneralInfo.settings.PCs - 1;
-                        }
-
-                        if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted")
-                        {
-                            col = col;
                         }
 
                         int RowNo = 0;
@@ -234,7 +226,7 @@ namespace OLUPSysTray.Export
                             }
                             // Column 2 receives the time of writing, not a time taken from the
                             // result.
-                            allSheets[2][Convert.ToInt32(RowNo), 2].Value = DateTime.Now.ToString("HH:mm:ss");
+                            allSheets[2][RowNo, 2].Value = DateTime.Now.ToString("HH:mm:ss");
                             for (uint nC = 0; nC < rResultInfo.m_rOLResultMatrix[i].m_nCol; nC++)
                             {
                                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetTai")
@@ -253,7 +245,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(tempCalc)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -269,18 +261,18 @@ namespace OLUPSysTray.Export
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
                                     // For a multi-column Y-Deviation, col advances one per value,
-                                    // and iMsRe-style counter iMeB keeps the column count so col
-                                    // can go back after the row.
+                                    // and nYColCount keeps the column count so col can go back
+                                    // after the row.
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = "{missing value}";
+                                        allSheets[2][RowNo, Convert.ToInt16(col)].Value = "{missing value}";
                                     }
                                     else
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = temp[nR, nC];
+                                        allSheets[2][RowNo, Convert.ToInt16(col)].Value = temp[nR, nC];
                                         Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                         style = new XLStyle(book);
-                                        style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                        style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                         allSheets[2].Rows[Convert.ToInt16(RowNo)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -288,20 +280,20 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                     }
                                     col = col + 1;
-                                    iMeB = nC + 1;
+                                    nYColCount = nC + 1;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
                                     if (temp[nR, nC] == XLConstants.XLMISSING)
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = "{missing value}";
+                                        allSheets[2][RowNo, Convert.ToInt16(col)].Value = "{missing value}";
                                     }
                                     else
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = temp[nR, nC];
+                                        allSheets[2][RowNo, Convert.ToInt16(col)].Value = temp[nR, nC];
                                         Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                         style = new XLStyle(book);
-                                        style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                        style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                         allSheets[2].Rows[Convert.ToInt16(RowNo)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -309,7 +301,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                     }
                                     col = col + 1;
-                                    iMeB = nC + 1;
+                                    nYColCount = nC + 1;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
                                 {
@@ -325,7 +317,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                         Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                         style = new XLStyle(book);
-                                        style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                        style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                         allSheets[2].Rows[Convert.ToInt16(tempCalc)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -344,14 +336,14 @@ namespace OLUPSysTray.Export
                                     {
                                         if (temp[nR, nC] == XLConstants.XLMISSING)
                                         {
-                                            allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = "{missing value}";
+                                            allSheets[2][RowNo, Convert.ToInt16(col)].Value = "{missing value}";
                                         }
                                         else
                                         {
-                                            allSheets[2][Convert.ToInt32(RowNo), Convert.ToInt16(col)].Value = temp[nR, nC];
+                                            allSheets[2][RowNo, Convert.ToInt16(col)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(RowNo)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -375,7 +367,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2][Convert.ToInt16(tempCalc), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                         Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                         style = new XLStyle(book);
-                                        style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                        style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                         allSheets[2].Rows[Convert.ToInt16(tempCalc)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -403,12 +395,12 @@ namespace OLUPSysTray.Export
                                 {
                                     if (Convert.ToInt32(rResultInfo.m_nSelectedSamples) > 1)
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), 1].Value = "sample " + (nR + 1) + ":" + strInputFileName;
+                                        allSheets[2][RowNo, 1].Value = "sample " + (nR + 1) + ":" + strInputFileName;
 
                                     }
                                     else
                                     {
-                                        allSheets[2][Convert.ToInt32(RowNo), 1].Value = "sample " + nsinglesample + ":" + strInputFileName;
+                                        allSheets[2][RowNo, 1].Value = "sample " + nsinglesample + ":" + strInputFileName;
                                     }
                                 }
                             }
@@ -425,15 +417,15 @@ namespace OLUPSysTray.Export
                             }
                             else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                             {
-                                col = col - iMeB;
+                                col = col - nYColCount;
                             }
                             else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                             {
-                                col = col - iMeB;
+                                col = col - nYColCount;
                             }
                             else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetTai" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
                             {
-                                col = col;
+                                // The offsets keep the column.
                             }
                             else
                             {
@@ -451,7 +443,7 @@ namespace OLUPSysTray.Export
                         {
                             if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                             {
-                                col = col + iMeB - rResultInfo.m_rGeneralInfo.settings.PCs;
+                                col = col + nYColCount - rResultInfo.m_rGeneralInfo.settings.PCs;
                             }
                             else
                             {
@@ -463,11 +455,7 @@ namespace OLUPSysTray.Export
                         {
                             if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                             {
-                                col = col + iMeB - 1;
-                            }
-                            else
-                            {
-                                col = col;
+                                col = col + nYColCount - 1;
                             }
                         }
 
@@ -502,7 +490,7 @@ namespace OLUPSysTray.Export
                                         allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                         Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                         style = new XLStyle(book);
-                                        style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                        style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                         allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                         font = book.DefaultFont;
                                         sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -533,10 +521,10 @@ namespace OLUPSysTray.Export
             book.Save(strFilename);
         }
         /*---------Function for getting the olux option-----------*/        
-        public static bool getOlux(bool m_iOlux)
+        public static bool getOlux(bool bOlup)
         {
             // Stores the mode flag and returns it unchanged.
-            m_bOlup = m_iOlux;
+            m_bOlup = bOlup;
             return m_bOlup;
         }
         /*---------Function for getting the Excel app-----------*/        
@@ -545,22 +533,22 @@ namespace OLUPSysTray.Export
         }
 
         /*---------Function for getting the multiple model option-----------*/        
-        public static void gettest(bool m_itest, bool m_iSecComptn, int m_iModelCount)
+        public static void gettest(bool bFirst, bool bSecComptn, int nModelCount)
         {            
             // These flags choose Export's branch. bFirstComputation rebuilds the workbook;
             // otherwise bCompnSecSampOnwar adds a sample to the single-model layout, and with both
             // false the multi-model layout is extended. iModelCount is the number of model slots.
-            bFirstComputation = m_itest;
-            bCompnSecSampOnwar = m_iSecComptn;
-            iModelCount = m_iModelCount;            
+            bFirstComputation = bFirst;
+            bCompnSecSampOnwar = bSecComptn;
+            iModelCount = nModelCount;            
         }
 
         /*---------Function for getting the Model file available option-----------*/        
-        public static bool setNoModelfile(bool m_iNoModelFile)
+        public static bool setNoModelfile(bool bNoModel)
         {
             // Stores the flag and returns it. True selects the single-model layout on the next
             // first computation.
-            sNoModelFile = m_iNoModelFile;
+            sNoModelFile = bNoModel;
             return sNoModelFile;
         }
         /*---------Function for getting the row number-----------*/        
@@ -876,24 +864,20 @@ namespace OLUPSysTray.Export
                 {
                     int k = nRowNumMultiModel;
                     uint row = 0;
-                    string sExponential = null;
+                    string sFormatString = null;
                     if (rResultInfo.m_rGeneralInfo.settings.bExponential)
                     {
-                        sExponential = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                        sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                     }
                     else
                     {
-                        sExponential = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                        sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                     }
-                    string filename = sFileName;
-                    string newfile = sFileName;
-                    string ssPath = filename;
-                    string[] items = ssPath.Split(new char[] { '\\' });
-                    newfile.Remove(sFileName.Length - items[items.Length - 1].Length, items[items.Length - 1].Length);
+                    string[] items = sFileName.Split(new char[] { '\\' });
                     string Modelfilename = items[items.Length - 1];
                     string ModelfilenameSample = Modelfilename;
                     string Modelfilename1 = items[items.Length - 1];
-                    int iMReEndwithGt = 0;
+                    int nUnderscoreCount = 0;
                     string strResultsample = "";
                     // Everything after the fourth underscore of the file name becomes the sample
                     // name. With fewer than four underscores the whole name is used. For
@@ -903,10 +887,10 @@ namespace OLUPSysTray.Export
                     {
                         if (ModelfilenameSample.Substring(i, 1) == "_")
                         {
-                            iMReEndwithGt++;
+                            nUnderscoreCount++;
                         }
 
-                        if (iMReEndwithGt == 4)
+                        if (nUnderscoreCount == 4)
                         {
                             strResultsample = ModelfilenameSample.Remove(0, i + 1);
                             break;
@@ -920,16 +904,16 @@ namespace OLUPSysTray.Export
                     {
                         strSamplename = strResultsample.Replace(".xls", " ");
                     }
-                    int MaxNoRowSamples = 0;
+                    int nMatrixCount = 0;
                     if (m_bOlup)
                     {
                         switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                         {
-                            case 2: MaxNoRowSamples = 4;
+                            case 2: nMatrixCount = 4;
                                 break;
-                            case 1: MaxNoRowSamples = 3;
+                            case 1: nMatrixCount = 3;
                                 break;
-                            case 0: MaxNoRowSamples = 1;
+                            case 0: nMatrixCount = 1;
                                 break;
                         }
                     }
@@ -937,13 +921,13 @@ namespace OLUPSysTray.Export
                     {
                         switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                         {
-                            case 4: MaxNoRowSamples = 6;
+                            case 4: nMatrixCount = 6;
                                 break;
-                            case 3: MaxNoRowSamples = 5;
+                            case 3: nMatrixCount = 5;
                                 break;
-                            case 2: MaxNoRowSamples = 3;
+                            case 2: nMatrixCount = 3;
                                 break;
-                            case 1: MaxNoRowSamples = 1;
+                            case 1: nMatrixCount = 1;
                                 break;
                         }
                     }
@@ -1002,16 +986,15 @@ namespace OLUPSysTray.Export
                     uint max = 0;
                     int iRow = 0;
                     int iCol = 0;
-                    uint iMsRe = 0;
+                    uint nYColCount = 0;
                     uint MaxNoRowSamplesres = 0;
                     uint first = 0;
-                    for (int i = 0; i < MaxNoRowSamples; i++)
+                    for (int i = 0; i < nMatrixCount; i++)
                     {
                         first = col;
                         // Title row for this block, two rows below the last X-variable line.
                         int rowx = k + 20;
-                        int dummy = 1;
-                        iCol = dummy + 3 + (int)max + i;
+                        iCol = 4 + (int)max + i;
                         // These matrices take their title in the column after first, and first
                         // moves along with each one.
                         if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Si/S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModelDistance" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "DiscrPower" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Si")
@@ -1093,11 +1076,6 @@ namespace OLUPSysTray.Export
                                     col = col + rResultInfo.m_rGeneralInfo.settings.PCs - 1;
                                 }
 
-                                if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted")
-                                {
-                                    col = col;
-                                }
-
                                 // Every plane's data starts again at k+22, so planes differ by
                                 // column, not by row.
                                 row = Convert.ToUInt32(k + 22);
@@ -1110,8 +1088,7 @@ namespace OLUPSysTray.Export
 
                                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Members")
                                 {
-                                    char fr = '\0';
-                                    string header = new string(fr, 4);
+                                    string header = new string('\0', 4);
                                     // Members planes 0 to 5 are labelled by their limit
                                     // percentage. Any later plane keeps the initial four NUL
                                     // characters.
@@ -1169,7 +1146,7 @@ namespace OLUPSysTray.Export
                                                     allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                     Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                     style = new XLStyle(book);
-                                                    style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                    style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                     allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1194,7 +1171,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1203,7 +1180,7 @@ namespace OLUPSysTray.Export
                                             }
 
                                             col = col + 1;
-                                            iMsRe = nC + 1;
+                                            nYColCount = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                         {
@@ -1216,7 +1193,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1225,7 +1202,7 @@ namespace OLUPSysTray.Export
                                             }
 
                                             col = col + 1;
-                                            iMsRe = nC + 1;
+                                            nYColCount = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
                                         {
@@ -1239,7 +1216,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1264,7 +1241,7 @@ namespace OLUPSysTray.Export
                                                     allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                     Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                     style = new XLStyle(book);
-                                                    style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                    style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                     allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1288,7 +1265,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1308,7 +1285,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col + max)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1336,15 +1313,15 @@ namespace OLUPSysTray.Export
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col - iMsRe;
+                                        col = col - nYColCount;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col - iMsRe;
+                                        col = col - nYColCount;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetTai" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
                                     {
-                                        col = col;
+                                        // The offsets keep the column.
                                     }
                                     else
                                     {
@@ -1358,7 +1335,7 @@ namespace OLUPSysTray.Export
                                 {
                                     if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col + iMsRe - rResultInfo.m_rGeneralInfo.settings.PCs;
+                                        col = col + nYColCount - rResultInfo.m_rGeneralInfo.settings.PCs;
                                     }
                                     else
                                     {
@@ -1370,11 +1347,7 @@ namespace OLUPSysTray.Export
                                 {
                                     if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col + iMsRe - 1;
-                                    }
-                                    else
-                                    {
-                                        col = col;
+                                        col = col + nYColCount - 1;
                                     }
                                 }
 
@@ -1408,7 +1381,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1443,20 +1416,16 @@ namespace OLUPSysTray.Export
             {
                 int k = nRowNumMultiModel;
                 uint row = 0;
-                string sExponential = null;
+                string sFormatString = null;
                 if (rResultInfo.m_rGeneralInfo.settings.bExponential)
                 {
-                    sExponential = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                    sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                 }
                 else
                 {
-                    sExponential = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                    sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                 }
-                string filename = sFileName;
-                string newfile = sFileName;
-                string ssPath = filename;
-                string[] items = ssPath.Split(new char[] { '\\' });
-                newfile.Remove(sFileName.Length - items[items.Length - 1].Length, items[items.Length - 1].Length);
+                string[] items = sFileName.Split(new char[] { '\\' });
                 string path = null;
                 // path is the folder of sFileName with a trailing backslash.
                 for (int i = 0; i < items.Length - 1; i++)
@@ -1472,16 +1441,16 @@ namespace OLUPSysTray.Export
                 XLStyle stylebold = new XLStyle(book);
                 stylebold.Font = new Font("Tahoma", 9, FontStyle.Bold);
 
-                int MaxNoRowSamples = 0;
+                int nMatrixCount = 0;
                 if (m_bOlup)
                 {
                     switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                     {
-                        case 2: MaxNoRowSamples = 4;
+                        case 2: nMatrixCount = 4;
                             break;
-                        case 1: MaxNoRowSamples = 3;
+                        case 1: nMatrixCount = 3;
                             break;
-                        case 0: MaxNoRowSamples = 1;
+                        case 0: nMatrixCount = 1;
                             break;
                     }
                 }
@@ -1489,13 +1458,13 @@ namespace OLUPSysTray.Export
                 {
                     switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                     {
-                        case 4: MaxNoRowSamples = 6;
+                        case 4: nMatrixCount = 6;
                             break;
-                        case 3: MaxNoRowSamples = 5;
+                        case 3: nMatrixCount = 5;
                             break;
-                        case 2: MaxNoRowSamples = 3;
+                        case 2: nMatrixCount = 3;
                             break;
-                        case 1: MaxNoRowSamples = 1;
+                        case 1: nMatrixCount = 1;
                             break;
                     }
                 }
@@ -1503,12 +1472,12 @@ namespace OLUPSysTray.Export
                 col = 3;
                 uint max = 0;
                 uint MaxNoRowSamplesres = 0;
-                uint iMsRe = 0;
+                uint nYColCount = 0;
                 // Sample number for single-sample labels. It is reset to 1 on a first computation,
                 // so the second sample reads 2.
                 iCountSample += 1;
                 row = Convert.ToUInt32(k);
-                for (int i = 0; i < MaxNoRowSamples; i++)
+                for (int i = 0; i < nMatrixCount; i++)
                 {
                     row = row + 1;
                     if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
@@ -1527,11 +1496,6 @@ namespace OLUPSysTray.Export
                             if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Leverages")
                             {
                                 col = col + rResultInfo.m_rGeneralInfo.settings.PCs - 1;
-                            }
-
-                            if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted")
-                            {
-                                col = col;
                             }
                             // Each plane starts again at k - 1, so the planes and matrices of this
                             // sample share rows and differ by column.
@@ -1558,7 +1522,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1582,7 +1546,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1590,7 +1554,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                         col = col + 1;
-                                        iMsRe = nC + 1;
+                                        nYColCount = nC + 1;
                                     }
 
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
@@ -1604,7 +1568,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1612,7 +1576,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                         }
                                         col = col + 1;
-                                        iMsRe = nC + 1;
+                                        nYColCount = nC + 1;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
                                     {
@@ -1625,7 +1589,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1647,7 +1611,7 @@ namespace OLUPSysTray.Export
                                                 allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1671,7 +1635,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1690,7 +1654,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col + max)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1726,15 +1690,15 @@ namespace OLUPSysTray.Export
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
-                                    col = col - iMsRe;
+                                    col = col - nYColCount;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
-                                    col = col - iMsRe;
+                                    col = col - nYColCount;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetTai" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
                                 {
-                                    col = col;
+                                    // The offsets keep the column.
                                 }
                                 else
                                 {
@@ -1747,7 +1711,7 @@ namespace OLUPSysTray.Export
                             {
                                 if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
-                                    col = col + iMsRe - rResultInfo.m_rGeneralInfo.settings.PCs;
+                                    col = col + nYColCount - rResultInfo.m_rGeneralInfo.settings.PCs;
                                 }
                                 else
                                 {
@@ -1759,11 +1723,7 @@ namespace OLUPSysTray.Export
                             {
                                 if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                 {
-                                    col = col + iMsRe - 1;
-                                }
-                                else
-                                {
-                                    col = col;
+                                    col = col + nYColCount - 1;
                                 }
                             }
                             row = row + 1;
@@ -1795,7 +1755,7 @@ namespace OLUPSysTray.Export
                                             allSheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                             Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                             style = new XLStyle(book);
-                                            style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                            style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                             allSheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                             font = book.DefaultFont;
                                             sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -1836,17 +1796,13 @@ namespace OLUPSysTray.Export
                 nsinglesample = 1;
                 StringBuilder strBuild = new StringBuilder();
 
-                string filename = sFileName;
                 // Every later call loads and saves this path, not its own sFileName.
                 strFilename = sFileName;
-                string newfile = sFileName;
                 int index = 0;
-                string ssPath = filename;
                 // path becomes the folder of sFileName with a trailing backslash. With no
                 // backslash it stays null, and ResultSummary.txt goes to the current directory,
                 // because null + string is just the string.
-                string[] items = ssPath.Split(new char[] { '\\' });
-                newfile.Remove(sFileName.Length - items[items.Length - 1].Length, items[items.Length - 1].Length);
+                string[] items = sFileName.Split(new char[] { '\\' });
                 string path = null;
                 for (int i = 0; i < items.Length - 1; i++)
                 {
@@ -1855,22 +1811,19 @@ namespace OLUPSysTray.Export
                 }
                 string Modelfilename = items[items.Length - 1];
                 string ModelfilenameSample = Modelfilename;
-                string[] ModelfilenameArray = ModelfilenameSample.Split('_');
-                ModelfilenameSample.Remove(Modelfilename.Length - ModelfilenameArray[ModelfilenameArray.Length - 1].Length, ModelfilenameArray[ModelfilenameArray.Length - 1].Length);
 
-                int iMReEndwithGt = 0;
+                int nUnderscoreCount = 0;
                 string strResultsample = "";
                 for (index = 0; index <= ModelfilenameSample.Length - 1; index++)
                 {
                     if (ModelfilenameSample.Substring(index, 1) == "_")
-                        iMReEndwithGt++;
-                    if (iMReEndwithGt == 4)
+                        nUnderscoreCount++;
+                    if (nUnderscoreCount == 4)
                     {
                        strResultsample = ModelfilenameSample.Remove(0, index + 1);
                         break;
                     }
                 }
-                strResultsample.Replace(".xls", " ");
                 // sNoModelFile selects the single-model layout, whose third-sheet block starts at
                 // row 0. The other branch starts one row lower and records the first file's sample
                 // count for the multi-model slots.
@@ -1984,14 +1937,14 @@ namespace OLUPSysTray.Export
                     // Format for every value cell: "e" or "f" plus the decimal places, a .NET
                     // standard numeric format that FormatDotNetToXL turns into an Excel format.
                     // For 3 places this is e3 or f3.
-                    string sExponential = null;
+                    string sFormatString = null;
                     if (rResultInfo.m_rGeneralInfo.settings.bExponential)
                     {
-                        sExponential = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                        sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                     }
                     else
                     {
-                        sExponential = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                        sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                     }
                     //Sheet 1
                     sheets[0][0, 0].Value = "Date";
@@ -2016,16 +1969,16 @@ namespace OLUPSysTray.Export
                     // and 1; otherwise levels 4, 3, 2 and 1 give 6, 5, 3 and 1. Any other level
                     // leaves 0, and only the headers are written. m_rOLResultMatrix must hold at
                     // least this many entries.
-                    int MaxNoRowSamples = 0;
+                    int nMatrixCount = 0;
                     if (m_bOlup)
                     {
                         switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                         {
-                            case 2: MaxNoRowSamples = 4;
+                            case 2: nMatrixCount = 4;
                                 break;
-                            case 1: MaxNoRowSamples = 3;
+                            case 1: nMatrixCount = 3;
                                 break;
-                            case 0: MaxNoRowSamples = 1;
+                            case 0: nMatrixCount = 1;
                                 break;
                         }
                     }
@@ -2033,13 +1986,13 @@ namespace OLUPSysTray.Export
                     {
                         switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                         {
-                            case 4: MaxNoRowSamples = 6;
+                            case 4: nMatrixCount = 6;
                                 break;
-                            case 3: MaxNoRowSamples = 5;
+                            case 3: nMatrixCount = 5;
                                 break;
-                            case 2: MaxNoRowSamples = 3;
+                            case 2: nMatrixCount = 3;
                                 break;
-                            case 1: MaxNoRowSamples = 1;
+                            case 1: nMatrixCount = 1;
                                 break;
                         }
                     }
@@ -2098,20 +2051,19 @@ namespace OLUPSysTray.Export
                     uint max = 0;
                     int iRow = 0;
                     int iCol = 0;
-                    uint iMsRe = 0;
+                    uint nYColCount = 0;
                     uint MaxNoRowSamplesres = 0;
                     uint first = 0;
-                    for (int i = 0; i < MaxNoRowSamples; i++)
+                    for (int i = 0; i < nMatrixCount; i++)
                     {
                         // first tracks this matrix's title column, starting from where the data
                         // column stands.
                         first = col;
                         int rowx = 20;
-                        int dummy = 1;
                         // Title column for matrices without a rule of their own: 4 + max + matrix
                         // index. With max 0 the first matrix is titled in column 4 and the second
                         // in column 5.
-                        iCol = dummy + 3 + (int)max + i;
+                        iCol = 4 + (int)max + i;
 
                         // These matrices take their title in the column after first.
                         if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Si/S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModelDistance" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "DiscrPower" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Si")
@@ -2206,11 +2158,6 @@ namespace OLUPSysTray.Export
                                     col = col + rResultInfo.m_rGeneralInfo.settings.PCs - 1;
                                 }
 
-                                if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted")
-                                {
-                                    col = col;
-                                }
-
                                 // Every plane's data starts again at row 22, below the PC and
                                 // limit labels on row 21.
                                 row = 22;
@@ -2224,8 +2171,7 @@ namespace OLUPSysTray.Export
                                 // Planes past 5 keep the initial four NUL characters.
                                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Members")
                                 {
-                                    char fr = '\0';
-                                    string header = new string(fr, 4);
+                                    string header = new string('\0', 4);
                                     switch (iPln)
                                     {
                                         case 0: header = ".10%";
@@ -2292,7 +2238,7 @@ namespace OLUPSysTray.Export
                                                     // final width.
                                                     Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                     style = new XLStyle(book);
-                                                    style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                    style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2316,7 +2262,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2324,7 +2270,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             col = col + 1;
-                                            iMsRe = nC + 1;
+                                            nYColCount = nC + 1;
                                         }
 
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
@@ -2338,7 +2284,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2346,7 +2292,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             col = col + 1;
-                                            iMsRe = nC + 1;
+                                            nYColCount = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
                                         {
@@ -2359,7 +2305,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2381,7 +2327,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                     Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                     style = new XLStyle(book);
-                                                    style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                    style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2405,7 +2351,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2427,7 +2373,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col + max)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2449,15 +2395,15 @@ namespace OLUPSysTray.Export
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col - iMsRe;
+                                        col = col - nYColCount;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col - iMsRe;
+                                        col = col - nYColCount;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetTai" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
                                     {
-                                        col = col;
+                                        // The offsets keep the column.
                                     }
                                     else
                                     {
@@ -2471,13 +2417,13 @@ namespace OLUPSysTray.Export
                                 }
                                 // Undo the PCs - 1 jump so the next plane follows directly. With
                                 // PCs 3 and a plane written from column 8, a single-column plane
-                                // leaves the next plane at 9, and a two-column plane (iMsRe 2)
+                                // leaves the next plane at 9, and a two-column plane (nYColCount 2)
                                 // leaves it at 10.
                                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation")
                                 {
                                     if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col + iMsRe - rResultInfo.m_rGeneralInfo.settings.PCs;
+                                        col = col + nYColCount - rResultInfo.m_rGeneralInfo.settings.PCs;
                                     }
                                     else
                                     {
@@ -2492,11 +2438,7 @@ namespace OLUPSysTray.Export
                                 {
                                     if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col + iMsRe - 1;
-                                    }
-                                    else
-                                    {
-                                        col = col;
+                                        col = col + nYColCount - 1;
                                     }
                                 }
                                 // One empty row follows each plane.
@@ -2532,7 +2474,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2653,14 +2595,14 @@ namespace OLUPSysTray.Export
                         strBuild.Append(rResultInfo.m_strErrorinPredictedsample);                        
                         strBuild.Append("\r\n");
                     }
-                    string sExponential = null;
+                    string sFormatString = null;
                     if (rResultInfo.m_rGeneralInfo.settings.bExponential)
                     {
-                        sExponential = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                        sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                     }
                     else
                     {
-                        sExponential = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                        sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
                     }
                     //Sheet 1
                     sheets[0][0, 0].Value = "Date";
@@ -2681,16 +2623,16 @@ namespace OLUPSysTray.Export
                     sheets[1][1, 0].Value = "No. of Y-Variables";
                     sheets[1][1, 1].Value = rResultInfo.m_sYVariables.Length;
 
-                    int MaxNoRowSamples = 0;
+                    int nMatrixCount = 0;
                     if (m_bOlup)
                     {
                         switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                         {
-                            case 2: MaxNoRowSamples = 4;
+                            case 2: nMatrixCount = 4;
                                 break;
-                            case 1: MaxNoRowSamples = 3;
+                            case 1: nMatrixCount = 3;
                                 break;
-                            case 0: MaxNoRowSamples = 1;
+                            case 0: nMatrixCount = 1;
                                 break;
                         }
                     }
@@ -2698,13 +2640,13 @@ namespace OLUPSysTray.Export
                     {
                         switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                         {
-                            case 4: MaxNoRowSamples = 6;
+                            case 4: nMatrixCount = 6;
                                 break;
-                            case 3: MaxNoRowSamples = 5;
+                            case 3: nMatrixCount = 5;
                                 break;
-                            case 2: MaxNoRowSamples = 3;
+                            case 2: nMatrixCount = 3;
                                 break;
-                            case 1: MaxNoRowSamples = 1;
+                            case 1: nMatrixCount = 1;
                                 break;
                         }
                     }
@@ -2761,15 +2703,14 @@ namespace OLUPSysTray.Export
                     uint max = 0;
                     int iRow = 0;
                     int iCol = 0;
-                    uint iMsRe = 0;
+                    uint nYColCount = 0;
                     uint MaxNoRowSamplesres = 0;
                     uint first = 0;
-                    for (int i = 0; i < MaxNoRowSamples; i++)
+                    for (int i = 0; i < nMatrixCount; i++)
                     {
                         first = col;
                         int rowx = 20;
-                        int dummy = 1;
-                        iCol = dummy + 3 + (int)max + i;
+                        iCol = 4 + (int)max + i;
                         // These matrices take their title in the column after first.
                         if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Si/S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModelDistance" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "DiscrPower" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "S0" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Si")
                         {
@@ -2844,11 +2785,6 @@ namespace OLUPSysTray.Export
                                 {
                                     col = col + rResultInfo.m_rGeneralInfo.settings.PCs - 1;
                                 }
-
-                                if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted")
-                                {
-                                    col = col;
-                                }
                                 // Data starts at row 22 in this layout too, although its header
                                 // block sits one row lower.
                                 row = 22;
@@ -2861,8 +2797,7 @@ namespace OLUPSysTray.Export
                                 // The plane at m_iLimitIndex is marked Selected and set bold.
                                 if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Members")
                                 {
-                                    char fr = '\0';
-                                    string header = new string(fr, 4);
+                                    string header = new string('\0', 4);
                                     switch (iPln)
                                     {
                                         case 0: header = ".10%";
@@ -2914,7 +2849,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                     Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                     style = new XLStyle(book);
-                                                    style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                    style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2939,7 +2874,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2947,7 +2882,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             col = col + 1;
-                                            iMsRe = nC + 1;
+                                            nYColCount = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                         {
@@ -2960,7 +2895,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -2968,7 +2903,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2].Columns[Convert.ToInt16(col)].Width = C1XLBook.PixelsToTwips(sz.Width);
                                             }
                                             col = col + 1;
-                                            iMsRe = nC + 1;
+                                            nYColCount = nC + 1;
                                         }
                                         else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "ModPower")
                                         {
@@ -2981,7 +2916,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -3003,7 +2938,7 @@ namespace OLUPSysTray.Export
                                                     sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                     Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                     style = new XLStyle(book);
-                                                    style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                    style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                     sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                     font = book.DefaultFont;
                                                     sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -3027,7 +2962,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col++)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -3047,7 +2982,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col + max)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -3069,15 +3004,15 @@ namespace OLUPSysTray.Export
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col - iMsRe;
+                                        col = col - nYColCount;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col - iMsRe;
+                                        col = col - nYColCount;
                                     }
                                     else if (rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetTai" || rResultInfo.m_rOLResultMatrix[i].sMatrixName == "OffsetHi")
                                     {
-                                        col = col;
+                                        // The offsets keep the column.
                                     }
                                     else
                                     {
@@ -3093,7 +3028,7 @@ namespace OLUPSysTray.Export
                                 {
                                     if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col + iMsRe  - rResultInfo.m_rGeneralInfo.settings.PCs;
+                                        col = col + nYColCount  - rResultInfo.m_rGeneralInfo.settings.PCs;
                                     }
                                     else
                                     {
@@ -3105,11 +3040,7 @@ namespace OLUPSysTray.Export
                                 {
                                     if (rResultInfo.m_rOLResultMatrix[i].m_nCol > 1)
                                     {
-                                        col = col + iMsRe - 1;
-                                    }
-                                    else
-                                    {
-                                        col = col;
+                                        col = col + nYColCount - 1;
                                     }
                                 }
                                 row = row + 1;
@@ -3143,7 +3074,7 @@ namespace OLUPSysTray.Export
                                                 sheets[2][Convert.ToInt16(row), Convert.ToInt16(col)].Value = temp[nR, nC];
                                                 Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
                                                 style = new XLStyle(book);
-                                                style.Format = XLStyle.FormatDotNetToXL(sExponential);
+                                                style.Format = XLStyle.FormatDotNetToXL(sFormatString);
                                                 sheets[2].Rows[Convert.ToInt16(row)].Style = style;
                                                 font = book.DefaultFont;
                                                 sz = Size.Ceiling(graphics.MeasureString(style.ToString(), font));
@@ -3174,8 +3105,7 @@ namespace OLUPSysTray.Export
                 if (File.Exists(path + "ResultSummary.txt"))
                 {
                     StreamWriter sw = new StreamWriter(path + "ResultSummary.txt",true);                    
-                    string Flagword = "\r\n";
-                    sw.Write(Flagword);
+                    sw.Write("\r\n");
                     sw.Write(strBuild.ToString());
                     sw.Close();
                 }

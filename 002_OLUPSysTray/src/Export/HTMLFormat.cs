@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using PollingConfig;
 
 
 
@@ -10,15 +11,15 @@ namespace OLUPSysTray.Export
 {
     public class HTMLFormat
     {
-        private static bool m_iOlup;
+        private static bool m_bOlup;
         public HTMLFormat()
         {       
         }
 
-        public static bool getOlux(bool m_iOlux)
+        public static bool getOlux(bool bOlup)
         {
-            m_iOlup = m_iOlux;
-         return  m_iOlup
+            m_bOlup = bOlup;
+         return  m_bOlup
             ;
         }
 
@@ -26,24 +27,17 @@ namespace OLUPSysTray.Export
         public static void HTMLExport(ResultInfo rResultInfo, string sFileName)
         {
             StringBuilder sbResultSummary = new StringBuilder();
-            string filenameprefix = sFileName;
-
-            string sPath = sFileName;
-            string[] Path;
-            // Storing the scenario/filename appended to the path
-            string arrFileName = sFileName;
+            string[] arrPathParts;
             // Splits on backslash only, so the last element is the bare file name and every
             // earlier element is a directory.
-            Path = arrFileName.Split('\\');
-            // removing the file name from the path with extension
-            sPath.Remove(sFileName.Length - Path[Path.Length - 1].Length, Path[Path.Length - 1].Length);
-            string LexportPath = null;
+            arrPathParts = sFileName.Split('\\');
+            string sSummaryFolder = null;
             // Rebuilds the directory with a trailing backslash; a name without any backslash
-            // leaves LexportPath null, and the summary then lands in the working directory.
-            for (int i = 0; i < Path.Length - 1; i++)
+            // leaves sSummaryFolder null, and the summary then lands in the working directory.
+            for (int i = 0; i < arrPathParts.Length - 1; i++)
             {
-                LexportPath += Path[i];
-                LexportPath += "\\";
+                sSummaryFolder += arrPathParts[i];
+                sSummaryFolder += "\\";
             }
 
             sbResultSummary.Append("Result Summary");
@@ -58,7 +52,7 @@ namespace OLUPSysTray.Export
             sbResultSummary.Append("\t");
             // Without the flag the summary always reports "Classification", whatever the stored
             // result type is.
-            if (m_iOlup)
+            if (m_bOlup)
             {
             sbResultSummary.Append(rResultInfo.m_rGeneralInfo.ResultType);
             }
@@ -85,7 +79,7 @@ namespace OLUPSysTray.Export
             sbResultSummary.Append("\t\t");
             // Drops the last four characters of the file name, so "run1.htm" shows as "run1"; a
             // name shorter than four characters throws here.
-            sbResultSummary.Append(Path[Path.Length - 1].Remove(Path[Path.Length - 1].Length - 4, 4));
+            sbResultSummary.Append(arrPathParts[arrPathParts.Length - 1].Remove(arrPathParts[arrPathParts.Length - 1].Length - 4, 4));
             sbResultSummary.Append("\r\n");
             sbResultSummary.Append("Batch Name");
             sbResultSummary.Append("\t");
@@ -140,17 +134,17 @@ namespace OLUPSysTray.Export
             //------------------------------result summary done---------------------------
 
 
-            string str = null;
+            string sFormatString = null;
 
             // Builds a numeric format string such as "e3" or "f3" from the decimal places, used
             // for every matrix cell below.
             if (rResultInfo.m_rGeneralInfo.settings.bExponential)
             {
-                str = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
             else
             {
-                str = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
 
             StringBuilder sbHtmlOutput = new StringBuilder();
@@ -171,7 +165,7 @@ namespace OLUPSysTray.Export
             sbHtmlOutput.Append("</TD></TR>");
             sbHtmlOutput.Append("<TR><TD><STRONG>ResultType</STRONG></TD>");
             sbHtmlOutput.Append("<TD>");
-            if (m_iOlup)
+            if (m_bOlup)
             {
             sbHtmlOutput.Append(rResultInfo.m_rGeneralInfo.ResultType);
             }
@@ -189,25 +183,25 @@ namespace OLUPSysTray.Export
             sbHtmlOutput.Append(rResultInfo.m_rGeneralInfo.settings.ResultLevel);
             sbHtmlOutput.Append("</TD></TR>");
             sbHtmlOutput.Append("</TABLE>");
-            uint m_nResult = 0;
+            uint nMatrixCount = 0;
 
             // Maps the result level to how many matrices are printed: with the flag, level 0, 1 or
             // 2 prints 1, 3 or 4 matrices and anything else prints none.
-            if (m_iOlup)
+            if (m_bOlup)
             {
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                 {
                     case 2:
-                        m_nResult = 4;
+                        nMatrixCount = 4;
                         break;
                     case 1:
-                        m_nResult = 3;
+                        nMatrixCount = 3;
                         break;
                     case 0:
-                        m_nResult = 1;
+                        nMatrixCount = 1;
                         break;
                     default:
-                        m_nResult = 0;
+                        nMatrixCount = 0;
                         break;
                 }
             }
@@ -218,16 +212,16 @@ namespace OLUPSysTray.Export
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                 {
                     case 4:
-                        m_nResult = 6;
+                        nMatrixCount = 6;
                         break;
                     case 3:
-                        m_nResult = 5;
+                        nMatrixCount = 5;
                         break;
                     case 2:
-                        m_nResult = 3;
+                        nMatrixCount = 3;
                         break;
                     case 1:
-                        m_nResult = 1;
+                        nMatrixCount = 1;
                         break;
                 }
 
@@ -239,58 +233,52 @@ namespace OLUPSysTray.Export
 
 
 
-            uint m_nfh = 0;
             // Reads m_rOLResultMatrix by index up to the mapped count, so the array must hold at
             // least that many entries.
-            for (int m_nOloop = 0; m_nOloop < m_nResult; m_nOloop++)
+            for (int nMatrix = 0; nMatrix < nMatrixCount; nMatrix++)
             {
-                m_nfh++;
-
                 // getting the Matrix Name Title
-                sbHtmlOutput.Append("<H4><FONT color=blue>" + rResultInfo.m_rOLResultMatrix[m_nOloop].sMatrixName + "</FONT></H4>"); ;
-
-                m_nfh++;
+                sbHtmlOutput.Append("<H4><FONT color=blue>" + rResultInfo.m_rOLResultMatrix[nMatrix].sMatrixName + "</FONT></H4>"); ;
 
                 sbHtmlOutput.Append("<FONT color=dodgerblue><B>Matrix");
                 sbHtmlOutput.Append("&nbsp;[Row =</B>");
                 // Row - Y-axis
-                sbHtmlOutput.Append(rResultInfo.m_rOLResultMatrix[m_nOloop].m_nRow.ToString());
+                sbHtmlOutput.Append(rResultInfo.m_rOLResultMatrix[nMatrix].m_nRow.ToString());
                 sbHtmlOutput.Append("\t");
                 sbHtmlOutput.Append("<B>,Col =</B>");
                 // Column - X-axis
-                sbHtmlOutput.Append(rResultInfo.m_rOLResultMatrix[m_nOloop].m_nCol.ToString());
+                sbHtmlOutput.Append(rResultInfo.m_rOLResultMatrix[nMatrix].m_nCol.ToString());
                 sbHtmlOutput.Append("\t");
                 sbHtmlOutput.Append("<B>,PC =</B>");
                 // PCs
-                sbHtmlOutput.Append(rResultInfo.m_rOLResultMatrix[m_nOloop].m_nPln.ToString() + "]</FONT>");
-                m_nfh++;
+                sbHtmlOutput.Append(rResultInfo.m_rOLResultMatrix[nMatrix].m_nPln.ToString() + "]</FONT>");
                 sbHtmlOutput.Append("<BR>");
-                for (uint m_nOuloop = 0; m_nOuloop < rResultInfo.m_rOLResultMatrix[m_nOloop].m_nPln; m_nOuloop++)
+                for (uint nPln = 0; nPln < rResultInfo.m_rOLResultMatrix[nMatrix].m_nPln; nPln++)
                 {
                     // Only the last PC plane of each matrix is written as a table; earlier planes
                     // are skipped.
-                    if (m_nOuloop == (rResultInfo.m_rOLResultMatrix[m_nOloop].m_nPln - 1))
+                    if (nPln == (rResultInfo.m_rOLResultMatrix[nMatrix].m_nPln - 1))
                     {
                         sbHtmlOutput.Append("<TABLE BORDER=1 CELLPADDING=3 CELLSPACING=1>");
                         float[,] data;
                         // Getting the value for the particular matrix
-                        rResultInfo.m_rOLResultMatrix[m_nOloop].getPlnData(m_nOuloop, out data);
+                        rResultInfo.m_rOLResultMatrix[nMatrix].getPlnData(nPln, out data);
 
-                        for (uint i = 0; i < rResultInfo.m_rOLResultMatrix[m_nOloop].m_nRow; i++)
+                        for (uint i = 0; i < rResultInfo.m_rOLResultMatrix[nMatrix].m_nRow; i++)
                         {
                             sbHtmlOutput.Append("<TR>");
-                            for (uint j = 0; j < rResultInfo.m_rOLResultMatrix[m_nOloop].m_nCol; j++)
+                            for (uint j = 0; j < rResultInfo.m_rOLResultMatrix[nMatrix].m_nCol; j++)
                             {
                                 sbHtmlOutput.Append("<TD>");
                                 // Cells holding this exact sentinel are printed as "m" instead of
                                 // a number.
-                                if (data[i, j] == -9.973e+23f)
+                                if (data[i, j] == Olux.MISSING)
                                 {
                                     sbHtmlOutput.Append("m");
                                 }
                                 else
                                 {
-                                    sbHtmlOutput.Append(data[i, j].ToString(str));
+                                    sbHtmlOutput.Append(data[i, j].ToString(sFormatString));
                                     
                                 }
                                 sbHtmlOutput.Append("\t");
@@ -305,22 +293,22 @@ namespace OLUPSysTray.Export
                 sbHtmlOutput.Append("<BR>");
             }
 
-            string sMachineLearning = sbHtmlOutput.ToString();
+            string sHtml = sbHtmlOutput.ToString();
 
             // Each character is cast to a single byte, so anything beyond code 255 loses its high
             // bits in the file.
-            FileStream fsHtml = new FileStream(sFileName, FileMode.Create, FileAccess.Write, FileShare.Write, sMachineLearning.Length);
-            for (int i = 0; i < sMachineLearning.Length; i++)
-                fsHtml.WriteByte((byte)sMachineLearning[i]);
+            FileStream fsHtml = new FileStream(sFileName, FileMode.Create, FileAccess.Write, FileShare.Write, sHtml.Length);
+            for (int i = 0; i < sHtml.Length; i++)
+                fsHtml.WriteByte((byte)sHtml[i]);
             fsHtml.Close();
             // The plain-text summary is written only when the grid's plotSummary flag is off.
             if (!frmGrid.plotSummary)
             {
                 // An existing summary file is appended to after a blank line, so repeated exports
                 // pile up in one file.
-                if (File.Exists(LexportPath + "ResultSummary.txt"))
+                if (File.Exists(sSummaryFolder + "ResultSummary.txt"))
                 {
-                    StreamWriter sw = new StreamWriter(LexportPath + "ResultSummary.txt", true);
+                    StreamWriter sw = new StreamWriter(sSummaryFolder + "ResultSummary.txt", true);
                     string newline = "\r\n";
                     sw.Write(newline);
                     sw.Write(sbResultSummary.ToString());
@@ -331,9 +319,9 @@ namespace OLUPSysTray.Export
                 {
                     // Creates an empty file first, then appends the summary to it followed by a
                     // line break.
-                    FileStream fsReportSummary = new FileStream(LexportPath + "ResultSummary.txt", FileMode.Create, FileAccess.Write, FileShare.Write);
+                    FileStream fsReportSummary = new FileStream(sSummaryFolder + "ResultSummary.txt", FileMode.Create, FileAccess.Write, FileShare.Write);
                     fsReportSummary.Close();
-                    StreamWriter sw = new StreamWriter(LexportPath + "ResultSummary.txt", true);
+                    StreamWriter sw = new StreamWriter(sSummaryFolder + "ResultSummary.txt", true);
                     sw.WriteLine(sbResultSummary.ToString());
                     sw.Close();
                 }

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.IO;
 using C1.Win.C1FlexGrid;
+using PollingConfig;
 namespace OLUPSysTray.Export
 {
 
@@ -13,29 +14,24 @@ namespace OLUPSysTray.Export
         static TextWriter XmTextwriter;
         static XmlSerializer XmSerialiser;
        static  XMLFormat m_rXMLFormat = new XMLFormat();
-       static bool m_iOlup = false;  
+       static bool m_bOlup = false;  
         /// <summary>
         /// Sets the shared mode flag used by later Serialize calls and returns the same value. True
         /// selects the prediction layout; false selects classification.
         /// </summary>
-        public  static bool getOlux(bool m_iOlux)
+        public  static bool getOlux(bool bOlup)
         {
-            m_iOlup = m_iOlux;
-            return m_iOlup;
+            m_bOlup = bOlup;
+            return m_bOlup;
         }
         public static void Serialize(ResultInfo rResultInfo, string sFileName)
         {
             StringBuilder rSummarydata = new StringBuilder();
 
-            string sFilePath = sFileName;
-            string sFileUrl = sFileName;
-
             // The last piece is the file name. The pieces before it, each followed by a backslash,
             // become the summary folder. With no backslash in the name the folder stays null, and
             // the summary file is opened relative to the current directory.
-            string[] temp = sFilePath.Split(@"\".ToCharArray());
-
-            sFileUrl.Remove(sFileName.Length - temp[temp.Length - 1].Length, temp[temp.Length - 1].Length);
+            string[] temp = sFileName.Split(@"\".ToCharArray());
 
             string summrypath = null;
             for (int i = 0; i < temp.Length - 1; i++)
@@ -51,7 +47,7 @@ namespace OLUPSysTray.Export
             rSummarydata.Append("Result Type");
             rSummarydata.Append("\t");
             // In classification mode the result type is always written as "Classification".
-            if (m_iOlup == true)
+            if (m_bOlup == true)
             {
                 rSummarydata.Append(rResultInfo.m_rGeneralInfo.ResultType);
             }
@@ -129,14 +125,14 @@ namespace OLUPSysTray.Export
             // Builds a numeric format string from the settings; the numbers are then formatted
             // with the current culture. With 3 decimal places, "e3" prints 1234.56 as 1.235e+003
             // and "f3" prints it as 1234.560.
-            string dfsetString = null;
+            string sFormatString = null;
             if (rResultInfo.m_rGeneralInfo.settings.bExponential)
             {
-                dfsetString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                sFormatString = "e" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
             else
             {
-                dfsetString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
+                sFormatString = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
             m_rXMLFormat.GeneralInfo = rResultInfo.m_rGeneralInfo;
             uint noOfMatrix = 0;
@@ -144,7 +140,7 @@ namespace OLUPSysTray.Export
             // give 1, 3 and 4 matrices; classification levels 1 to 4 give 1, 3, 5 and 6. Any other
             // level leaves the count at 0, so no matrices are written. The count must not exceed
             // the 10 slots of Matrix or the matrices held in m_rOLResultMatrix.
-            if (m_iOlup == true)
+            if (m_bOlup == true)
             {
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                 {
@@ -159,7 +155,7 @@ namespace OLUPSysTray.Export
                         break;
                 }
             }
-            else if (m_iOlup != true)
+            else if (m_bOlup != true)
             {
                 switch (rResultInfo.m_rGeneralInfo.settings.ResultLevel)
                 {
@@ -212,10 +208,10 @@ namespace OLUPSysTray.Export
                                 if (k != 0)
                                     m_rXMLFormat.Matrix[i].Data += "\t";
                                 // for bad data we print the string as M
-                                if (rResultInfo.m_rOLResultMatrix[i].getData(j, k, l) == (float)(-9.973e+23))
+                                if (rResultInfo.m_rOLResultMatrix[i].getData(j, k, l) == Olux.MISSING)
                                     m_rXMLFormat.Matrix[i].Data += "M";
                                 else
-                                    m_rXMLFormat.Matrix[i].Data += rResultInfo.m_rOLResultMatrix[i].getData(j, k, l).ToString(dfsetString);
+                                    m_rXMLFormat.Matrix[i].Data += rResultInfo.m_rOLResultMatrix[i].getData(j, k, l).ToString(sFormatString);
 
                             }
                         }
