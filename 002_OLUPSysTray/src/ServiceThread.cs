@@ -40,7 +40,7 @@ namespace OLUPSysTray
 		public ArrayList m_arrLstMSCPaths = new ArrayList();
 		public StatusBar sbar;
 		public Olux m_iOlux1;
-		public bool m_bOluxforpolling;
+		public bool m_bOlup;
 
 		// The service's own predictor; classification uses the shared m_iOlux1.
 		private Olup32Dll m_iOlup32Dll = new Olup32Dll(Application.StartupPath);
@@ -79,7 +79,7 @@ namespace OLUPSysTray
 			return m_iOlup32Dll.SetMscPath(sMscPath);
 		}
 
-		public void getServiceName(string sServiceName)
+		public void SetServiceName(string sServiceName)
 		{
 			m_sServiceName = sServiceName;
 		}
@@ -183,7 +183,7 @@ namespace OLUPSysTray
 				Write(rResultInfo, i, sName);
 				m_bFirstFile = false;
 				// The plot shows predictions only.
-				if (m_bOluxforpolling)
+				if (m_bOlup)
 					Plot(i, rResultInfo, sName);
 			}
 		}
@@ -198,15 +198,15 @@ namespace OLUPSysTray
 		// can't take is reported and left out.
 		private ResultInfo Predict(int nModel, string[] arrLines)
 		{
-			Olux iOlux = m_bOluxforpolling ? (Olux)m_iOlup32Dll : m_iOlux1;
+			Olux iOlux = m_bOlup ? m_iOlup32Dll : m_iOlux1;
 			string[] arrPCs = (m_rSettings.Output.NumOfPCs + "").Split(',');
 			uint nPCs = Convert.ToUInt32(arrPCs[Math.Min(nModel, arrPCs.Length - 1)]);
 			uint nLevel = m_rSettings.Output.ResultLevel;
 
-			if (!m_bOluxforpolling)
+			if (!m_bOlup)
 				iOlux.SetNumModels(1);
 			iOlux.SelectModelFile(m_arrLstModelFiles[nModel].ToString());
-			if (m_bOluxforpolling && nModel < m_arrLstMSCPaths.Count && m_arrLstMSCPaths[nModel].ToString() != "")
+			if (m_bOlup && nModel < m_arrLstMSCPaths.Count && m_arrLstMSCPaths[nModel].ToString() != "")
 				m_iOlup32Dll.SetMscPath(m_arrLstMSCPaths[nModel].ToString());
 			iOlux.SetCompsUsed(nPCs);
 			Olux.TOptions rOptions = new Olux.TOptions();
@@ -215,8 +215,8 @@ namespace OLUPSysTray
 			Olux.TModelInfo rModelInfo;
 			iOlux.getCurrentModelInfo(out rModelInfo);
 
-			Olux.MatrixID[] arrMatrices = m_bOluxforpolling ? arrPredictionMatrices : arrClassificationMatrices;
-			int[] arrCounts = m_bOluxforpolling ? arrPredictionCounts : arrClassificationCounts;
+			Olux.MatrixID[] arrMatrices = m_bOlup ? arrPredictionMatrices : arrClassificationMatrices;
+			int[] arrCounts = m_bOlup ? arrPredictionCounts : arrClassificationCounts;
 			int nMatrices = nLevel < arrCounts.Length ? arrCounts[nLevel] : 0;
 			ArrayList[] arrSampleResults = new ArrayList[nMatrices];
 			for (int m = 0; m < nMatrices; m++)
@@ -238,7 +238,7 @@ namespace OLUPSysTray
 					sbErrors.Append("Line " + (nLine + 1) + ": " + (bNumbers ? arrValues.Length + " values, the model takes " + rModelInfo.NumXVars : "not a number") + ". ");
 					continue;
 				}
-				long lRetVal = m_bOluxforpolling ? iOlux.Predict(arrfSample, (uint)arrfSample.Length) : iOlux.Classify(arrfSample, (uint)arrfSample.Length);
+				long lRetVal = m_bOlup ? iOlux.Predict(arrfSample, (uint)arrfSample.Length) : iOlux.Classify(arrfSample, (uint)arrfSample.Length);
 				if (lRetVal != Olux.DLL_OK)
 				{
 					sbErrors.Append("Line " + (nLine + 1) + ": error " + lRetVal + ". ");
@@ -265,7 +265,7 @@ namespace OLUPSysTray
 
 			ResultInfo.GeneralInfo rGeneral = rResultInfo.m_rGeneralInfo;
 			rGeneral.Version = m_rSettings.Version;
-			rGeneral.ResultType = m_bOluxforpolling ? "Prediction " : "Classification";
+			rGeneral.ResultType = m_bOlup ? "Prediction " : "Classification";
 			rGeneral.Date = DateTime.Now;
 			rGeneral.Configname = m_sConfigPath;
 			rGeneral.ServiceName = m_sServiceName;
@@ -369,31 +369,31 @@ namespace OLUPSysTray
 			switch (m_rSettings.Output.Format)
 			{
 				case "EXCEL":
-					EXCELFormat.getOlux(m_bOluxforpolling);
-					EXCELFormat.gettest(bFirst, !bFirst && bSingle, m_arrLstModelFiles.Count);
-					EXCELFormat.setNoModelfile(bSingle);
+					EXCELFormat.setOlup(m_bOlup);
+					EXCELFormat.setComputation(bFirst, !bFirst && bSingle, m_arrLstModelFiles.Count);
+					EXCELFormat.setSingleModel(bSingle);
 					EXCELFormat.Export(rResultInfo, sFileName + ".xls", sInputFile);
 					break;
 				case "XML":
-					XMLResult.getOlux(m_bOluxforpolling);
+					XMLResult.setOlup(m_bOlup);
 					XMLResult.Serialize(rResultInfo, sFileName + ".xml");
 					break;
 				case "HTML":
-					HTMLFormat.getOlux(m_bOluxforpolling);
+					HTMLFormat.setOlup(m_bOlup);
 					HTMLFormat.HTMLExport(rResultInfo, sFileName + ".html");
 					break;
 				default:
-					ASCIIFormat.getOlux(m_bOluxforpolling);
+					ASCIIFormat.setOlup(m_bOlup);
 					ASCIIFormat.Serialize(rResultInfo, sFileName + ".txt");
 					break;
 			}
 
-			frmGrid.getOlux(m_bOluxforpolling);
-			frmGrid.gettest(bFirst, !bFirst && bSingle, m_arrLstModelFiles.Count);
-			frmGrid.setNoModelfile(bSingle);
+			frmGrid.setOlup(m_bOlup);
+			frmGrid.setComputation(bFirst, !bFirst && bSingle, m_arrLstModelFiles.Count);
+			frmGrid.setSingleModel(bSingle);
 			frmGrid.Export(rResultInfo, sFileName + ".xls");
-			frmGrid.getResultInfo(rResultInfo, m_bOluxforpolling, sFileName);
-			frmPlot.getResultInfo(rResultInfo, m_bOluxforpolling, sFileName);
+			frmGrid.setResultInfo(rResultInfo, m_bOlup, sFileName);
+			frmPlot.setResultInfo(rResultInfo, m_bOlup, sFileName);
 		}
 
 		#endregion

@@ -9,6 +9,7 @@ using System.IO;
 
 using System.Globalization;
 using System.Text;
+using PollingConfig;
 
 namespace OLUPSysTray
 {
@@ -23,7 +24,7 @@ namespace OLUPSysTray
 		//Settings the HelpFile
 		public const string HelpFile = "UnscramblerOnline.chm";
 		/// <summary>
-		/// Selects the Olux matrix counts and calculation type text; set by getOlux.
+		/// Selects the Olux matrix counts and calculation type text; set by setOlup.
 		/// </summary>
 		static bool m_bOlup;
         public static bool bFirstComputation = true;
@@ -31,8 +32,8 @@ namespace OLUPSysTray
         static int iModelCount = 0;
         static int imulModel = 1;
         static int iMulRow = 0;
-        public bool m_sNoModelFile = false;
-        public static bool sNoModelFile = false;
+        public bool m_bNoModelFile = false;
+        public static bool bSingleModel = false;
         /// <summary>
         /// Row after the last written result; the next model block, the next sample and getRowNo
         /// start from it.
@@ -106,13 +107,12 @@ namespace OLUPSysTray
         }
 
         /// <summary>
-        /// Writes one result into rows already inserted at iRowInsert1stmodl. It uses the same
-        /// column layout as FillMatrices but writes no headers or general information. The
-        /// parameter hides the static field of the same name.
+        /// Writes one result into rows already inserted at nStartRow. It uses the same column
+        /// layout as FillMatrices but writes no headers or general information.
         /// </summary>
-        private static void MultiModelFileCall(ResultInfo rResultInfo, string sFileName, int iRowInsert1stmodl)
+        private static void MultiModelFileCall(ResultInfo rResultInfo, string sFileName, int nStartRow)
         {
-            int iRowNum = iRowInsert1stmodl;
+            int iRowNum = nStartRow;
             UInt32 iTempRow = (UInt32)iRowNum;
             UInt32 nPlnNo = 0;
             tempCalc = iRowNum;
@@ -133,13 +133,8 @@ namespace OLUPSysTray
             {
                 strCutVal = "f" + rResultInfo.m_rGeneralInfo.settings.nDecimalPlaces.ToString();
             }
-            string strTempFile = sFileName;
-            string strDirectoryName = sFileName;
-            string strmodel = strTempFile;
-            string[] strTmpFile = strmodel.Split('\\');
-            strDirectoryName.Remove(sFileName.Length - strTmpFile[strTmpFile.Length - 1].Length, strTmpFile[strTmpFile.Length - 1].Length);
+            string[] strTmpFile = sFileName.Split('\\');
             string sFilename2 = strTmpFile[strTmpFile.Length - 1];
-            string FileSample = sFilename2;
 
             // Same mapping as GetMatrixCount; both must stay in step.
             if (m_bOlup)
@@ -178,7 +173,6 @@ namespace OLUPSysTray
             }
             for (int n = 0; n < (int)nNumMatrix; n++)
             {
-                int iRow = iRowInsert1stmodl;
                 if (rResultInfo.m_rOLResultMatrix[n] == null)
                 {
                     return;
@@ -199,10 +193,6 @@ namespace OLUPSysTray
                         if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "Y-Deviation" || rResultInfo.m_rOLResultMatrix[n].sMatrixName == "Leverages")
                         {
                             nPlnNo = nPlnNo + rResultInfo.m_rGeneralInfo.settings.PCs - 1;
-                        }
-                        if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "Y-Predicted")
-                        {
-                            nPlnNo = nPlnNo + 0;
                         }
                         int temRowDisp = 0;
                         for (UInt32 i = 0; i < rResultInfo.m_rOLResultMatrix[n].m_nRow; i++)
@@ -232,7 +222,7 @@ namespace OLUPSysTray
                                 temRowDisp = iRowNum;
                             }
 
-                                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), 2] = System.DateTime.Now.ToString("HH:mm:ss");
+                                                        objfg.flxGrid[temRowDisp, 2] = System.DateTime.Now.ToString("HH:mm:ss");
 
                             for (UInt32 ij = 0; ij < rResultInfo.m_rOLResultMatrix[n].m_nCol; ij++)
                             {
@@ -241,14 +231,14 @@ namespace OLUPSysTray
                                     nCount = rResultInfo.m_rOLResultMatrix[n].m_nRow / rResultInfo.m_nSelectedSamples;
                                     for (int imat = 0; imat < nCount; imat++)
                                     {
-                                        if (iData[i, ij] == -9.973e+23f)
+                                        if (iData[i, ij] == Olux.MISSING)
                                         {
                                             objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                         }
                                         else
                                         {
                                             objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
-                                            objfg.flxGrid.Rows[System.Convert.ToInt32(tempCalc)].Format = strCutVal;
+                                            objfg.flxGrid.Rows[tempCalc].Format = strCutVal;
                                         }
                                         nPlnNo++;
                                         i++;
@@ -258,29 +248,29 @@ namespace OLUPSysTray
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "Y-Deviation" && rResultInfo.m_rOLResultMatrix[n].m_nCol > 1)
                                 {
-                                    if (iData[i, ij] == -9.973e+23f)
+                                    if (iData[i, ij] == Olux.MISSING)
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                        objfg.flxGrid[temRowDisp, System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                     }
                                     else
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
-                                        objfg.flxGrid.Rows[System.Convert.ToInt32(temRowDisp)].Format = strCutVal;
+                                        objfg.flxGrid[temRowDisp, System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
+                                        objfg.flxGrid.Rows[temRowDisp].Format = strCutVal;
                                     }
                                     nPlnNo++;
                                     iCount = ij + 1;
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "Y-Predicted" && rResultInfo.m_rOLResultMatrix[n].m_nCol > 1)
                                 {
-                                    if (iData[i, ij] == -9.973e+23f)
+                                    if (iData[i, ij] == Olux.MISSING)
                                     {
 
-                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                        objfg.flxGrid[temRowDisp, System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                     }
                                     else
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
-                                        objfg.flxGrid.Rows[System.Convert.ToInt32(temRowDisp)].Format = strCutVal;
+                                        objfg.flxGrid[temRowDisp, System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
+                                        objfg.flxGrid.Rows[temRowDisp].Format = strCutVal;
                                     }
                                     nPlnNo++;
                                     iCount = ij + 1;
@@ -288,14 +278,14 @@ namespace OLUPSysTray
 
                                 else if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "ModPower")
                                 {
-                                    if (iData[i, ij] == -9.973e+23f)
+                                    if (iData[i, ij] == Olux.MISSING)
                                     {
                                         objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo++)] = "{missing value}";
                                     }
                                     else
                                     {
                                         objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo++)] = iData[i, ij];
-                                        objfg.flxGrid.Rows[System.Convert.ToInt32(tempCalc)].Format = strCutVal;
+                                        objfg.flxGrid.Rows[tempCalc].Format = strCutVal;
                                     }
                                     nRowInsert = ij;
                                 }
@@ -303,14 +293,14 @@ namespace OLUPSysTray
                                 {
                                     for (int j = 0; j < rResultInfo.m_rGeneralInfo.settings.PCs; j++)
                                     {
-                                        if (iData[i, ij] == -9.973e+23f)
+                                        if (iData[i, ij] == Olux.MISSING)
                                         {
-                                            objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
+                                            objfg.flxGrid[temRowDisp, System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                         }
                                         else
                                         {
-                                            objfg.flxGrid[System.Convert.ToInt32(temRowDisp), System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
-                                            objfg.flxGrid.Rows[System.Convert.ToInt32(temRowDisp)].Format = strCutVal;
+                                            objfg.flxGrid[temRowDisp, System.Convert.ToInt32(nPlnNo)] = iData[i, ij];
+                                            objfg.flxGrid.Rows[temRowDisp].Format = strCutVal;
                                         }
                                         i++;
                                         nPlnNo++;
@@ -320,39 +310,39 @@ namespace OLUPSysTray
                                 }
                                 else if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "OffsetModelDist")
                                 {
-                                    if (iData[i, ij] == -9.973e+23f)
+                                    if (iData[i, ij] == Olux.MISSING)
                                     {
                                         objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo++)] = "{missing value}";
                                     }
                                     else
                                     {
                                         objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo++)] = iData[i, ij];
-                                        objfg.flxGrid.Rows[System.Convert.ToInt32(tempCalc)].Format = strCutVal;
+                                        objfg.flxGrid.Rows[tempCalc].Format = strCutVal;
                                     }
                                 }
                                 else
                                 {
-                                    if (iData[i, ij] == -9.973e+23f)
+                                    if (iData[i, ij] == Olux.MISSING)
                                     {
                                         objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo + nRowInsert)] = "{missing value}";
                                     }
                                     else
                                     {
                                         objfg.flxGrid[tempCalc, System.Convert.ToInt32(nPlnNo + nRowInsert)] = iData[i, ij];
-                                        objfg.flxGrid.Rows[System.Convert.ToInt32(tempCalc)].Format = strCutVal;
+                                        objfg.flxGrid.Rows[tempCalc].Format = strCutVal;
                                     }
                                 }
                                 if (rResultInfo.m_rOLResultMatrix[n].sMatrixName != "OffsetTai" && rResultInfo.m_rOLResultMatrix[n].sMatrixName != "OffsetHi" && rResultInfo.m_rOLResultMatrix[n].sMatrixName != "Scores" && rResultInfo.m_rOLResultMatrix[n].sMatrixName != "Leverages")
                                 {
                                     if (System.Convert.ToInt32(rResultInfo.m_nSelectedSamples) > 1)
                                     {
-                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), 1] = "sample " + (i + 1) + ":" + sFilename2;
+                                        objfg.flxGrid[temRowDisp, 1] = "sample " + (i + 1) + ":" + sFilename2;
                                     }
                                     else
                                     {
                                         // With one selected sample, the row is numbered by
                                         // Export's nsinglesample.
-                                        objfg.flxGrid[System.Convert.ToInt32(temRowDisp), 1] = "sample " + nsinglesample + ":" + sFilename2;
+                                        objfg.flxGrid[temRowDisp, 1] = "sample " + nsinglesample + ":" + sFilename2;
                                     }
                                 }
                             }
@@ -375,7 +365,7 @@ namespace OLUPSysTray
                             }
                             else if (rResultInfo.m_rOLResultMatrix[n].sMatrixName == "OffsetTai" || rResultInfo.m_rOLResultMatrix[n].sMatrixName == "OffsetHi")
                             {
-                                nPlnNo = nPlnNo + 0;
+                                // The offsets keep the column.
                             }
                             else
                             {
@@ -405,10 +395,6 @@ namespace OLUPSysTray
                             {
                                 nPlnNo = nPlnNo + iCount - 1;
                             }
-                            else
-                            {
-                                nPlnNo = nPlnNo + 0;
-                            }
                         }
                     }
                     // Stores the row after this result for getRowNo.
@@ -428,7 +414,7 @@ namespace OLUPSysTray
                                 nPlnNo = 1;
                                 for (UInt32 ij = 0; ij < rResultInfo.m_rOLResultMatrix[n].m_nCol; ij++)
                                 {
-                                    if (iData[i, ij] == -9.973e+23f)
+                                    if (iData[i, ij] == Olux.MISSING)
                                     {
                                         objfg.flxGrid[System.Convert.ToInt32(iTempRow), System.Convert.ToInt32(nPlnNo)] = "{missing value}";
                                     }
@@ -454,24 +440,24 @@ namespace OLUPSysTray
         }
 
         // Sets the result kind that decides how many matrices are shown.
-        public static bool getOlux(bool m_iOlux)
+        public static bool setOlup(bool bOlup)
         {
-            m_bOlup = m_iOlux;
+            m_bOlup = bOlup;
             return m_bOlup;
         }
 
         // Sets whether this is the first computation, a later sample of the same file, and the number of models.
-        public static void gettest(bool m_itest, bool m_iSecComptn, int m_iModelCount)
+        public static void setComputation(bool bFirst, bool bSecComptn, int nModelCount)
         {
-            bFirstComputation = m_itest;
-            bCompnSecSampOnwar = m_iSecComptn;
-            iModelCount = m_iModelCount;
+            bFirstComputation = bFirst;
+            bCompnSecSampOnwar = bSecComptn;
+            iModelCount = nModelCount;
         }
 
-        public static bool setNoModelfile(bool m_iNoModelFile)
+        public static bool setSingleModel(bool bSingle)
         {
-            sNoModelFile = m_iNoModelFile;
-            return sNoModelFile;
+            bSingleModel = bSingle;
+            return bSingleModel;
         }
 
         // Returns the grid row that follows the last written result.
@@ -771,7 +757,7 @@ namespace OLUPSysTray
                 temprow4 = 0;
                 nsinglesample = 1;
                 strFilename = sFileName;
-                if (sNoModelFile)
+                if (bSingleModel)
                 {
                     // Sets the culture of the current thread and leaves it set, so number and date
                     // text formed afterwards on this thread follow en-US conventions.
@@ -780,8 +766,8 @@ namespace OLUPSysTray
                 string strCutVal = GetNumberFormat(rResultInfo);
                 uint nNumMatrix = GetMatrixCount(rResultInfo);
                 // The output file row is hidden; without a model file it stays empty.
-                WriteGeneralInfo(rResultInfo, 0, !sNoModelFile, true);
-                if (!sNoModelFile)
+                WriteGeneralInfo(rResultInfo, 0, !bSingleModel, true);
+                if (!bSingleModel)
                 {
                     // Only set with a model file; InsertModelRows uses it to find where the first
                     // file's rows end.
@@ -901,7 +887,7 @@ namespace OLUPSysTray
         {
             // A value equal to this marker is shown as "{missing value}" and false is returned;
             // the marker takes its column as a value would.
-            if (fValue == -9.973e+23f)
+            if (fValue == Olux.MISSING)
             {
                 objfg.flxGrid[System.Convert.ToInt32(nRow), System.Convert.ToInt32(nCol)] = "{missing value}";
                 return false;
@@ -1286,7 +1272,7 @@ namespace OLUPSysTray
         }
        
         // Passes the result to the plot form and registers its model name.
-        public static void getResultInfo(ResultInfo rs, bool bpoll, string filename)
+        public static void setResultInfo(ResultInfo rs, bool bpoll, string filename)
         {
             try
             {
@@ -1365,7 +1351,7 @@ namespace OLUPSysTray
                         objfg.flxGrid.SaveGrid(sfdsaveas.FileName, FileFormatEnum.TextCustom, FileFlags.AsDisplayed);
                         break;
                     case 3:
-                        OLUPSysTray.Export.XMLResult.getOlux(m_bOlxpoll);
+                        OLUPSysTray.Export.XMLResult.setOlup(m_bOlxpoll);
                         for (int i = 0; i < ServiceThread.arrRifo.Count; i++)
                         {
                             string sFileName1 = null;
@@ -1378,7 +1364,7 @@ namespace OLUPSysTray
                         }                       
                         break;
                     case 4:
-                        OLUPSysTray.Export.HTMLFormat.getOlux(m_bOlxpoll);
+                        OLUPSysTray.Export.HTMLFormat.setOlup(m_bOlxpoll);
                         for (int i = 0; i < ServiceThread.arrRifo.Count; i++)
                         {
                             string sFileName1 = null;

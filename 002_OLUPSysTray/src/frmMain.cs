@@ -868,7 +868,7 @@ namespace OLUPSysTray
 						if(rServiceThread.m_rSettings.ModelFile==null)
 							return;
 				
-						rServiceThread.getServiceName(servicename);
+						rServiceThread.SetServiceName(servicename);
 					
 						// Directory and format are looked up in separate lists, not as a pair.
 						// With running A(dirX, csv) and B(dirY, txt), a new C(dirX, txt) is still
@@ -923,7 +923,7 @@ namespace OLUPSysTray
 								// Every service started here shares the one m_iOluX instance
 								// created for this click.
 								rServiceThread.m_iOlux1=m_iOluX;
-								rServiceThread.m_bOluxforpolling=m_bOlup;
+								rServiceThread.m_bOlup=m_bOlup;
 								
 								// The other mode's radio button stays disabled while services run,
 								// so m_bOlup cannot change under running threads. Stop re-enables
@@ -980,7 +980,7 @@ namespace OLUPSysTray
 								rServiceThread.addStatus();
 								rServiceThread.m_iOlux1=new Olux();
 								rServiceThread.m_iOlux1=m_iOluX;
-								rServiceThread.m_bOluxforpolling=m_bOlup;
+								rServiceThread.m_bOlup=m_bOlup;
 								btnStart.Enabled=false;
 								rServiceThread.Start(threadPool);
 								threadPool.Add(rServiceThread);

@@ -20,7 +20,7 @@ namespace OLUPSysTray
 	{
 		public const string HelpFile="UnscramblerOnline.chm";
 		public System.Windows.Forms.Panel plotPanel;
-        public bool m_sNoModelFile;
+        public bool m_bNoModelFile;
         public bool m_bSglMdlSecSampOnwds;
 		private System.Windows.Forms.Panel ToolTipPanel;
 		private System.Windows.Forms.Label TooltipLabel;
@@ -37,9 +37,9 @@ namespace OLUPSysTray
 		public static int nTotalNumSampfstfil;
         public static int samplecount;
 		/// <summary>
-		///Bool variable to indicate whether a secret or a design file is active 
+		///Bool variable to indicate whether the configuration has a single model file 
 		/// </summary>
-		public static bool sNoModelFile=false;
+		public static bool bSingleModel=false;
 		/// <summary>
 		///Variable to hold the result info object 
 		/// </summary>
@@ -242,12 +242,12 @@ namespace OLUPSysTray
 			InitializeComponent();
 		}
         /// <summary>
-        /// Called by the frmprogress object to pass the result information,ResultForm and the Filename
+        /// Called by ServiceThread.Write to pass the result information and the Filename
         /// </summary>
         /// <param name="rs">Result Info Object</param>
         /// <param name="bpoll">Bool variable indicating if the Event is generated through polling</param>
         /// <param name="filename">File Name that was to be processed</param>
-        public static void getResultInfo(ResultInfo rs, bool bpoll,string filename)
+        public static void setResultInfo(ResultInfo rs, bool bpoll,string filename)
 		{
 			try
 			{
@@ -274,19 +274,19 @@ namespace OLUPSysTray
                 ToolTipPanel.Visible = false;
                 if (sender is C1Chart)
                 {
-                    Point ptnt = Control.MousePosition;
+                    Point ptMouse = Control.MousePosition;
                     C1Chart cc = (C1Chart)sender;
 
-                    ptnt = cc.PointToClient(ptnt);
+                    ptMouse = cc.PointToClient(ptMouse);
                     double x = 0;
                     double y = 0;
-                    int nSurface = 0, seriesIndex = 0;
-                    int nPlotSurface = 0, nPlotArea = 0;
+                    int nSeries = 0, nPoint = 0;
+                    int nHitSeries = 0, nDistance = 0;
                     int n = 0, m = 0;
                     // n is the series under the cursor and m its distance in pixels; -1 in either
                     // means no data point is near enough.
-                    cc.ChartGroups[0].CoordToSeriesIndex(ptnt.X, ptnt.Y, C1.Win.C1Chart.PlotElementEnum.Points, ref n, ref m);
-                    if ((n.ToString() == "-1") || (m.ToString() == "-1"))
+                    cc.ChartGroups[0].CoordToSeriesIndex(ptMouse.X, ptMouse.Y, C1.Win.C1Chart.PlotElementEnum.Points, ref n, ref m);
+                    if ((n == -1) || (m == -1))
                         return;
                     else
                     {
@@ -295,14 +295,14 @@ namespace OLUPSysTray
                         // them show nothing.
                         if ((c.Tag.ToString() == "lowerlimit") || (c.Tag.ToString() == "upperlimit"))
                             return;
-                        if (cc.ChartGroups[0].CoordToSeriesIndex(ptnt.X, ptnt.Y, C1.Win.C1Chart.PlotElementEnum.Points, ref nPlotSurface, ref nPlotArea))
+                        if (cc.ChartGroups[0].CoordToSeriesIndex(ptMouse.X, ptMouse.Y, C1.Win.C1Chart.PlotElementEnum.Points, ref nHitSeries, ref nDistance))
                         {
-                            if (nPlotArea >= 4)
+                            if (nDistance >= 4)
                                 return;
-                            cc.ChartGroups[0].ChartData.SeriesList[nSurface].Group.CoordToDataCoord(ptnt.X, ptnt.Y, ref x, ref y);
+                            cc.ChartGroups[0].ChartData.SeriesList[nSeries].Group.CoordToDataCoord(ptMouse.X, ptMouse.Y, ref x, ref y);
                             // The X axis carries sample numbers, so the nearest whole sample is
                             // taken. Example: 3.5 becomes 4 and 2.49 becomes 2.
-                            int nnx = (int)Math.Round(x, 0, MidpointRounding.AwayFromZero);
+                            int nSample = (int)Math.Round(x, 0, MidpointRounding.AwayFromZero);
                             // Limit series are not counted as model responses, so the series index
                             // is reduced by the number of limit lines present; what remains, minus
                             // one, is the column used below. Example: both limits shown and series
@@ -314,11 +314,11 @@ namespace OLUPSysTray
                             int modelindx = 0;
                             // The last model whose name matches the chart wins; with no match
                             // modelindx stays 0 and component count 0 is used.
-                            for (int m_nModel = 0; m_nModel < ServiceThread.m_arrLstModelFiles.Count; m_nModel++)
+                            for (int nModel = 0; nModel < ServiceThread.m_arrLstModelFiles.Count; nModel++)
                             {
-                                if (cc.Name == ((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rGeneralInfo.settings.sModelname)
+                                if (cc.Name == ((ResultInfo)ServiceThread.arrRifo[nModel]).m_rGeneralInfo.settings.sModelname)
                                 {
-                                    modelindx = m_nModel;
+                                    modelindx = nModel;
                                 }
 
                             }
@@ -326,32 +326,32 @@ namespace OLUPSysTray
                             // model, one entry per row of result matrix 3, indexed like the sample
                             // numbers.
                             yDev.Clear();
-                            for (int m_nModel = 0; m_nModel < ServiceThread.arrRifo.Count; m_nModel++)
+                            for (int nModel = 0; nModel < ServiceThread.arrRifo.Count; nModel++)
                             {
-                                if (ServiceThread.arrRifo[m_nModel] != null)
+                                if (ServiceThread.arrRifo[nModel] != null)
                                 {
-                                    if (cc.Name == ((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rGeneralInfo.settings.sModelname)
+                                    if (cc.Name == ((ResultInfo)ServiceThread.arrRifo[nModel]).m_rGeneralInfo.settings.sModelname)
                                     {
                                         // With more than one response column, the column comes
                                         // from the clicked series; otherwise column 0 is used
                                         // whatever series was hit.
-                                        if (((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rOLResultMatrix[3].m_nCol > 1)
+                                        if (((ResultInfo)ServiceThread.arrRifo[nModel]).m_rOLResultMatrix[3].m_nCol > 1)
                                         {
-                                            for (int nRow = 0; nRow < ((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rOLResultMatrix[3].m_nRow; nRow++)
+                                            for (int nRow = 0; nRow < ((ResultInfo)ServiceThread.arrRifo[nModel]).m_rOLResultMatrix[3].m_nRow; nRow++)
                                             {
                                                 // pcsPlot holds a 1-based component count, and the
                                                 // third index of getData is 0-based. Example: a
                                                 // stored 3 reads layer 2.
-                                                uint pcs = Convert.ToUInt32(Convert.ToInt32(pcsPlot[modelindx]));
-                                                yDev.Add(((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rOLResultMatrix[3].getData((uint)nRow, (uint)(n - 1), pcs - 1));
+                                                uint pcs = Convert.ToUInt32(pcsPlot[modelindx]);
+                                                yDev.Add(((ResultInfo)ServiceThread.arrRifo[nModel]).m_rOLResultMatrix[3].getData((uint)nRow, (uint)(n - 1), pcs - 1));
                                             }
                                         }
                                         else
                                         {
-                                            for (int nRow = 0; nRow < ((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rOLResultMatrix[3].m_nRow; nRow++)
+                                            for (int nRow = 0; nRow < ((ResultInfo)ServiceThread.arrRifo[nModel]).m_rOLResultMatrix[3].m_nRow; nRow++)
                                             {
-                                                uint pcs = Convert.ToUInt32(Convert.ToInt32(pcsPlot[modelindx]));
-                                                yDev.Add(((ResultInfo)ServiceThread.arrRifo[m_nModel]).m_rOLResultMatrix[3].getData((uint)nRow, (uint)0, pcs - 1));
+                                                uint pcs = Convert.ToUInt32(pcsPlot[modelindx]);
+                                                yDev.Add(((ResultInfo)ServiceThread.arrRifo[nModel]).m_rOLResultMatrix[3].getData((uint)nRow, 0, pcs - 1));
                                             }
                                         }
                                     }
@@ -397,19 +397,19 @@ namespace OLUPSysTray
                             }
                             ToolTipPanel.Location = new Point(p.X, p.Y);
                             // A click left of the first sample rounds to 0; treating it as sample
-                            // 1 keeps every nnx - 1 index from going negative.
-                            if (nnx == 0)
-                                nnx = 1;
+                            // 1 keeps every nSample - 1 index from going negative.
+                            if (nSample == 0)
+                                nSample = 1;
                             // This resolves the series actually under the cursor, overwriting
-                            // nSurface (0 until now) so the predicted value below is read from
+                            // nSeries (0 until now) so the predicted value below is read from
                             // that series.
-                            cc.ChartGroups[0].CoordToDataIndex(ptnt.X, ptnt.Y, CoordinateFocusEnum.XandYCoord, ref nSurface, ref seriesIndex, ref nPlotArea);
-                            if (nPlotArea >= 4)
+                            cc.ChartGroups[0].CoordToDataIndex(ptMouse.X, ptMouse.Y, CoordinateFocusEnum.XandYCoord, ref nSeries, ref nPoint, ref nDistance);
+                            if (nDistance >= 4)
                                 return;
                             // Any index outside yDev, allSamples or the series throws, and the
                             // outer catch leaves the panel hidden, as set at the top of this
                             // method.
-                            TooltipLabel.Text = string.Format("Sample No = {0:#}\nSample Name = {1}\nY-Predicted = {2:#.############}\nY-Deviation = {3:#.############}", nnx, allSamples[nnx - 1].ToString(), double.Parse(cc.ChartGroups[0].ChartData.SeriesList[nSurface].Y[nnx - 1].ToString()), yDev[nnx - 1].ToString());
+                            TooltipLabel.Text = string.Format("Sample No = {0:#}\nSample Name = {1}\nY-Predicted = {2:#.############}\nY-Deviation = {3:#.############}", nSample, allSamples[nSample - 1].ToString(), double.Parse(cc.ChartGroups[0].ChartData.SeriesList[nSeries].Y[nSample - 1].ToString()), yDev[nSample - 1].ToString());
 
                             // TooltipLabel is AutoSize, so its size after the new text sets the
                             // panel size, with a 5 px margin.
@@ -538,7 +538,7 @@ namespace OLUPSysTray
 		/// <summary>
 		/// Called when the chartgroup is set to true or false 
 		/// </summary>
-		public static void tooltipvisible()
+		public static void HideTooltipPanel()
 		{
 			// This acts on the shared objfp instance, not on whichever form called it.
 			objfp.ToolTipPanel.Visible=false;
@@ -552,12 +552,12 @@ namespace OLUPSysTray
 		/// <param name="e">Standard event argument holding the event</param>
 		private void ViewPoints(object sender,EventArgs e)
 		{
-			ToolStripMenuItem tempdm2 = (ToolStripMenuItem)sender;
+			ToolStripMenuItem rItem = (ToolStripMenuItem)sender;
 			
 			// Checked still holds the state from before this click, as the menu is built with it
 			// and does not toggle it. So an unchecked item turns the option on. Turning it off
 			// only clears the flag; nothing is redrawn.
-			if(!tempdm2.Checked)
+			if(!rItem.Checked)
 			{ 
 				viewChecked = true;
 				ServiceThread.ShowAllPlotPoints();
@@ -644,7 +644,7 @@ namespace OLUPSysTray
 						frmGrid.objfg.flxGrid.ScrollPosition=new Point(0,-top);
 					}
 				}
-				tooltipvisible();
+				HideTooltipPanel();
 				objfp.Visible=false;
 				frmGrid.objfg.flxGrid.Visible=true;
 				// ShowDialog blocks until the grid closes; the plot is made visible again only
@@ -800,7 +800,7 @@ namespace OLUPSysTray
 		private void frmPlot_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			// The tooltip panel is hidden before the form goes, then frmMain is notified.
-			tooltipvisible();
+			HideTooltipPanel();
 			objfp.Visible=false;
 			frmMain.fmain.plotVisible();
 		}

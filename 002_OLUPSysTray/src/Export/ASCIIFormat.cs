@@ -17,7 +17,7 @@ namespace OLUPSysTray.Export
 		/// Sets the mode flag used by every later Serialize call. True writes the stored result
 		/// type and the first matrix-count table; false writes Classification and the second table.
 		/// </summary>
-		public static bool getOlux(bool bOlup) 
+		public static bool setOlup(bool bOlup) 
 		{
 			m_bOlup = bOlup;
 			return m_bOlup;

@@ -26,14 +26,14 @@ namespace OLUPSysTray.Export
         }
 
         /// <summary>
-        /// While this is true, Export rebuilds the workbook from scratch. gettest sets it before
+        /// While this is true, Export rebuilds the workbook from scratch. setComputation sets it before
         /// each call.
         /// </summary>
         public static bool bFirstComputation = true;
         static private bool bCompnSecSampOnwar = false;
         /// <summary>
         /// Chooses which ResultLevel table sets the number of matrices, and what the Calculation
-        /// Type cell shows. It is set through getOlux.
+        /// Type cell shows. It is set through setOlup.
         /// </summary>
         static private bool m_bOlup;
         /// <summary>
@@ -50,7 +50,7 @@ namespace OLUPSysTray.Export
         /// Model slot that receives the next sample. It cycles from 0 to iModelCount - 1.
         /// </summary>
         static private int iMulRow = 0;
-        public static bool sNoModelFile = false;
+        public static bool bSingleModel = false;
         /// <summary>
         /// The row below the last matrix block written. The next model's header block and the next
         /// single-model sample both start from it.
@@ -521,7 +521,7 @@ namespace OLUPSysTray.Export
             book.Save(strFilename);
         }
         /*---------Function for getting the olux option-----------*/        
-        public static bool getOlux(bool bOlup)
+        public static bool setOlup(bool bOlup)
         {
             // Stores the mode flag and returns it unchanged.
             m_bOlup = bOlup;
@@ -533,7 +533,7 @@ namespace OLUPSysTray.Export
         }
 
         /*---------Function for getting the multiple model option-----------*/        
-        public static void gettest(bool bFirst, bool bSecComptn, int nModelCount)
+        public static void setComputation(bool bFirst, bool bSecComptn, int nModelCount)
         {            
             // These flags choose Export's branch. bFirstComputation rebuilds the workbook;
             // otherwise bCompnSecSampOnwar adds a sample to the single-model layout, and with both
@@ -544,12 +544,12 @@ namespace OLUPSysTray.Export
         }
 
         /*---------Function for getting the Model file available option-----------*/        
-        public static bool setNoModelfile(bool bNoModel)
+        public static bool setSingleModel(bool bSingle)
         {
             // Stores the flag and returns it. True selects the single-model layout on the next
             // first computation.
-            sNoModelFile = bNoModel;
-            return sNoModelFile;
+            bSingleModel = bSingle;
+            return bSingleModel;
         }
         /*---------Function for getting the row number-----------*/        
         public static int getRowNo(int nRowNum)
@@ -1824,10 +1824,10 @@ namespace OLUPSysTray.Export
                         break;
                     }
                 }
-                // sNoModelFile selects the single-model layout, whose third-sheet block starts at
+                // bSingleModel selects the single-model layout, whose third-sheet block starts at
                 // row 0. The other branch starts one row lower and records the first file's sample
                 // count for the multi-model slots.
-                if (sNoModelFile == true)
+                if (bSingleModel == true)
                 {
                     // The thread keeps the en-US culture after this call, so later formatting on
                     // it follows en-US. This includes the '/' date separator in MM/dd/yyyy.

@@ -16,7 +16,7 @@ namespace OLUPSysTray.Export
         {       
         }
 
-        public static bool getOlux(bool bOlup)
+        public static bool setOlup(bool bOlup)
         {
             m_bOlup = bOlup;
          return  m_bOlup

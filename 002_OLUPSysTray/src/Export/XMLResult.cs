@@ -19,7 +19,7 @@ namespace OLUPSysTray.Export
         /// Sets the shared mode flag used by later Serialize calls and returns the same value. True
         /// selects the prediction layout; false selects classification.
         /// </summary>
-        public  static bool getOlux(bool bOlup)
+        public  static bool setOlup(bool bOlup)
         {
             m_bOlup = bOlup;
             return m_bOlup;
