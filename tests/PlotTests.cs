@@ -35,7 +35,7 @@ namespace Tests
 			Stop("plotsvc");
 			// The stop shows the Plot button (the tray form itself is hidden here).
 			Assert.True(Ui.Get<bool>(tray.btnPlot, "is_visible"));
-			Ui.Call(tray, "btnPlot_Click_1");
+			Ui.Call(tray, "btnPlot_Click");
 			for (int i = 0; i < 10; i++)
 				Ui.Wait();
 			return frmPlot.objfp;

@@ -73,7 +73,7 @@ namespace OLUPSysTray
         /// uint arguments.
         /// </summary>
         [DllImport ("Invoke",CharSet=CharSet.Ansi,ExactSpelling=false)]         
-        static extern int InvokeFunc(uint funcaddr , uint m_hClassify , uint nmodelno , uint nComponentsUsed) ;
+        static extern int InvokeFunc(uint funcptr , uint hClassify , uint nModelno , uint nComponentsUsed) ;
         #endregion
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace OLUPSysTray
 
         public unsafe long olcOpenClassifier()
         {
-            uint m_hFuncOpenClassifier = 0 ;
+            uint hClassify = 0 ;
 
             if (m_hModule != 0)
             {
@@ -118,9 +118,9 @@ namespace OLUPSysTray
                 // The export used is "olcOpenClassifier2". The handle is stored whether or not the
                 // call succeeds.
                 uint funcptr = GetProcAddress (m_hModule,"olcOpenClassifier2");                            
-                int lRetVal = InvokeFunc(funcptr , &m_hFuncOpenClassifier ) ; // Invoking olcOpenClassifier()
+                int lRetVal = InvokeFunc(funcptr , &hClassify ) ; // Invoking olcOpenClassifier()
                 GetErrorMessage(lRetVal) ;                
-                m_hClassify  = m_hFuncOpenClassifier ;
+                m_hClassify  = hClassify ;
 
                 // Output matrices are requested only after a successful open. Without this result
                 // level, GetResultMatrix has nothing to read back.
@@ -236,7 +236,7 @@ namespace OLUPSysTray
             {
                 // The engine writes the model count into this unmanaged buffer; no models unless
                 // it does.
-                uint *pnModel = (uint *) (void *)System.Runtime.InteropServices.Marshal.AllocHGlobal(10) ;
+                uint *pnModel = (uint *)System.Runtime.InteropServices.Marshal.AllocHGlobal(10) ;
                 *pnModel = 0 ;
                 uint funcptr = GetProcAddress (m_hModule,"olcGetNumModels");            
                 
@@ -272,7 +272,7 @@ namespace OLUPSysTray
             if (m_hModule != 0)
             {
 
-                char* pszBuf = (char *) (void *)System.Runtime.InteropServices.Marshal.AllocHGlobal(MAX_LABEL_LENGTH) ;
+                char* pszBuf = (char *)System.Runtime.InteropServices.Marshal.AllocHGlobal(MAX_LABEL_LENGTH) ;
                 uint funcptr = GetProcAddress (m_hModule,"olcGetModelFile");            
                 // Asks for the file of model number m_nNoofModel, the last model. The engine must
                 // write a null-terminated ANSI string of at most MAX_LABEL_LENGTH bytes; the path
@@ -386,9 +386,9 @@ namespace OLUPSysTray
                 // Builds a matrix of one row and one plane with nPredictVars columns. aData must
                 // hold at least nPredictVars values. For example, 5 variables allocate 12 + 5*4 =
                 // 32 bytes.
-                TMatrix *pXVar = (TMatrix *)(void *)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)(TMATRIX_OFFSET + nPredictVars *4 )) ;
+                TMatrix *pXVar = (TMatrix *)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)(TMATRIX_OFFSET + nPredictVars *4 )) ;
                 pXVar->aData = (float *)((byte*)pXVar  + TMATRIX_OFFSET);
-                float *pData = (float*) pXVar->aData;
+                float *pData = pXVar->aData;
                 pXVar->NumColumns= nPredictVars;
                 pXVar->NumPlanes = 1 ;
                 pXVar->NumRows = 1;                
@@ -699,12 +699,12 @@ namespace OLUPSysTray
             // be an integer, or int.Parse throws.
             if (sFilter ==  "ALL")
             {
-                t_filter.Setting = -1;
+                t_filter.Setting = FS_ALL;
                 filter = t_filter;
                 return;
             }
-            t_filter.Setting = 0;
-            t_filter.aRanges = (TRange *)(void *)(System.IntPtr)System.Runtime.InteropServices.Marshal.AllocHGlobal( sizeof(TRange) * (int)t_filter.NumRanges);
+            t_filter.Setting = FS_RANGES;
+            t_filter.aRanges = (TRange *)System.Runtime.InteropServices.Marshal.AllocHGlobal( sizeof(TRange) * (int)t_filter.NumRanges);
             // Makes a single range that starts at the given element and has an end of -1.
             t_filter.aRanges[0].StartElement = int.Parse(sFilter) ;
             t_filter.aRanges[0].EndElement = -1 ;
@@ -728,7 +728,7 @@ namespace OLUPSysTray
             {
 	           return pFilter->Setting.ToString();
             }
-            if (pFilter->Setting == -1)
+            if (pFilter->Setting == FS_ALL)
             {
 	           return "ALL";
             }
@@ -736,11 +736,11 @@ namespace OLUPSysTray
             // Setting 0 lists the ranges separated by commas. A range whose start equals its end
             // prints as one number. For example, {2,2} and {5,8} give "2,5-8", and a start of 3
             // with end -1 gives "3--1". Any other Setting gives "Internal Error".
-            if (pFilter->Setting == 0)
+            if (pFilter->Setting == FS_RANGES)
             {			
                 for (i = 0; i < n; i++)
                 {
-                    pTRange =  ( TRange *)((byte*)pFilter->aRanges + (int) (i * sizeof(TRange))) ;               
+                    pTRange = pFilter->aRanges + i ;               
                     if (pTRange->StartElement == pTRange->EndElement)
                         sTmp = pTRange->StartElement.ToString() ;                        
                     else

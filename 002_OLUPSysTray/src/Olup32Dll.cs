@@ -84,15 +84,15 @@ namespace OLUPSysTray
 
 		public unsafe Int64  olpOpenPredictor ()
 		{
-			UInt32 pPredValue = 0;
+			UInt32 hPred = 0;
 			if( m_hModule != 0 )
 			{
 				// Export addresses are looked up again on every call instead of being cached.
 				UInt32 func = GetProcAddress(m_hModule, "olpOpenPredictor2");
-				Int64 retval = InvokeFunc(func, &pPredValue);
+				Int64 retval = InvokeFunc(func, &hPred);
 				GetErrorMessage( retval );
 				// The handle written by the engine is stored whatever the return code was.
-				m_hPred = pPredValue;
+				m_hPred = hPred;
 				return retval;
 			}
 			return DLL_NOT_LOADED;
@@ -305,30 +305,30 @@ namespace OLUPSysTray
 					// The block holds a 12-byte header followed by the input floats, so its size
 					// is TMATRIX_OFFSET plus four bytes per variable. With 4 variables that is 12
 					// + 4*4 = 28 bytes.
-					TMatrix *TMData = (TMatrix*)Marshal.AllocHGlobal((int)(TMATRIX_OFFSET + (nPredictVars * sizeof(Single))));
+					TMatrix *pMatrix = (TMatrix*)Marshal.AllocHGlobal((int)(TMATRIX_OFFSET + (nPredictVars * sizeof(Single))));
 					
 					// aData points inside the same allocation, just past the header, so the single
 					// FreeHGlobal below releases both header and data.
-					TMData->aData = (Single*) ((byte*)TMData + TMATRIX_OFFSET);
-					Single* aSingle = TMData->aData;
-					TMData->NumColumns = nPredictVars;
-					TMData->NumPlanes = 1;
-					TMData->NumRows = 1;
+					pMatrix->aData = (Single*) ((byte*)pMatrix + TMATRIX_OFFSET);
+					Single* pData = pMatrix->aData;
+					pMatrix->NumColumns = nPredictVars;
+					pMatrix->NumPlanes = 1;
+					pMatrix->NumRows = 1;
 						
 					// Only the first nPredictVars entries of aData are copied, so the array must
 					// hold at least that many values.
-					for(int i = 0; i < nPredictVars; ++i, ++aSingle )
+					for(int i = 0; i < nPredictVars; ++i, ++pData )
 					{
-						*aSingle = (Single) aData[i];
+						*pData = aData[i];
 					}
 				
 					UInt32 func = GetProcAddress(m_hModule, "olpPredict");
-					Int64 retval = InvokeFunc( func, m_hPred, TMData );
+					Int64 retval = InvokeFunc( func, m_hPred, pMatrix );
 					GetErrorMessage( retval );
 				
 					// The block is released as soon as olpPredict returns, so the engine must not
 					// keep this pointer after the call.
-					Marshal.FreeHGlobal((IntPtr)TMData);
+					Marshal.FreeHGlobal((IntPtr)pMatrix);
 					return retval;
 				}
 				return DLL_NOT_LOADED;
@@ -426,12 +426,12 @@ namespace OLUPSysTray
 			if( m_hModule != 0 )
 			{
 				UInt32 func = GetProcAddress(m_hModule, "olpGetResultMatrix");
-				TMatrix *TResMat;
+				TMatrix *pTMatrix;
 				
-				// The engine allocates the result block and writes its address into TResMat. That
+				// The engine allocates the result block and writes its address into pTMatrix. That
 				// block goes back to the engine through olpFree further down, not through
 				// FreeHGlobal.
-				Int64 retval = InvokeFunc( func, m_hPred, (UInt32) mId, &TResMat );
+				Int64 retval = InvokeFunc( func, m_hPred, (UInt32) mId, &pTMatrix );
 				GetErrorMessage( retval );
 				// On failure, such as no prediction yet, the error comes back with an empty result
 				// and the block is neither read nor freed.
@@ -440,12 +440,12 @@ namespace OLUPSysTray
 					rResultMatrix = returnMatrix;
 					return retval;
 				}
-				returnMatrix.nRows = TResMat->NumRows;
-				returnMatrix.nColumns = TResMat->NumColumns;
-				returnMatrix.nPlanes = TResMat->NumPlanes;
+				returnMatrix.nRows = pTMatrix->NumRows;
+				returnMatrix.nColumns = pTMatrix->NumColumns;
+				returnMatrix.nPlanes = pTMatrix->NumPlanes;
 				// The result floats are read from TMATRIX_OFFSET bytes into the block, the same
 				// layout Predict builds for its input.
-				Single *pSingle = (Single*) ((byte*)TResMat + TMATRIX_OFFSET);
+				Single *pSingle = (Single*) ((byte*)pTMatrix + TMATRIX_OFFSET);
 				
 				switch( mId )
 				{
@@ -487,14 +487,14 @@ namespace OLUPSysTray
 				uint count;
 				// Both branches copy in the same order, with columns innermost, then rows, then
 				// planes. The single-plane branch only leaves out the plane loop.
-				if( TResMat->NumPlanes > 1 )
+				if( pTMatrix->NumPlanes > 1 )
 				{
 					count =0;
-					for( int i=0; i < TResMat->NumPlanes; i++)
+					for( int i=0; i < pTMatrix->NumPlanes; i++)
 					{
-						for(int j=0; j < TResMat->NumRows; j++)
+						for(int j=0; j < pTMatrix->NumRows; j++)
 						{
-							for(int k=0; k < TResMat->NumColumns; k++)
+							for(int k=0; k < pTMatrix->NumColumns; k++)
 							{
 								returnMatrix.arrfResult[ count ] = *pSingle;
 								pSingle++;
@@ -506,9 +506,9 @@ namespace OLUPSysTray
 				else
 				{
 					count = 0;
-					for(int j=0; j < TResMat->NumRows; j++)
+					for(int j=0; j < pTMatrix->NumRows; j++)
 					{
-						for(int k=0; k < TResMat->NumColumns; k++)
+						for(int k=0; k < pTMatrix->NumColumns; k++)
 						{
 							returnMatrix.arrfResult[ count ] = *pSingle;
 							count++;
@@ -516,7 +516,7 @@ namespace OLUPSysTray
 						}
 					}
 				}
-				olpFree( TResMat );
+				olpFree( pTMatrix );
 				rResultMatrix = returnMatrix;
 				return DLL_OK;
 			}
@@ -591,13 +591,13 @@ namespace OLUPSysTray
 			// range array is allocated for it.
 			if(sFilter == "ALL" )
 			{
-				tmpFilter.Setting = -1;
+				tmpFilter.Setting = FS_ALL;
 				filter = tmpFilter;
 				return;
 			}
 			else
 			{
-				tmpFilter.Setting = 0;
+				tmpFilter.Setting = FS_RANGES;
 			}
 
 			tmpFilter.aRanges = (TRange*)Marshal.AllocHGlobal(sizeof(TRange) * (int)tmpFilter.NumRanges);
@@ -614,7 +614,7 @@ namespace OLUPSysTray
 		{
 			UInt32 i;
 			TRange *pRange;
-			string sTemp = "";
+			string sFilter = "";
 			string sRange = "";
 			
 			UInt32 nNumRanges = pFilter->NumRanges;
@@ -624,10 +624,10 @@ namespace OLUPSysTray
 				// read.
 				return ( pFilter->Setting.ToString() );
 			}
-			if( pFilter->Setting == -1 ) return "ALL";
+			if( pFilter->Setting == FS_ALL ) return "ALL";
 			// With Setting 0 the ranges are listed and joined by commas, and a range whose start
 			// equals its end prints as one number. Ranges {2,2} and {4,7} give "2,4-7".
-			if( pFilter->Setting == 0 )
+			if( pFilter->Setting == FS_RANGES )
 			{
 				for( i=0; i < nNumRanges; i++ )
 				{
@@ -640,10 +640,10 @@ namespace OLUPSysTray
 					{
 						sRange = pRange->StartElement.ToString() + "-" + pRange->EndElement.ToString();
 					}
-					if( i != 0 ) sTemp += ',';
-					sTemp += sRange;
+					if( i != 0 ) sFilter += ',';
+					sFilter += sRange;
 				}
-				return sTemp;
+				return sFilter;
 			}
 			// Any Setting other than -1 or 0 cannot be rendered.
 			return "Internal Error";

@@ -56,22 +56,22 @@ namespace OLUPSysTray
 
 		public void DisableCloseButton(int hWnd)
 		{
-			IntPtr m_IntPtrMenu=GetSystemMenu(hWnd,false);
-			IntPtr m_IntMenuCount=GetMenuItemCount(m_IntPtrMenu.ToInt32());
+			IntPtr hMenu=GetSystemMenu(hWnd,false);
+			IntPtr menuItemCount=GetMenuItemCount(hMenu.ToInt32());
 			// Positions are counted back from the end of the window's system menu, so on the
 			// standard layout these are Close and the separator above it. Any item added to that
 			// menu shifts which entries get disabled.
-			EnableMenuItem(m_IntPtrMenu.ToInt32(),m_IntMenuCount.ToInt32()-1,MF_BYPOSITION | MF_DISABLED);
-			EnableMenuItem(m_IntPtrMenu.ToInt32(),m_IntMenuCount.ToInt32()-2,MF_BYPOSITION | MF_DISABLED);
+			EnableMenuItem(hMenu.ToInt32(),menuItemCount.ToInt32()-1,MF_BYPOSITION | MF_DISABLED);
+			EnableMenuItem(hMenu.ToInt32(),menuItemCount.ToInt32()-2,MF_BYPOSITION | MF_DISABLED);
 			DrawMenuBar(hWnd);
 		}		
 
 		public void EnableCloseButton(int hWnd)
 		{
-			IntPtr m_IntPtrMenu=GetSystemMenu(hWnd,false);
-			IntPtr m_IntMenuCount=GetMenuItemCount(m_IntPtrMenu.ToInt32());
-			EnableMenuItem(m_IntPtrMenu.ToInt32(),m_IntMenuCount.ToInt32()-1,MF_BYPOSITION | MF_ENABLED);
-			EnableMenuItem(m_IntPtrMenu.ToInt32(),m_IntMenuCount.ToInt32()-2,MF_BYPOSITION | MF_ENABLED);
+			IntPtr hMenu=GetSystemMenu(hWnd,false);
+			IntPtr menuItemCount=GetMenuItemCount(hMenu.ToInt32());
+			EnableMenuItem(hMenu.ToInt32(),menuItemCount.ToInt32()-1,MF_BYPOSITION | MF_ENABLED);
+			EnableMenuItem(hMenu.ToInt32(),menuItemCount.ToInt32()-2,MF_BYPOSITION | MF_ENABLED);
 			DrawMenuBar(hWnd);
 		}
 
@@ -93,11 +93,11 @@ namespace OLUPSysTray
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.GroupBox groupBox2;
 		private System.Windows.Forms.ListBox lstCurList;
-		private System.Windows.Forms.Label lblRemList;
+		private System.Windows.Forms.Label lblCurList;
 		public System.Windows.Forms.Button btnStart;
 		public System.Windows.Forms.Button btnStopService;
 		public System.Windows.Forms.StatusBar statusBar;
-		private string m_batchNo;
+		private string m_password;
 		public bool m_bOlup = true;
 		private System.Windows.Forms.GroupBox groupBox3;
 		private System.Windows.Forms.TextBox BatchName;
@@ -172,7 +172,7 @@ namespace OLUPSysTray
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			AppSettingsReader XYZ= new AppSettingsReader();
+			AppSettingsReader configurationAppSettings= new AppSettingsReader();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmMain));
 			this.cmSystemTray = new System.Windows.Forms.ContextMenu();
 			this.mnuRestore = new System.Windows.Forms.MenuItem();
@@ -190,7 +190,7 @@ namespace OLUPSysTray
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.btnStopService = new System.Windows.Forms.Button();
 			this.btnStart = new System.Windows.Forms.Button();
-			this.lblRemList = new System.Windows.Forms.Label();
+			this.lblCurList = new System.Windows.Forms.Label();
 			this.lstCurList = new System.Windows.Forms.ListBox();
 			this.statusBar = new System.Windows.Forms.StatusBar();
 			this.groupBox3 = new System.Windows.Forms.GroupBox();
@@ -348,7 +348,7 @@ namespace OLUPSysTray
 			this.groupBox2.Controls.Add(this.btnPlot);
 			this.groupBox2.Controls.Add(this.btnStopService);
 			this.groupBox2.Controls.Add(this.btnStart);
-			this.groupBox2.Controls.Add(this.lblRemList);
+			this.groupBox2.Controls.Add(this.lblCurList);
 			this.groupBox2.Controls.Add(this.lstCurList);
 			this.groupBox2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.groupBox2.ForeColor = System.Drawing.SystemColors.ControlText;
@@ -390,13 +390,13 @@ namespace OLUPSysTray
 			this.btnStart.UseVisualStyleBackColor = true;
 			this.btnStart.Click += new System.EventHandler(this.btnStart_Click);
 			// 
-			// lblRemList
+			// lblCurList
 			// 
-			this.lblRemList.Location = new System.Drawing.Point(101, 16);
-			this.lblRemList.Name = "lblRemList";
-			this.lblRemList.Size = new System.Drawing.Size(96, 16);
-			this.lblRemList.TabIndex = 19;
-			this.lblRemList.Text = "Running Services";
+			this.lblCurList.Location = new System.Drawing.Point(101, 16);
+			this.lblCurList.Name = "lblCurList";
+			this.lblCurList.Size = new System.Drawing.Size(96, 16);
+			this.lblCurList.TabIndex = 19;
+			this.lblCurList.Text = "Running Services";
 			// 
 			// lstCurList
 			// 
@@ -491,7 +491,7 @@ namespace OLUPSysTray
 			this.btnPlot.Tag = @"Plot Control";
 			this.btnPlot.Text = "Plot";
 			this.btnPlot.UseVisualStyleBackColor = true;
-			this.btnPlot.Click += new System.EventHandler(this.btnPlot_Click_1);
+			this.btnPlot.Click += new System.EventHandler(this.btnPlot_Click);
 			// 
 			// frmMain
 			// 
@@ -509,8 +509,8 @@ namespace OLUPSysTray
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.HelpButton = true;
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-			this.MaximizeBox = ((bool)(XYZ.GetValue("frmMain.MaximizeBox", typeof(System.Boolean))));
-			this.MinimizeBox = ((bool)(XYZ.GetValue("frmMain.MinimizeBox", typeof(System.Boolean))));
+			this.MaximizeBox = ((bool)(configurationAppSettings.GetValue("frmMain.MaximizeBox", typeof(System.Boolean))));
+			this.MinimizeBox = ((bool)(configurationAppSettings.GetValue("frmMain.MinimizeBox", typeof(System.Boolean))));
 			this.Name = "frmMain";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Tag = "What is Unscrambler-Online ?";
@@ -728,31 +728,31 @@ namespace OLUPSysTray
 
 		private void btnStart_Click(object sender, System.EventArgs e)
 		{
-			char[] kv=BatchName.Text.ToCharArray(0,BatchName.Text.Length);
-			char[] specialcharacters={' ','.','!','#','@','$','%','^','&','*','(',')','_','-','?','<','>',':','/','+','~','`','[',']','{','}'};
-			char[] integervalue={'1','2','3','4','5','6','7','8','9','0'};
-			int count=0;
-			for(int g=0;g<kv.Length;g++)
+			char[] nameChars=BatchName.Text.ToCharArray(0,BatchName.Text.Length);
+			char[] refusedChars={' ','.','!','#','@','$','%','^','&','*','(',')','_','-','?','<','>',':','/','+','~','`','[',']','{','}'};
+			char[] digits={'1','2','3','4','5','6','7','8','9','0'};
+			int digitCount=0;
+			for(int i=0;i<nameChars.Length;i++)
 			{
-				for(int pq=0;pq<specialcharacters.Length;pq++)
+				for(int j=0;j<refusedChars.Length;j++)
 				{
-					if(kv[g]==specialcharacters[pq])
+					if(nameChars[i]==refusedChars[j])
 					{
 						MessageBox.Show("Enter alphabets or alphanumerics only as a batch name","Unscrambler-Online");
 						return;
 					}
 				}
-				for(int r=0;r<integervalue.Length;r++)
+				for(int k=0;k<digits.Length;k++)
 				{
-					if(kv[g]==integervalue[r])
+					if(nameChars[i]==digits[k])
 					{
-						count++;
+						digitCount++;
 					}
 				}
 			}
 			// An empty name has 0 digits out of 0 characters, so it is rejected. "123" is rejected
 			// as all digits, while "A12" (2 digits of 3) passes.
-			if(count==kv.Length)
+			if(digitCount==nameChars.Length)
 			{
 				MessageBox.Show("Enter alphabets or alphanumerics only as a batch name","Unscrambler-Online");
 				return;
@@ -772,7 +772,6 @@ namespace OLUPSysTray
 						frmPlot.objfp.Close();
 				
 					frmGrid.objfg = new frmGrid();
-					ServiceThread.arrRifo= null;
 					ServiceThread.arrRifo = new ArrayList();
 					frmPlot.arrmodel.Clear();
 					ServiceThread.m_arrLstModelFiles.Clear();
@@ -836,8 +835,8 @@ namespace OLUPSysTray
 							}
 							else
 							{
-								string error=Application.StartupPath+"\\PollingConfigurationsforOLUP\\"+tempserviceitem.ToString()+".xml";
-								MessageBox.Show("The service "+error+" has already been deleted.","Unscrambler-Online");
+								string configPath=Application.StartupPath+"\\PollingConfigurationsforOLUP\\"+tempserviceitem.ToString()+".xml";
+								MessageBox.Show("The service "+configPath+" has already been deleted.","Unscrambler-Online");
 								return;
 							}
 						}
@@ -849,18 +848,18 @@ namespace OLUPSysTray
 							}
 							else
 							{
-								string error=Application.StartupPath+"\\PollingConfigurationsforOLUC\\"+tempserviceitem.ToString()+".xml";
-								MessageBox.Show("The service "+error+" has already been deleted.","Unscrambler-Online");
+								string configPath=Application.StartupPath+"\\PollingConfigurationsforOLUC\\"+tempserviceitem.ToString()+".xml";
+								MessageBox.Show("The service "+configPath+" has already been deleted.","Unscrambler-Online");
 								return ;
 							}
 						}
-						long intvalReturned;
+						long mscResult;
 						if(rServiceThread.m_rSettings.SetMscpath!="")
 						{
-							// Only the first MSC path is applied. A return of 49 is reported, but
+							// Only the first MSC path is applied. OLXERR_NO_MSCMODEL is reported, but
 							// starting continues.
-							intvalReturned=rServiceThread.SetMscPath(rServiceThread.m_arrLstMSCPaths[0].ToString());
-							if(intvalReturned==49)
+							mscResult=rServiceThread.SetMscPath(rServiceThread.m_arrLstMSCPaths[0].ToString());
+							if(mscResult==(long)Olux.ErrorCode.OLXERR_NO_MSCMODEL)
 							{
 								MessageBox.Show("MSC model is not found in this path "+rServiceThread.m_arrLstMSCPaths[0].ToString(),"Unscrambler-Online");
 							}
@@ -892,7 +891,7 @@ namespace OLUPSysTray
 						else
 						{
 
-							if(rServiceThread.m_rSettings.bSingle==true && File.Exists(rServiceThread.m_rSettings.ModelFile.ToString())==false)
+							if(rServiceThread.m_rSettings.bSingle==true && File.Exists(rServiceThread.m_rSettings.ModelFile)==false)
 							{
 								MessageBox.Show("Selected model file in the configuration file does not exist at specified location","Unscrambler-Online");
 								return;
@@ -902,7 +901,7 @@ namespace OLUPSysTray
 							// The order here is bookkeeping lists first, then moving the file into
 							// RunningConfiguration, then starting the thread. Stop moves the file
 							// back and removes the entries from the same lists.
-							if(File.Exists(rServiceThread.m_rSettings.ModelFile.ToString())==true)
+							if(File.Exists(rServiceThread.m_rSettings.ModelFile)==true)
 							{
 								inputDir.Add(rServiceThread.m_rSettings.Input.Directory);
 								inputFormat.Add(rServiceThread.m_rSettings.Input.Format);
@@ -919,7 +918,6 @@ namespace OLUPSysTray
 								rServiceThread.SetLoginInfo(this.BatchName.Text,m_userName);
 								rServiceThread.sbar=this.statusBar;
 								rServiceThread.addStatus();
-								rServiceThread.m_iOlux1=new Olux();
 								// Every service started here shares the one m_iOluX instance
 								// created for this click.
 								rServiceThread.m_iOlux1=m_iOluX;
@@ -978,7 +976,6 @@ namespace OLUPSysTray
 								rServiceThread.SetLoginInfo(this.BatchName.Text,m_userName);
 								rServiceThread.sbar=this.statusBar;
 								rServiceThread.addStatus();
-								rServiceThread.m_iOlux1=new Olux();
 								rServiceThread.m_iOlux1=m_iOluX;
 								rServiceThread.m_bOlup=m_bOlup;
 								btnStart.Enabled=false;
@@ -1036,11 +1033,11 @@ namespace OLUPSysTray
 				{
 					if(m_bOlup==true)
 					{
-						string temp1=Application.StartupPath+"\\PollingConfigurationsforOLUP\\"+tempserviceitem.ToString()+".xml";
+						string configPath=Application.StartupPath+"\\PollingConfigurationsforOLUP\\"+tempserviceitem.ToString()+".xml";
 						// Threads are matched by the configuration path in the base folder, not in
 						// RunningConfiguration, so this relies on m_sConfigPath keeping the path
 						// that was passed to LoadConfiguration.
-						if(tempThread.m_sConfigPath==temp1)
+						if(tempThread.m_sConfigPath==configPath)
 						{
 							tempThread.removeStatus();
 							inputDir.Remove(tempThread.m_rSettings.Input.Directory);
@@ -1052,8 +1049,8 @@ namespace OLUPSysTray
 					}
 					else
 					{
-						string temp1=Application.StartupPath+"\\PollingConfigurationsforOLUC\\"+tempserviceitem.ToString()+".xml";
-						if(tempThread.m_sConfigPath==temp1)
+						string configPath=Application.StartupPath+"\\PollingConfigurationsforOLUC\\"+tempserviceitem.ToString()+".xml";
+						if(tempThread.m_sConfigPath==configPath)
 						{
 							tempThread.removeStatus();
 							inputDir.Remove(tempThread.m_rSettings.Input.Directory);
@@ -1188,11 +1185,6 @@ namespace OLUPSysTray
 			{
 				long errvalue = 0;
 				{
-					//Copy to a object array the selected rows
-					object [] selectedlistitems=new object[lstCurList.SelectedItems.Count];
-
-					//Copy the items from listbox to the new array
-					lstCurList.SelectedItems.CopyTo(selectedlistitems,0);
 					PollingConfig.frmMain frm=new PollingConfig.frmMain();
 					frm.SetConfgMode(true);
 					string configfilename=null;
@@ -1217,48 +1209,48 @@ namespace OLUPSysTray
 					if(File.Exists(configfilename))
 					{
 						//Logic to visible the numofpcs in number of pcs display of config form
-						String arrpcsArray = rServiceThread.m_rSettings.Output.NumOfPCs;
+						String sNumOfPCs = rServiceThread.m_rSettings.Output.NumOfPCs;
 						String []arrpcsValue;
 						// Comma lists become one entry per value, so "2,3,5" gives "2", "3" and
 						// "5". An empty string gives one empty entry.
-						arrpcsValue=arrpcsArray.Split(new Char [] { ',' } );
-						for(int xyz=0;xyz<=arrpcsValue.Length-1;xyz++)
+						arrpcsValue=sNumOfPCs.Split(new Char [] { ',' } );
+						for(int i=0;i<=arrpcsValue.Length-1;i++)
 						{
-							PollingConfig.frmMain.arrNumComps.Add(arrpcsValue[xyz]);
+							PollingConfig.frmMain.arrNumComps.Add(arrpcsValue[i]);
 						}
 						// Limits and plotted PCs are read only for prediction configurations.
 						if(m_bOlup==true)
 						{
 							//Logic to visible the lower limit in number of pcs display of config form
-							String arrlwlimit = rServiceThread.m_rSettings.Limit.LowerLimit;
+							String sLowerLimit = rServiceThread.m_rSettings.Limit.LowerLimit;
 							String []arrlimitValue;
-							arrlimitValue=arrlwlimit.Split(new Char [] { ',' } );
+							arrlimitValue=sLowerLimit.Split(new Char [] { ',' } );
 							for(int i=0;i<arrlimitValue.Length;i++)
 							{
 								PollingConfig.frmMain.arrLowerlimit.Add(arrlimitValue[i]);
 							}
 							//Logic to visible the upperlimit in number of pcs display of config form
-							String arruplimit = rServiceThread.m_rSettings.Limit.UpperLimit;
+							String sUpperLimit = rServiceThread.m_rSettings.Limit.UpperLimit;
 							String []arrupperValue;
-							arrupperValue=arruplimit.Split(new Char [] { ',' } );
+							arrupperValue=sUpperLimit.Split(new Char [] { ',' } );
 							for(int j=0;j<arrupperValue.Length;j++)
 							{
 								PollingConfig.frmMain.arrUpperlimit.Add(arrupperValue[j]);
 							}
 							//Logic to visible the selected plot pcs in num of pcs display of config form
-							String arrpcsplotstr = rServiceThread.m_rSettings.Output.PcsPlot;
+							String sPcsPlot = rServiceThread.m_rSettings.Output.PcsPlot;
 							String []arrpcsplotValue;
-							arrpcsplotValue=arrpcsplotstr.Split(new Char [] { ',' } );
+							arrpcsplotValue=sPcsPlot.Split(new Char [] { ',' } );
 							for(int k=0;k<arrpcsplotValue.Length;k++)
 							{
 								PollingConfig.frmMain.arrPcsplot.Add(arrpcsplotValue[k]);
 							}
 						}
-						String temp10=null;
+						String modelFile=null;
 						if ((rServiceThread.m_rSettings.bSingle==true))
 						{
-							temp10=rServiceThread.m_rSettings.ModelFile.ToString();
-							if(File.Exists(temp10)==true)
+							modelFile=rServiceThread.m_rSettings.ModelFile.ToString();
+							if(File.Exists(modelFile)==true)
 							{
 								errvalue = frm.setInfo(rServiceThread.m_rSettings,m_bOlup);
 							}							
@@ -1271,7 +1263,7 @@ namespace OLUPSysTray
 						else
 						{
 							if(ServiceThread.m_arrLstModelFiles.Count>0)						
-							temp10 = ServiceThread.m_arrLstModelFiles[0].ToString();
+							modelFile = ServiceThread.m_arrLstModelFiles[0].ToString();
 							frm.setInfo(rServiceThread.m_rSettings,m_bOlup);
 						}
 							
@@ -1327,10 +1319,10 @@ namespace OLUPSysTray
 				}
 			}
 		}
-		public void SetUserName(string username, string batchno)
+		public void SetUserName(string username, string password)
 		{
 			m_userName=username;
-			m_batchNo=batchno;
+			m_password=password;
 		}
 
 		private void btnDel_Click(object sender, System.EventArgs e)
@@ -1532,7 +1524,7 @@ namespace OLUPSysTray
 			}
 			// Backspace (character 8) is let through even though it is not a letter or digit.
 			// Every other non-alphanumeric key is dropped, including space.
-			if(e.KeyChar==Convert.ToChar(8))
+			if(e.KeyChar=='\b')
 			{
 				e.Handled=false;
 			}
@@ -1546,7 +1538,7 @@ namespace OLUPSysTray
 		protected override void OnClosing(CancelEventArgs e)
 		{
 			// Closing is refused while any service is listed and the window is in Normal state.
-			if(this.lstCurList.Items.Count>0&&this.WindowState.ToString()=="Normal")
+			if(this.lstCurList.Items.Count>0&&this.WindowState==FormWindowState.Normal)
 			{
 				MessageBox.Show("Please stop the running services using Stop button","Unscrambler-Online");
 				e.Cancel=true;
@@ -1555,7 +1547,7 @@ namespace OLUPSysTray
 			// Closing a Normal window with nothing running ends the whole application, tray icon
 			// included. Other states fall through to the base handler. Application.Exit closes
 			// this form again; unlike .NET, Mono does not stop that second call, so it is made once.
-			if(!m_bExiting&&this.WindowState.ToString()!="Minimized"&&this.lstCurList.Items.Count==0 && this.WindowState.ToString()=="Normal")
+			if(!m_bExiting&&this.WindowState!=FormWindowState.Minimized&&this.lstCurList.Items.Count==0 && this.WindowState==FormWindowState.Normal)
 			{
 				m_bExiting=true;
 				Application.Exit();
@@ -1612,7 +1604,7 @@ namespace OLUPSysTray
 			frmPlot.objfp.ShowDialog();
 		}
 
-		private void btnPlot_Click_1(object sender, System.EventArgs e)
+		private void btnPlot_Click(object sender, System.EventArgs e)
 		{
 			// The plot opens only if it is hidden and ServiceThread.plotLoaded is set. The button
 			// is hidden either way.
